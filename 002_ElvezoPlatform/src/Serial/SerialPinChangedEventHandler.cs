@@ -1,0 +1,4 @@
+namespace Elvezo.Platform.Serial {
+	/// <summary>Handles a change of a pin/lead.</summary>
+	public delegate void SerialPinChangedEventHandler(object sender, SerialPinChangedEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Elvezo.Platform.Serial {
+	/// <summary>Handles received data.</summary>
+	public delegate void SerialReceivedEventHandler(object sender, SerialReceivedEventArgs e);
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace Elvezo.ComponentModel {
+    /// <summary>
+    /// Item whose property changes are forwarded as ItemChanged by BindingSortCollection.
+    /// </summary>
+    public interface IBindingObject {
+        #region Events
+        event PropertyChangedEventHandler PropertyChanged;
+        #endregion
+    }
+}

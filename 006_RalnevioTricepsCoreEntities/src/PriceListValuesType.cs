@@ -1,0 +1,20 @@
+using Ralnevio.Utils;
+using Ralnevio.Jacar.Entity;
+using Ralnevio.Triceps.Entities.Portable;
+using Ralnevio.Jacar.Data;
+using Ralnevio.Jacar.Data.Mapping;
+using Ralnevio.Jacar.Entity.Query;
+using Elvezo.ComponentModel;
+using Ralnevio.Jacar.Documents;
+
+namespace Ralnevio.Triceps.Core.Entities
+{
+    /// <summary>
+    /// Values holds explicit prices, and Formula derives them. Values is the default.
+    /// </summary>
+    public enum PriceListValuesType
+    {
+        Values,
+        Formula
+    }
+}

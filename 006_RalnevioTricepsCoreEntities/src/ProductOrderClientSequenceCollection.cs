@@ -1,0 +1,101 @@
+using System;
+
+namespace Ralnevio.Triceps.Core.Entities
+{
+	/// <summary>
+	///		Represents a strongly typed collection of <c>ProductOrderClientSequence</c> objects.
+	/// </summary>
+	[Serializable()]
+	public class ProductOrderClientSequenceCollection : global::Ralnevio.Triceps.Core.Entities.TricepsEntityCollection
+	{
+		/// <summary>
+		/// Restores the collection with a given state, passed to the base collection unchanged.
+		/// </summary>
+		public ProductOrderClientSequenceCollection(global::Ralnevio.Jacar.Entity.CollectionState state) : base(state) { }
+		public ProductOrderClientSequenceCollection() { }
+
+		//Disable not implemented variable  warnings
+#pragma warning disable 0414
+
+
+		public void Insert(int index, ProductOrderClientSequence value) {
+			List.Insert(index, value);
+		}
+		/// <summary>
+		///		Adds an instance of type <c>ProductOrderClientSequence</c> to the end of this collection.
+		/// </summary>
+		/// <param name="value">
+		///		The <c>ProductOrderClientSequence</c> object to be added to the end of this collection.
+		///	</param>
+		public int Add(ProductOrderClientSequence value) {
+			return List.Add(value);
+		}		
+		/// <summary>
+		///		Removes an instance of type ProductOrderClientSequence from this collection.
+		/// </summary>
+		/// <param name="value">
+		///		An element to remove from this collection.
+		///	</param>
+		public void Remove(ProductOrderClientSequence value) {
+			List.Remove(value);
+		}
+
+		/// <summary>
+		///		Gets or sets the element at the specified index.
+		/// </summary>
+		/// <exception cref="System.ArgumentOutOfRangeException">The index is not valid for this collection.</exception>
+		/// <value>
+		///		The element at the specified index.
+		///	</value>
+		/// <returns>
+		///		A <c>ProductOrderClientSequence</c> at the specified index.
+		///	</returns>
+		public new ProductOrderClientSequence this[int index] {
+			get {
+				return(ProductOrderClientSequence)(List[index]);
+			}
+			set {
+				List[index] = value;
+			}
+		}
+
+
+		/// <summary>
+		///		Returns the zero-based index of the specified element in the collection.
+		/// </summary>
+		/// <param name="value">
+		///		An <c>ProductOrderClientSequence</c> representing the object to locate in the collection.
+		///	</param>
+		/// <returns>
+		///		The zero-based index of the specified element.
+		///	</returns>
+		public int IndexOf(ProductOrderClientSequence value) {
+			return List.IndexOf(value);
+		}
+
+		/// <summary>
+		///		Indicates whether the specified element is in this collection.
+		/// </summary>
+		/// <param name="value">
+		///		An element to locate in this collection.
+		///	</param>
+		/// <returns>
+		///		<c>true</c> if <i>value</i> is found in this collection; <c>false</c> if not found.
+		///	</returns>
+		public bool Contains(ProductOrderClientSequence value) {
+			return List.Contains(value);
+		}
+
+		//Enable not implemented variable  warnings
+#pragma warning restore 0414
+		protected override void OnValidate(object value)
+		{
+			base.OnValidate(value);
+			// The 'is' test is false for null, so null items are rejected along with items of
+			// other types.
+			if(!(value is ProductOrderClientSequence))
+				throw new ArgumentException("value should be ProductOrderClientSequence for this collection", "value");
+		}
+	}
+}
+#pragma warning restore 1591

@@ -1,0 +1,16 @@
+using Ralnevio.Common.Interfaces;
+using Ralnevio.Common.Logging;
+using Newtonsoft.Json;
+
+namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
+{
+  /// <summary>
+  /// Dispatch goes New, then DispatchRequested, then Dispatched.
+  /// </summary>
+  public enum TaCallSaveState
+  {
+    New = 0,
+    DispatchRequested,
+    Dispatched
+  }
+}

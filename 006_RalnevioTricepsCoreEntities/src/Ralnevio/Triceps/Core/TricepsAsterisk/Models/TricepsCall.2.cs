@@ -1,0 +1,25 @@
+using Newtonsoft.Json;
+using Ralnevio.Common.Logging;
+
+namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
+{
+  /// <summary>
+  /// Unknown is 0, the value of a call not yet classified.
+  /// </summary>
+  public enum TaCallType
+  {
+    Unknown = 0,
+    Incoming,
+    Outgoing,
+    Internal,
+    PickUp
+  }
+
+  public enum TaCallDirection
+  {
+    Unknown = 0,
+    Incoming,
+    Outgoing,
+    PickUp
+  }
+}

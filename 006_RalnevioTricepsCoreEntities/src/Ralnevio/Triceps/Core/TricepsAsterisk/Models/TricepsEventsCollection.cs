@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using Ralnevio.Common.Logging;
+
+namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
+{
+  /// <summary>
+  /// Telephone-exchange channel events read for a call.
+  /// </summary>
+  public enum TaEventState
+  {
+    NewChannel = 0,
+    Dial,
+    Bridge,
+    Hungup,
+    Ringing
+  }
+
+  public enum TaEventKind
+  {
+    Source = 0,
+    Dest,
+  }
+}

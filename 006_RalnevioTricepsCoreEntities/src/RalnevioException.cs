@@ -1,0 +1,22 @@
+using System;
+
+namespace Ralnevio.Triceps.Core.Entities
+{
+    using Database.CommonDB.Messages;
+
+    /// <summary>
+    /// Exception type for errors raised by this application.
+    /// </summary>
+    public class RalnevioException : Exception
+    {
+        public RalnevioException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        public RalnevioException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using System;
+using Ralnevio.Jacar.Entity;
+using Ralnevio.Jacar.Data.Mapping;
+using Ralnevio.Jacar.Expressions;
+
+namespace Ralnevio.Triceps.Core.Entities
+{
+	/// <summary>
+	/// Collection of any number of SaleReturnItem objects.
+	/// </summary>
+	public class SaleReturnItemCollection : EntityCollection
+	{
+		/// <summary>
+		/// Initializes a new empty instance of the SaleReturnItemCollection with given collection state.
+		/// </summary>
+		public SaleReturnItemCollection(CollectionState state) : base(state)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new empty instance of the SaleReturnItemCollection.
+		/// </summary>
+		public SaleReturnItemCollection()
+		{
+		}
+		
+		/// <summary>
+		/// Inserts an element into the list at the specified index.
+		/// </summary>
+		/// <param name="index">The zero-based index at which value should be inserted.</param>
+		/// <param name="value">The SaleReturnItem to insert. The value can be null.</param>
+		/// <exception cref="System.ArgumentOutOfRangeException">index is less than zero. -or- index is greater than Count.</exception>
+		public void Insert(int index, SaleReturnItem value)
+		{
+			// Goes through OnValidate, so only SaleReturnItem instances are accepted and null is
+			// rejected.
+			this.List.Insert(index, value);
+		}
+		
+		/// <summary>
+		/// Adds an item to the CollectionBase.
+		/// </summary>
+		/// <param name="value">The SaleReturnItem to add. The value can be null.</param>
+		/// <returns>The position into which the new element was inserted.</returns>
+		public int Add(SaleReturnItem value)
+		{
+			return this.List.Add(value);
+		}
+		
+		/// <summary>
+		/// Removes the first occurrence of a specific object from the CollectionBase.
+		/// </summary>
+		/// <param name="value">The SaleReturnItem to remove from the CollectionBase. The value can be null.</param>
+		public void Remove(SaleReturnItem value)
+		{
+			this.List.Remove(value);
+		}
+		
+		/// <summary>
+		/// Gets or sets the element at the index. This property is the indexer for a typical collection.
+		/// </summary>
+		/// <param name="index">The zero-based index of the element to get or set.</param>
+		public SaleReturnItem this[int index]
+		{
+			get
+			{
+				// OnValidate admits only SaleReturnItem, so the cast holds for items added here.
+				return (SaleReturnItem)this.List[index];
+			}
+			set
+			{
+				this.List[index] = value;
+			}
+		}
+		
+		/// <summary>
+		/// Returns the index of a specified item in the collection.
+		/// </summary>
+		/// <param name="value">The SaleReturnItem to locate in the CollectionBase.</param>
+		/// <returns></returns>
+		public int IndexOf(SaleReturnItem value)
+		{
+			return this.List.IndexOf(value);
+		}
+		
+		/// <summary>
+		/// Determines whether a SaleReturnItem exists in the CollectionBase.
+		/// </summary>
+		/// <param name="value">The SaleReturnItem value to locate in the CollectionBase.</param>
+		/// <returns></returns>
+		public bool Contains(SaleReturnItem value)
+		{
+			return this.List.Contains(value);
+		}
+
+        /// <summary>
+        /// Performs additional operation after successfull validation.
+        /// </summary>
+        /// <param name="value">Value being validated.</param>
+        protected override void OnValidate(object value)
+        {
+            // Base validation runs first, then anything that is not a SaleReturnItem, null
+            // included, throws ArgumentException.
+            base.OnValidate(value);
+            if (!(value is SaleReturnItem))
+                throw new ArgumentException("value should be ReturnItem for this collection", "value");
+        }
+	}
+}

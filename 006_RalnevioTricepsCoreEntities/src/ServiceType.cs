@@ -1,0 +1,22 @@
+using Ralnevio.Utils;
+using Ralnevio.Jacar.Entity;
+using Ralnevio.Triceps.Entities.Portable;
+using Ralnevio.Jacar.Data;
+using Ralnevio.Jacar.Data.Mapping;
+using Ralnevio.Jacar.Entity.Query;
+using Elvezo.ComponentModel;
+using Ralnevio.Jacar.Documents;
+
+namespace Ralnevio.Triceps.Core.Entities
+{
+    /// <summary>
+    /// Same names as AssignmentType, but with explicit values 0 to 3.
+    /// </summary>
+    public enum ServiceType
+    {
+        Usual = 0,
+        Regular = 1,
+        Warranty = 2,
+        Campaign = 3
+    }
+}

@@ -1,0 +1,9 @@
+using Ralnevio.Jacar.Windows;
+
+namespace Ralnevio.Jacar.Documents
+{
+  public interface IDocumentPanel : IPanel
+  {
+    IDocument Document { get; }
+  }
+}

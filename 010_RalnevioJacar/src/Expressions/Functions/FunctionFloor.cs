@@ -1,0 +1,59 @@
+using System;
+using System.ComponentModel;
+
+namespace Ralnevio.Jacar.Expressions.Functions {
+
+    /// <summary>
+    /// Класс предоставляет функциональность для поддержки выражений Floor().
+    /// Returns the largest integer less than or equal to the specified double-precision floating-point number.
+    /// </summary>
+    [Description("Системные")]
+    public class FunctionFloor : IExpressionFunction {
+
+        #region IExpressionFunction Members
+
+        /// <summary>
+        /// Возвращает тип результата выполнения функции.
+        /// </summary>
+        /// <returns>Тип результата выполнения функции.</returns>
+        public System.Type ReturnType {
+            get {
+                return typeof(Int32);
+            }
+        }
+
+        /// <summary>
+        /// Выполняет функцию и возвращает результат.
+        /// </summary>
+        /// <param name="entity">Контекст выполнения выражения.</param>
+        /// <param name="parameters">Параметры выполнения функции.</param>
+        /// <returns>Результат выполнения функции.</returns>
+        public object Execute(object entity, object hint, object[] parameters) {
+            // With no arguments the function floors the context object.
+            if (parameters.Length == 1)
+                return this.Calc(parameters[0]);
+            else if (parameters.Length == 0)
+                return this.Calc(entity);
+            return null;
+        }
+        #endregion
+
+        /// <summary>
+        /// Возвращает результат преобразования.
+        /// </summary>
+        /// <param name="entity">Входное значение.</param>
+        /// <returns>Результат преобразования.</returns>
+        private object Calc(object entity) {
+            // An Int32 passes through unchanged. A Double gives a Double, for example -2.5 gives
+            // -3.0. Other types give null.
+            if (entity is Int32)
+                return entity;
+            else if (entity is Double)
+                return Math.Floor((Double)entity);
+            else
+                return null;
+        }
+
+    }
+
+}

@@ -1,0 +1,17 @@
+namespace Ralnevio.Valvara.Configuration
+{
+	/// <summary>
+	/// Sentinel for a missing value, distinct from a stored null; compare by reference with Empty.
+	/// </summary>
+	public sealed class MissingValue
+	{
+		/// <summary>
+		/// Private constructor keeps Empty the only instance.
+		/// </summary>
+		private MissingValue()
+		{
+		}
+
+		public static MissingValue Empty = new MissingValue();
+	}
+}
