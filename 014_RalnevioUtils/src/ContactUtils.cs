@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Text;
 using Ralnevio.Models.UIModels;
 using System.Text.RegularExpressions;
-using Ralnevio.Common.RUSLogger;
 
 namespace Ralnevio.Utils
 {

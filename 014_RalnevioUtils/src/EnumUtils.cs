@@ -24,16 +24,14 @@ namespace Ralnevio.Utils
         {
             // Throws NullReferenceException when obj is null.
             var type = obj.GetType();
-            // obj is boxed, so == compares object references; two boxed copies of the same value
-            // never match here and the result is default(T).
-            return (from fieldInfo in type.GetFields() where fieldInfo.IsLiteral && fieldInfo.FieldType == type && obj == fieldInfo.GetValue(null) select fieldInfo.GetCustomAttributes(false).OfType<T>()).SelectMany(a => a).FirstOrDefault();
+            return (from fieldInfo in type.GetFields() where fieldInfo.IsLiteral && fieldInfo.FieldType == type && Equals(obj, fieldInfo.GetValue(null)) select fieldInfo.GetCustomAttributes(false).OfType<T>()).SelectMany(a => a).FirstOrDefault();
         }
 
         public static IEnumerable<T> CommonValuesX<T>(object obj)
         {
             var type = obj.GetType();
             return (from fieldInfo in type.GetFields()
-                    where fieldInfo.IsLiteral && fieldInfo.FieldType == type && obj == fieldInfo.GetValue(null)
+                    where fieldInfo.IsLiteral && fieldInfo.FieldType == type && Equals(obj, fieldInfo.GetValue(null))
                     select fieldInfo.GetCustomAttributes(false).OfType<T>()).SelectMany(a => a);
         }
 

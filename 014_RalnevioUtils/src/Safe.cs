@@ -1,5 +1,4 @@
 using System;
-using Ralnevio.Common.RUSLogger;
 
 namespace Ralnevio.Utils
 {

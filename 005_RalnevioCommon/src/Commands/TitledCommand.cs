@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Ralnevio.Utils.Common;
 
 namespace Ralnevio.Common.Commands
 {
@@ -93,7 +94,7 @@ namespace Ralnevio.Common.Commands
             // so listeners run after pending UI work and not synchronously.
             if (this._canExecuteChanged != null)
             {
-                ThreadOperations.RunInMainThread(() => this._canExecuteChanged(this, EventArgs.Empty), DispatcherPriority.SystemIdle);;
+                ThreadOperationsUtils.RunInMainThread(() => this._canExecuteChanged(this, EventArgs.Empty), DispatcherPriority.SystemIdle);;
             }
         }
         /// <inheritdoc />

@@ -43,6 +43,46 @@ namespace Ralnevio.Interfaces.TracerInterfaces
         /// <summary>
         /// Отладочные сообщения (предназначены для отображения только при отладке кода)
         /// </summary>
-		Debug
+		Debug,
+
+        /// <summary>
+        /// Сведения о вызывающем члене (имя свойства или метода)
+        /// </summary>
+		CallerPropertyInfo,
+
+        /// <summary>
+        /// Информационные события службы (запуск, остановка, команды)
+        /// </summary>
+		Information,
+
+        /// <summary>
+        /// Ход процесса (этапы и их итоги)
+        /// </summary>
+		Process,
+
+        /// <summary>
+        /// Управляющие действия процесса
+        /// </summary>
+		Management,
+
+        /// <summary>
+        /// Отдельные записи, обработанные процессом
+        /// </summary>
+		Entry,
+
+        /// <summary>
+        /// Подробные отладочные сообщения
+        /// </summary>
+		FineDebug,
+
+        /// <summary>
+        /// Подробные информационные события
+        /// </summary>
+		FullInfo,
+
+        /// <summary>
+        /// Успешное завершение операции
+        /// </summary>
+		Success
 	}
 }

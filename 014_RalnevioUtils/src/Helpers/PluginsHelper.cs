@@ -70,7 +70,7 @@ namespace Ralnevio.Utils.Helpers
                 // The Plugins folder is looked up next to the entry assembly, not in the working
                 // directory.
                 var path = new FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName;
-                var pluginsPath = path + "\\" + PluginsDirName;
+                var pluginsPath = Path.Combine(path, PluginsDirName);
                 // A missing folder returns null instead of the registry, even though the default
                 // implementations are already registered. Callers must handle both results.
                 if (!Directory.Exists(pluginsPath))

@@ -1,0 +1,7 @@
+using System;
+
+namespace Elvezo.Platform.Serial {
+	/// <summary>Arguments of the SerialErrorEventHandler event.</summary>
+	public class SerialErrorEventArgs : EventArgs {
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+
+namespace Ralnevio.Common.ExtensionMethods
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>
+        /// Runs the action for each item in order; a null sequence does nothing.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            if (items == null) return;
+            foreach (var item in items)
+                action(item);
+        }
+    }
+}
