@@ -18,7 +18,20 @@ namespace Ralnevio.Jacar
     /// <summary>
     /// The command failed to complete successfully.
     /// </summary>
-    Failed
+    Failed,
+    /// <summary>
+    /// Same as <see cref="Succeded"/>.
+    /// </summary>
+    Success = Succeded,
+    /// <summary>
+    /// Same as <see cref="Failed"/>.
+    /// </summary>
+    Error = Failed,
+    /// <summary>
+    /// The command cannot do its work with the configuration given; counts as <see cref="Failed"/>,
+    /// so the run stops before later stages.
+    /// </summary>
+    NotApplicable = Failed
   }
 
   /// <summary>

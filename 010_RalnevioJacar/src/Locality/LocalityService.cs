@@ -65,8 +65,8 @@ namespace Ralnevio.Jacar.Locality
                 ownerType = ownerType.BaseType;
             }
 
-            // If the first loop ran out of base types, ownerType is null here and this throws.
-            foreach (var type in ownerType.GetInterfaces())
+            // Interfaces of the owner's own type, including those its base types implement.
+            foreach (var type in owner.GetType().GetInterfaces())
             {
                 var localityType2 = _typeAssocitation[type] as Type;
                 if (localityType2 != null)

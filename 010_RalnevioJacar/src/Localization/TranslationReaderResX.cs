@@ -60,9 +60,8 @@ namespace Ralnevio.Jacar.Localization
             IDictionaryEnumerator enumerator = _reader.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                // Prefix test: "$.A" is found when only "$.AB" exists, so Contains can be true
-                // while Read returns null.
-                if(((string)enumerator.Key).StartsWith(key))
+                // Exact match, the same test as Read, so Read finds every key Contains reports.
+                if((string)enumerator.Key == key)
                 {
                     enumerator.Reset();
                     return true;

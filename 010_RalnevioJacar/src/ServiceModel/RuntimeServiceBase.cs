@@ -61,7 +61,7 @@ namespace Ralnevio.Jacar.ServiceModel
 			_parameters.Add(name, value);
 		}
 
-		public void Start(IProgress progress)
+		public void Start(IProgress progress = null)
 		{
 			// The flag is set after StartService, so a failed start leaves the service marked as
 			// not started.

@@ -128,21 +128,23 @@ namespace Ralnevio.Jacar.ServiceModel
 			// Save cache to stream or file
 			try
 			{
-				// With no file, the save is skipped and the last line of this method passes
-				// XmlConfigProvider a null path.
 				if (cacheFile != null)
+				{
 					cache.Save(cacheFile);
+					_cache = new XmlConfigProvider(cacheFile);
+					return;
+				}
 			}
 			catch (Exception)
 			{
-				MemoryStream ms = new MemoryStream();
-				cache.Save(ms);
-				ms.Position = 0;
-				_cache = new XmlConfigProvider(ms, true);
-				return;
 			}
 
-			_cache = new XmlConfigProvider(cacheFile);
+			// With no file, or a file that cannot be written, the provider reads the document
+			// from memory.
+			MemoryStream ms = new MemoryStream();
+			cache.Save(ms);
+			ms.Position = 0;
+			_cache = new XmlConfigProvider(ms, true);
 		}
 
 		private void AddService(XmlDocument doc, Type implementation, ServiceName name)

@@ -88,11 +88,17 @@ namespace Ralnevio.Jacar.Tracer
 		{
 			TracerEventArgs e = new TracerEventArgs(sender, kind, message);
 
-			// Only Info, Warning and Error also raise UserEvent. Debug raises no event, and a kind
-			// not listed here is neither logged nor raised.
+			// Only Info (with the service and process kinds routed to it), Warning and Error also
+			// raise UserEvent. Debug and the detail kinds routed to it raise no event, and None is
+			// neither logged nor raised.
 			switch (kind)
 			{
 				case TracerEventKind.Info:
+				case TracerEventKind.Information:
+				case TracerEventKind.Process:
+				case TracerEventKind.Management:
+				case TracerEventKind.FullInfo:
+				case TracerEventKind.Success:
 					_logger.Info(GetSender(sender) + " > " + message);
 					PrintDebug(sender, "Info", message);
 					OnInfoEvent(sender, e);
@@ -134,6 +140,9 @@ namespace Ralnevio.Jacar.Tracer
 					break;
 
 				case TracerEventKind.Debug:
+				case TracerEventKind.Entry:
+				case TracerEventKind.FineDebug:
+				case TracerEventKind.CallerPropertyInfo:
 					_logger.Debug(GetSender(sender) + " > " + message);
 					PrintDebug(sender, "Debug", message);
 					break;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Configuration;
 
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	public class AppConfigProvider : ReadOnlyConfigurationProviderBase, IConfigurationEnumerable
 	{

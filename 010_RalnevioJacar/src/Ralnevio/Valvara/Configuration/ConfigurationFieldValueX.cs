@@ -1,6 +1,6 @@
 using System;
 
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	/// <summary>
 	/// Attribute carrying one string value; the value is stored but never exposed by this class.

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using Ralnevio.Valvara.Windows;
+using Ralnevio.Jacar.Windows;
 
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	public sealed class ConfigurationService : IConfigurationService, IDisposable
 	{

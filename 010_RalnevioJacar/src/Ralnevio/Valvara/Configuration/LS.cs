@@ -1,6 +1,6 @@
 using System;
 
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	/// <summary>Strongly typed resource accessor.</summary>
 	sealed class LS

@@ -1,4 +1,4 @@
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	/// <summary>
 	/// Sentinel for a missing value, distinct from a stored null; compare by reference with Empty.

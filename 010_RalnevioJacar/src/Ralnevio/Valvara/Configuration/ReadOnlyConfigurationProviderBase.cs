@@ -1,4 +1,4 @@
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	using System;
 

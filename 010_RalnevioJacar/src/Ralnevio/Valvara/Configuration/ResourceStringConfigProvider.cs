@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Resources;
 using System.Threading;
 
-namespace Ralnevio.Valvara.Configuration
+namespace Ralnevio.Jacar.Configuration
 {
 	public class ResourceStringConfigProvider : ReadOnlyConfigurationProviderBase, IConfigurationEnumerable
 	{

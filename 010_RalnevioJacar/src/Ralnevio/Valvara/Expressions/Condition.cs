@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Ralnevio.Valvara.Expressions
+namespace Ralnevio.Jacar.Expressions
 {
     [Serializable()]
     public class Condition

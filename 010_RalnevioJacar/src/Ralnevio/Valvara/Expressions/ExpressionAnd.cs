@@ -1,8 +1,8 @@
 using System;
 using System.Xml.Serialization;
-using Evaluator=Ralnevio.Valvara.Expressions.Evaluator;
+using Evaluator=Ralnevio.Jacar.Expressions.Evaluator;
 
-namespace Ralnevio.Valvara.Expressions
+namespace Ralnevio.Jacar.Expressions
 {
     [Serializable()]
     public class ExpressionAnd : ExpressionBinary
@@ -22,7 +22,7 @@ namespace Ralnevio.Valvara.Expressions
         {
             // Both sides are always evaluated before Evaluator combines them, so the right side
             // runs, side effects included, even when the left side is false.
-            return Expression.Evaluator.Evaluate(Left.Evaluate(rootObject, hint), Right.Evaluate(rootObject, hint), Ralnevio.Valvara.Expressions.Evaluator.Operation.And);
+            return Expression.Evaluator.Evaluate(Left.Evaluate(rootObject, hint), Right.Evaluate(rootObject, hint), Ralnevio.Jacar.Expressions.Evaluator.Operation.And);
         }
 
         public override Expression CreateCopy()

@@ -1,4 +1,4 @@
-namespace Ralnevio.Valvara.Localization
+namespace Ralnevio.Jacar.Localization
 {
 	public class BlockEnumFieldCollection : BlockCollectionBase
 	{

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System;
-using Ralnevio.Valvara.ServiceModel;
+using Ralnevio.Jacar.ServiceModel;
 using Ralnevio.Interfaces.TracerInterfaces;
 using Elvezo.ComponentModel;
 using System.Collections.Concurrent;
 
-namespace Ralnevio.Valvara.Tracer
+namespace Ralnevio.Jacar.Tracer
 {
     /// <summary>
     /// Writes tracer journal and user events to per-thread log files; requires the tracer service

@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Ralnevio.Valvara.Configuration;
+using Ralnevio.Jacar.Configuration;
 using Elvezo.Windows.Forms;
 using Elvezo.Platform.Windows;
 
-namespace Ralnevio.Valvara.Windows
+namespace Ralnevio.Jacar.Windows
 {
 	/// <summary>
 	/// Static helpers that persist and restore form placement, monitor, layout zones and grid

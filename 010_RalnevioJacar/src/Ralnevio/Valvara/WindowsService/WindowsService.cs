@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.ServiceProcess;
 
-namespace Ralnevio.Valvara.WindowsService
+namespace Ralnevio.Jacar.WindowsService
 {
     /// <summary>
     /// Adapter that forwards every Service Control Manager callback to the owning application,

@@ -5,7 +5,7 @@ using System.ServiceProcess;
 using System.Threading;
 using Ralnevio.Interfaces.TracerInterfaces;
 
-namespace Ralnevio.Valvara.WindowsService
+namespace Ralnevio.Jacar.WindowsService
 {
     /// <summary>
     /// Base for applications hosted as a Windows service; the stage sequence comes from

@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using System.ServiceProcess;
 using Microsoft.Win32;
 
-namespace Ralnevio.Valvara.WindowsService
+namespace Ralnevio.Jacar.WindowsService
 {
     /// <summary>
     /// Installs the service as NetworkService with automatic start and writes a description to its
