@@ -248,7 +248,7 @@ namespace Elvezo
 
         public override int GetHashCode()
         {
-            return (int)(base.GetHashCode() ^ _hours + _minutes & _seconds);
+            return (int)(_hours + _minutes & _seconds);
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace Elvezo
                     return len > 2 ? new TimeValue(long.Parse(val.Substring(0, len - 2)), byte.Parse(val.Substring(len - 2)), 0) : new TimeValue(0, byte.Parse(val), 0);
                 }
                 else
-                    return FromHours(double.Parse(val));
+                    return FromHours(double.Parse(val, culture));
             }
             // The input is just the separator, so it is treated as Zero.
             if (len == 1) return Zero;

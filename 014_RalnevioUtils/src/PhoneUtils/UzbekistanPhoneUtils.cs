@@ -19,7 +19,7 @@ namespace Ralnevio.Utils.PhoneUtils
                 break;
             }
 
-            return phoneNew.StartsWith(StaticAbcCode) ? true : false;
+            return phoneNew.TrimStart('+').StartsWith(StaticAbcCode) ? true : false;
         }
 
         public string CountryCode() => "UZB";

@@ -168,6 +168,7 @@ namespace Elvezo.Serialization.Xml
 							attribute.Value = _idGenerator.GetId(
 								value, out bool firstTime).ToString();
 							node.Attributes.Append(attribute);
+							parent.AppendChild(node);
 						}
 					}
 				}
