@@ -702,7 +702,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 		{
 			// This forces every message to the first event kind whatever the caller passed.
 			isInfoKind = true;		// Отладочное
-			_tracer.Trace(this, isInfoKind ? TracerEventKind.One : TracerEventKind.Seven, message);
+			_tracer.Trace(this, isInfoKind ? TracerEventKind.Info : TracerEventKind.Debug, message);
 		}
 	}
 }
