@@ -183,7 +183,7 @@ namespace Foundation.Tests
             Assert.Equal(2, c.BinarySearch("c", Comparer.Default));
         }
 
-        // ---- BindingSortCollection ----
+        // ---- BindingCollection ----
 
         private class Item : IBindingObject
         {
@@ -192,14 +192,14 @@ namespace Foundation.Tests
             public event PropertyChangedEventHandler PropertyChanged;
         }
 
-        private class Items : BindingSortCollection
+        private class Items : BindingCollection
         {
             public Items(params Item[] items) { foreach (var i in items) ((IList)this).Add(i); }
             public Item this[int i] => (Item)((IList)this)[i];
         }
 
         [Fact]
-        public void BindingSortCollection_ForwardsItemPropertyChangedUntilRemoved()
+        public void BindingCollection_ForwardsItemPropertyChangedUntilRemoved()
         {
             Item a = new Item { Name = "a" }, b = new Item { Name = "b" };
             var list = new Items(a, b);
@@ -217,7 +217,7 @@ namespace Foundation.Tests
         }
 
         [Fact]
-        public void BindingSortCollection_ApplySortOrdersView()
+        public void BindingCollection_ApplySortOrdersView()
         {
             Item c = new Item { Name = "c" }, a = new Item { Name = "a" }, b = new Item { Name = "b" };
             var list = new Items(c, a, b);

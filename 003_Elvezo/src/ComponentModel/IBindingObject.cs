@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace Elvezo.ComponentModel {
     /// <summary>
-    /// Item whose property changes are forwarded as ItemChanged by BindingSortCollection.
+    /// Item whose property changes are forwarded as ItemChanged by BindingCollection.
     /// </summary>
     public interface IBindingObject {
         #region Events

@@ -277,11 +277,11 @@ namespace Ralnevio.Jacar.Expressions
         }
 
         /// <summary>
-        /// The argument is ignored; this always parses an empty string.
+        /// Parses an expression text given as Base64 of its UTF-8 bytes.
         /// </summary>
         public static Expression ParseFromUTF64(string expressionUTF64)
         {
-            string Base64Code = "";
+            string Base64Code = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(expressionUTF64));
 
             return Parse(Base64Code);
         }

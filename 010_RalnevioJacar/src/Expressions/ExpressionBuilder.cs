@@ -128,7 +128,7 @@ namespace Ralnevio.Jacar.Expressions
         {
             switch (op)
             {
-                case TernaryOperator.IfThenElse:
+                case TernaryOperator.Conditional:
                     return new ExpressionConditional((Expression)operand1, (Expression)operand2, (Expression)operand3);
             }
 

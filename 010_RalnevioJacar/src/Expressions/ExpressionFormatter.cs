@@ -118,18 +118,18 @@ namespace Ralnevio.Jacar.Expressions
             if (type == typeof (DateTime))
             {
                 DateTime d = (DateTime) value;
-                // Any nonzero time of day, even seconds only, selects the form with hours and
-                // minutes. An exact midnight gives the date-only form.
+                // Any nonzero time of day, even seconds only, selects the form with hours (24-hour
+                // clock) and minutes. An exact midnight gives the date-only form.
                 if (d.TimeOfDay.TotalSeconds > 0)
-                    return d.ToString("#yyyy.MM.dd hh:mm#");
+                    return d.ToString("#yyyy.MM.dd HH:mm#");
                 return d.ToString("#yyyy.MM.dd#");
             }
             if (type == typeof (TimeSpan))
             {
                 TimeSpan s = (TimeSpan) value;
-                // Seconds and smaller units are dropped. For example, 1 day 2 h 30 min 15 s
-                // renders as "^1.2.30^".
-                return string.Format("^{0}.{1}.{2}^", s.Days, s.Hours, s.Minutes);
+                // Written as hours:minutes:seconds, the order the tokenizer reads; days count as
+                // hours. For example, 1 day 2 h 30 min 15 s renders as "^26:30:15^".
+                return string.Format("^{0}:{1}:{2}^", (int) s.TotalHours, s.Minutes, s.Seconds);
             }
             if (type == typeof (bool))
                 return ((bool) value) ? "true" : "false";

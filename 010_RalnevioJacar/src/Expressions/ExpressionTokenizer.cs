@@ -289,11 +289,9 @@ namespace Ralnevio.Jacar.Expressions {
             bool isInteger = true;
             // At most one decimal point is allowed. A second one yields ERROR.
             while(isDigit(ch) || ch == decimalSeparator[0] || ch == '.' || ch == '+' || ch == '-') {
-                if(ch == '+' || ch == '-')
-                    if(signed) {
-                        _token = ParseToken.ERROR;
-                        return _token;
-                    }
+                // A '+' or '-' after the first char ends the number, so 12-3 reads 12, MINUS, 3.
+                if((ch == '+' || ch == '-') && signed)
+                    break;
                 signed = true;
                 if(ch == decimalSeparator[0] || ch == '.') {
                     if(fractions) {
@@ -455,7 +453,7 @@ namespace Ralnevio.Jacar.Expressions {
             if(marker.Count > 2)
                 Second = (int) marker[2];
             try {
-                _tokenValue = new TimeSpan(Hour, Minute, Second, 0);
+                _tokenValue = new TimeSpan(Hour, Minute, Second);
             }
             catch (ArgumentOutOfRangeException) {
                 // An out-of-range span consumes the closing '^' and returns NONE.

@@ -34,8 +34,8 @@ namespace Ralnevio.Jacar.Expressions.Evaluator
         }
         
         /// <summary>
-        /// Null operands short-circuit. A comparison is true only when both are null; every other
-        /// operation yields null.
+        /// Null operands short-circuit. A comparison orders null before any value (0 when both are
+        /// null); every other operation yields null.
         /// </summary>
         public object Evaluate(object leftOperand, object rightOperand, Operation operation)
         {
@@ -48,7 +48,7 @@ namespace Ralnevio.Jacar.Expressions.Evaluator
             if (leftOperand == null || rightOperand == null)
             {
                 if (operation == Operation.Compare)
-                    return (leftOperand == null) && (rightOperand == null);
+                    return (leftOperand == null ? 0 : 1) - (rightOperand == null ? 0 : 1);
                 else
                     return null;
             }

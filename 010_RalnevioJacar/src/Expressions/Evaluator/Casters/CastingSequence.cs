@@ -52,7 +52,7 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Casters
 		/// This stores the caller's array directly, so later changes to that array affect Cast but
 		/// not the precomputed cost or types.
 		/// </summary>
-		public CastingSequence(AbstractCaster[] casters)
+		public CastingSequence(params AbstractCaster[] casters)
 		{
 			if (casters == null) 
 				throw new ArgumentNullException("casters", "casters can't be null");

@@ -28,13 +28,13 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// <param name="leftType">Unused for this type.</param>
 		/// <param name="rightType">Unused for this type.</param>
 		/// <param name="operation">Operation. Must be <see cref="Operation.Compare"/>. Else an exception will be thrown.</param>
-		/// <returns>Bool.</returns>
+		/// <returns>Int.</returns>
 		public override Type GetResultType(Type leftType, Type rightType, Operation operation)
 		{
 			// Any operation other than Compare is rejected here.
 			switch (operation) {
 				case Operation.Compare:
-					return typeof (bool);
+					return typeof (int);
 			}
 			// An unsupported operation throws NotSupportedException instead of returning a type.
 			throw new NotSupportedException("operation " + operation.ToString() + " not supported");
@@ -50,11 +50,10 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// </summary>
 		/// <param name="leftOperand">The left Guid.</param>
 		/// <param name="rightOperand">The right Guid.</param>
-		/// <returns>True if two Guids are equal.</returns>
+		/// <returns>-1, 0 or 1 in the order of Guid.CompareTo.</returns>
 		protected override object Compare(object leftOperand, object rightOperand)
 		{
-			// The result is a boxed bool for equality only. There is no ordering of Guids.
-			return (Guid)leftOperand == (Guid)rightOperand;
+			return Math.Sign(((Guid)leftOperand).CompareTo((Guid)rightOperand));
 		}
 		#endregion
 	}

@@ -10,7 +10,7 @@ namespace Elvezo.ComponentModel
 	/// order of a separate index table without reordering the inner list.
 	/// </summary>
 	[Serializable]
-	public class BindingSortCollection : IBindingList, IDeserializationCallback {
+	public class BindingCollection : IBindingList, IDeserializationCallback {
 		IList   _list;
 
 		// Sorting fields
@@ -23,12 +23,12 @@ namespace Elvezo.ComponentModel
 		[NonSerialized] ListSortDirection 	_sortDirection = ListSortDirection.Ascending;
 
 		#region Constructors
-		protected BindingSortCollection() { 
+		protected BindingCollection() { 
 			_list = new ArrayList();
 			InitializeInnerList();
 		}
 
-		protected BindingSortCollection(IList baseList) { 
+		protected BindingCollection(IList baseList) { 
 			_list = baseList;
 			InitializeInnerList();
 		}
@@ -440,7 +440,7 @@ namespace Elvezo.ComponentModel
 			private readonly PropertyDescriptor _property;
 			private readonly ListSortDirection _direction;
 
-			public PropertySorter(BindingSortCollection bindingCollection, PropertyDescriptor property, ListSortDirection direction)
+			public PropertySorter(BindingCollection bindingCollection, PropertyDescriptor property, ListSortDirection direction)
 			{
 				_bindingCollection = bindingCollection.InnerList;
 				_property = property;
