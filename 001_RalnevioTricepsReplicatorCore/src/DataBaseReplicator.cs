@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
 using Ralnevio.Triceps.Core.Entities;
-using Ralnevio.Jacar.Application;
+using static Ralnevio.Jacar.Application;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Tracer;
