@@ -1,4 +1,3 @@
-using Elvezo.ComponentModel.PropertyBag;
 using Ralnevio.Interfaces.DbInterfaces;
 using Ralnevio.Interfaces.TracerInterfaces;
 

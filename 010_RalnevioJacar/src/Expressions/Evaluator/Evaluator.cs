@@ -59,6 +59,12 @@ namespace Ralnevio.Jacar.Expressions.Evaluator
                 return leftOperand;
             if (rightOperand is ErrorObject)
                 return rightOperand;
+
+            // Entities are compared by their identity.
+            if (leftOperand is Ralnevio.Jacar.Entity.IEntity)
+                leftOperand = ((Ralnevio.Jacar.Entity.IEntity)leftOperand).ID;
+            if (rightOperand is Ralnevio.Jacar.Entity.IEntity)
+                rightOperand = ((Ralnevio.Jacar.Entity.IEntity)rightOperand).ID;
                                     
             Prepare( leftOperand.GetType(), rightOperand.GetType(), operation,
                         out leftSeq, out rightSeq, out evaluator, out error);

@@ -112,6 +112,7 @@ namespace Ralnevio.Jacar.Expressions.Evaluator
             RegisterEvaluator(new LongEvaluator());
             RegisterEvaluator(new BoolEvaluator());
  			RegisterEvaluator(new GuidEvaluator());
+            RegisterEvaluator(new EntityIDEvaluator());
         
      }
      
