@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Reporting;
 using Ralnevio.Triceps.Core.Properties;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -1,11 +1,8 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Triceps.Core.Resources;
 using System.ComponentModel;
-using Elvezo.Utilities;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Process;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -1,12 +1,9 @@
 using System;
-using Ralnevio.Jacar.Catalogs;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Documents;
 using Ralnevio.Jacar.Data;
 using System.ComponentModel;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Utils.Times;
-using Ralnevio.Jacar.Reports;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

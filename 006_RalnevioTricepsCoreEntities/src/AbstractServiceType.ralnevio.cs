@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using Ralnevio.Utils;
 using Ralnevio.Jacar;
 using Elvezo.Collections;
-using Elvezo.System;
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Jacar.Entity;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Text;
 using System.ComponentModel;
 
-using Ralnevio.Jacar.Core;
-using Ralnevio.Jacar.Query;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
 
@@ -73,7 +71,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Владелец адреса
 		/// </summary>
-		[MapIgnore, EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All),
+		[MapIgnore, EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All),
     EntityPropertyReplication(ReplicationDirection.None)]
     public Agent Agent 
 		{
@@ -178,7 +176,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Страна
 		/// </summary> 
-		[EntityPropertyVisibility(PropertyVisibility.All), EntityPropertyDefault]
+		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.All), EntityPropertyDefault]
 		public string Country 
 		{
 			get 
@@ -200,7 +198,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Регион.
 		/// </summary> 
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Region 
 		{
 			get 
@@ -222,7 +220,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Город.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string City 
 		{
 			get 
@@ -243,7 +241,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary> 
 		/// Почтовый индекс
 		/// </summary> 
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Index
 		{
 			get 
@@ -265,7 +263,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Район.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Zone 
 		{
 			get 
@@ -287,7 +285,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Улица.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Street 
 		{
 			get 
@@ -309,7 +307,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Номер дома.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string House 
 		{
 			get 
@@ -331,7 +329,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Номер корпуса.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Hull 
 		{
 			get 
@@ -353,7 +351,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// Номер квартиры.
 		/// </summary>
 		/// <remarks>Ненормированное поле.</remarks>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Appartment 
 		{
 			get 
@@ -374,7 +372,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Доп. информация.
 		/// </summary>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Additional 
 		{
 			get 
@@ -395,7 +393,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Тип адреса.
 		/// </summary>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All)]
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Type 
 		{
 			get 
@@ -416,7 +414,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Полный адрес.
 		/// </summary>
-		[MapIgnore, EntityPropertyVisibility(PropertyVisibility.All), EntityDispositionSkip,
+		[MapIgnore, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All), EntityDispositionSkip,
     EntityPropertyReplication(ReplicationDirection.None)]
 		public string FullName 
 		{

@@ -1,6 +1,5 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.MultiDataBase;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

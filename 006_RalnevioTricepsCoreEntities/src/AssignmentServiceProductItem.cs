@@ -7,7 +7,6 @@ using Ralnevio.Jacar.Expressions;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Triceps.Core.DBHelpers;
-using Ralnevio.Triceps.Core.DataBaseContexts;
 
 namespace Ralnevio.Triceps.Core.Entities {
 	/// <summary>

@@ -2,7 +2,6 @@ using System;
 
 using Elvezo.Collections;
 
-using Ralnevio.Jacar.Security;
 using Ralnevio.Jacar.Entity;
 
 #pragma warning disable 1591

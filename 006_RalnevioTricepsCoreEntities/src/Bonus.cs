@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Configuration;
-using Ralnevio.Jacar.Security;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Attributes;
-using Ralnevio.Jacar.Search;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 
@@ -18,7 +15,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// is held as both an object and an ID, and either one may be set first.
     /// </summary>
     [EntityCollection(typeof(BonusCollection))]
-    [EntityReplication(Way.ConnectLAN)]
+    [EntityReplication(100)]
     public class Bonus : EntityWorkflowBase, IBalanceAffection
     {
         private TricepsEntityBase _referenceIn;

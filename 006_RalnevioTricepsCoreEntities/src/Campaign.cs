@@ -3,10 +3,6 @@ using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Elvezo.Attributes;
-using Ralnevio.Elvezo.Attributes.Express;
-using Ralnevio.Elvezo.Domain;
-using Ralnevio.Elvezo.Entities;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

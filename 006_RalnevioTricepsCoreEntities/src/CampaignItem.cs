@@ -1,7 +1,6 @@
 using System;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Triceps.Utils;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Ralnevio.Jacar.Catalogs;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Utils.Reflection;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Documents;

@@ -1,6 +1,5 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.MultiDataBase;
 using System.Runtime.Serialization;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -1,9 +1,6 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Ralnevio.Utils.Collections;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Validation;
-using Ralnevio.Jacar.Query;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Db;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 

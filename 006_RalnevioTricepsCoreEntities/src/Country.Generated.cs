@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Security;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Triceps.Core.Entities;

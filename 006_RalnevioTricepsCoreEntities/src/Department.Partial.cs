@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Exceptions;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -3,8 +3,6 @@ using System.Xml.Serialization;
 using Ralnevio.Utils;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Attribute;
-using Ralnevio.Jacar.Util;
 
 
 namespace Ralnevio.Triceps.Core.Entities

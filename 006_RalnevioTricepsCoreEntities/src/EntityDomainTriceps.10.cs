@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Sources;
 using Ralnevio.Jacar.Expressions;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -5,11 +5,7 @@ using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Utils;
-using Ralnevio.Utils.Threading;
-using Ralnevio.Triceps.Core.Carcass;
 using Ralnevio.Triceps.Core.Entities;
-using Ralnevio.Triceps.Core.Entities.Process;
-using Ralnevio.Triceps.Core.Entities.Processing;
 using Ralnevio.Triceps.Core.Entities.Configuration;
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -34,7 +30,7 @@ namespace Ralnevio.Triceps.Core.Entities
 
             // Document markers are matched through Marker and every other marker type through
             // InvoiceMarker.
-            Condition condition = new Condition(marker.Type == ProductOrderSupplyMarkerType.Document ? condDocMarker : condInvMarker);
+            Condition condition = new Condition(marker.Type == ProductOrderSupplyMarkerType.Supply ? condDocMarker : condInvMarker);
             condition.SetParameterValue("marker", marker);
 
             return (ProductOrderSupplierSequenceCollection) List(typeof(ProductOrderSupplierSequence), "Condition", condition);
@@ -60,7 +56,7 @@ namespace Ralnevio.Triceps.Core.Entities
             // Invoice markers.
             condition.SetParameterValue("Type", (сhangeType == ProductOrderSupplierChangeType.CreateSupplyMarker ||
                 сhangeType == ProductOrderSupplierChangeType.ChangeSupplyMarker)
-                ? ProductOrderSupplyMarkerType.Document
+                ? ProductOrderSupplyMarkerType.Supply
                 : ProductOrderSupplyMarkerType.Invoice);
 
             return (ProductOrderSupplyMarkerCollection) List(typeof(ProductOrderSupplyMarker), "Condition", condition);

@@ -1,14 +1,11 @@
 using System.Collections;
 
 using Ralnevio.Utils;
-using Ralnevio.Utils.Message;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Expression;
 
 using Ralnevio.Triceps.Core.Entities.Configuration;
-using Ralnevio.Triceps.Core.Entities.Support;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

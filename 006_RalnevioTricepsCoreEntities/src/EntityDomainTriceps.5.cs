@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Elvezo.Collections;
-using Ralnevio.Jacar.Adapters.Rdbms;
-using Ralnevio.Jacar.Adapters.XmlFile;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Triceps.Core.Expressions;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

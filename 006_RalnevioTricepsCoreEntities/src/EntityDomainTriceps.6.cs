@@ -3,8 +3,6 @@ using System.Text;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Triceps.Core.Entities;
-using Ralnevio.Triceps.Core.Entities.Json;
-using Ralnevio.Triceps.Core.Entities.Reports;
 using Elvezo.Collections;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -1,7 +1,6 @@
 using System;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
-using Elvezo.Data;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -92,6 +91,10 @@ namespace Ralnevio.Triceps.Core.Entities
             return (ProductCodeCollection)List(typeof(ProductCode), "Condition", new Condition(condition));
         }
 		
+		public Contact GetContact(EntityID id){
+			return (Contact) Load(typeof(Contact), id);
+		}
+		
 		public ContactCollection ListContacts(){
 			return (ContactCollection) List(typeof(Contact));
 		}
@@ -114,7 +117,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		}
 		
 		public BankAccountCollection ListBankAccounts(Agent agent){
-			Expression condition = Expression.Equal(Expression.Property("agent"),Expression.Constant(agent));
+			Expression condition = Expression.Equal(Expression.Property("Agent"),Expression.Constant(agent));
 			return(BankAccountCollection)List(typeof(BankAccount),"Condition",new Condition(condition));
 		}
 		
@@ -276,6 +279,10 @@ namespace Ralnevio.Triceps.Core.Entities
 		
 		
 		#region Barcode
+		
+		public Barcode GetBarcode(EntityID id) {
+			return (Barcode) Load(typeof(Barcode), id);
+		}
 		
 		public BarcodeCollection ListBarcodes() {
 			return (BarcodeCollection) List(typeof(Barcode));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Interface;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -60,6 +59,11 @@ namespace Ralnevio.Triceps.Core.Entities
 		public Service GetService(EntityID id)
 		{
 			return (Service)Load(typeof(Service), id);
+		}
+
+		public ServiceCollection ListServices()
+		{
+			return (ServiceCollection)List(typeof(Service));
 		}
 
 		public ServiceCollection ListServicesByName(String name)

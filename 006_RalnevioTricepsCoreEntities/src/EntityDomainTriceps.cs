@@ -1,16 +1,8 @@
 using System;
-using Ralnevio.Jacar.BizEntities;
-using Ralnevio.Jacar.Filtering;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.SqlBuild;
-using Ralnevio.Utils.BizUtils;
-using Ralnevio.Triceps.Core.BizEntities;
-using Ralnevio.Core;
 using System.Collections;
-using Ralnevio.Utils.RenderTools;
-using Ralnevio.Jacar.Data.SqlBuild.SelectFrom;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

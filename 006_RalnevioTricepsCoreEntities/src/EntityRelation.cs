@@ -1,7 +1,6 @@
 using System;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Interface;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Utils;
 

@@ -11,7 +11,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [EntityNonParameter()]
     [EntityCollection(typeof(ExecutionRequestCollection))]
-    [EntityReplication(Jacar.Data.Replication.ReplicationType.ReplicableExport, SequenceLimit = 2000)]
+    [EntityReplication(2000)]
     public class ExecutionRequest : EntityWorkflowBase
     {
         private string _comment;

@@ -15,7 +15,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		[EntitySkipRefresh]
 		[Ralnevio.Jacar.Entity.EntityCollection(typeof(ExportTemplateHistoryCollection))]
 		[Ralnevio.Jacar.Entity.EntityNonParameter]
-		public class ExportTemplateHistory : Ralnevio.Jacar.Entity.EntitySecureBase
+		public class ExportTemplateHistory : EntitySecureBase
 		{
 			private Ralnevio.Triceps.Core.Entities.ExportTemplate	_exportTemplate;
 			private string	_template;

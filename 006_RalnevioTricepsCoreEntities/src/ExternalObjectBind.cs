@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Entity.Resources;
 using System.Xml.Serialization;
 using Ralnevio.Jacar.Data.Mapping;
 
@@ -14,7 +13,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [EntityNonParameter,
      EntityDispositionSoftDelete,
-     EntityReplication(Jacar.Data.Replication.ReplicationType.ReplicableImport),
+     EntityReplication(1000),
      EntityCollection(typeof(ExternalObjectBindCollection))]
     public class ExternalObjectBind : EntitySecureBase
     {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
+using Ralnevio.Jacar.Data.Mapping;
 using System.Data;
 
 namespace Ralnevio.Triceps.Core.Entities

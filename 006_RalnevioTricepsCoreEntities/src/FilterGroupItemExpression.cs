@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Resources;
-using Ralnevio.Jacar.Entity.MultiDataBase;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities

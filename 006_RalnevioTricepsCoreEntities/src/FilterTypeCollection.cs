@@ -3,8 +3,6 @@ using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
 using System.Reflection.Emit;
-using Ralnevio.Triceps.Core.Entities.Process;
-using Ralnevio.Triceps.Core.Entities.Processing;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -28,7 +28,7 @@ namespace Ralnevio.Triceps.Core.Entities
         {
         }
 
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public DateTime From
         {
             get { return _from; }
@@ -41,7 +41,7 @@ namespace Ralnevio.Triceps.Core.Entities
             }
         }
 
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public DateTime To
         {
             get { return _to; }
@@ -53,7 +53,7 @@ namespace Ralnevio.Triceps.Core.Entities
                 OnPropertyChanged(new PropertyChangedEventArgs("To"));
             }
         }
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public bool Active
         {
             get { return _active; }
@@ -66,7 +66,7 @@ namespace Ralnevio.Triceps.Core.Entities
             }
         }
         
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public string Name
         {
             get { return _name; }
@@ -83,7 +83,7 @@ namespace Ralnevio.Triceps.Core.Entities
         /// Comment is limited to 4000 characters in storage.
         /// </summary>
         [EntityDispositionLength(4000)]
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public string Comment
         {
             get { return _comment; }
@@ -96,7 +96,7 @@ namespace Ralnevio.Triceps.Core.Entities
             }
         }
 
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public string Explanation
         {
             get { return _explanation; }
@@ -112,7 +112,7 @@ namespace Ralnevio.Triceps.Core.Entities
         /// <summary>
         /// Items is not a mapped column. It is filled only by the getter below.
         /// </summary>
-        [EntityPropertyVisibility(PropertyVisibility.Default)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.Default)]
         [MapCollection]
         [MapIgnore]
         [EntityDispositionSkip]

@@ -27,7 +27,7 @@ namespace Ralnevio.Triceps.Core.Entities
 
         [MapIgnore]
         [EntityDispositionNull(false)]
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public ContractType ContractType
         {
             get
@@ -79,7 +79,7 @@ namespace Ralnevio.Triceps.Core.Entities
         [MapIgnore]
         [EntityDispositionNull(false)]
         [EntityPropertyReplication(ReplicationDirection.None)]
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public ForceMajeur ForceMajeur
         {
             get
@@ -128,7 +128,7 @@ namespace Ralnevio.Triceps.Core.Entities
         private bool _useForceMajeurDays = false;
 
         [EntityDispositionDefault("0")]
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public bool UseForceMajeurDays
         {
             get { return _useForceMajeurDays; }
@@ -145,7 +145,7 @@ namespace Ralnevio.Triceps.Core.Entities
         private int _forceMajeurDays;
 
         [EntityDispositionDefault("0")]
-        [EntityPropertyVisibility(PropertyStyle + PropertyVisibilityStyle.ViewUser + PropertyVisibilityStyle.Update)]
+        [EntityPropertyVisibility(EntityPropertyVisibilityStyle.View | EntityPropertyVisibilityStyle.Update)]
         public int ForceMajeurDays
         {
             get { return _forceMajeurDays; }

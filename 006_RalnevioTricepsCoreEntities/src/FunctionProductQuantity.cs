@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Utils;
 using Ralnevio.Triceps.Core.Properties;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -2,7 +2,6 @@ using Ralnevio.Jacar.Entity;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
-    using Triceps.Entities.Balance;
 
     /// <summary>
     /// Implementers report which balance they affect, and the setter allows that balance to be

@@ -1,5 +1,4 @@
 using System;
-using Ralnevio.Triceps.Entities.Portable;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;

@@ -3,7 +3,6 @@ namespace Ralnevio.Triceps.Core.Entities
 	using System;
 	using System.ComponentModel;
 	using Ralnevio.Jacar.Entity;
-	using Ralnevio.Jacar.Session;
 	using Ralnevio.Jacar.Data.Mapping;
 
 	[EntityReplication(200)]

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Utils.Collections;
-using Ralnevio.Utils.Masks;
 
 
 namespace Ralnevio.Triceps.Core.Entities

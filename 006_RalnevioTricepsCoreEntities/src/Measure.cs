@@ -7,7 +7,7 @@ namespace Ralnevio.Triceps.Core.Entities {
     [EntityDescription("Административные")]
     [EntityDefaultProperty("Name")]
     [DataContract]
-    [EntityReplication(EntityReplication.ByLink)]
+    [EntityReplication(1)]
     [EntityHiddenType(typeof(Measure.MeasureND))]
     public class Measure : EntityAuditedBase {
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
+using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Expressions;
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -15,7 +16,7 @@ namespace Ralnevio.Triceps.Core.Entities
     [EntityDictionary("Мастер")]
     [EntityDescription("СТО")]
     [EntityJournal()]
-    [EntityReplication(ReplicationType.Mechanic)]
+    [EntityReplication(55)]
 
     public class Mechanic : AbstractAgentDictionaryValue
     {

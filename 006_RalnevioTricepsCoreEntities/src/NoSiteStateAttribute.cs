@@ -1,4 +1,3 @@
-using Ralnevio.Utils.Diagnostics;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Ralnevio.Jacar.Data.Database;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Utils;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Common;
-using Ralnevio.Jacar.Data.Query;
-using Ralnevio.Jacar.Data.Expressions;
 namespace Ralnevio.Triceps.Core.Entities {
 	/// <summary>
 	/// Typed collection of PaymentCategory built on TricepsEntityCollection.

@@ -4,7 +4,6 @@ namespace Ralnevio.Triceps.Core.Entities {
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using Jacar.Entity;
-    using Jacar.Interface;
 
     #endregion
 

@@ -2,10 +2,7 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Objects;
-using Ralnevio.Jacar.Validate;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Criteria;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities

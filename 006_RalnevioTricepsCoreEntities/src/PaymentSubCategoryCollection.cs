@@ -1,6 +1,5 @@
 using Ralnevio.Jacar.Entity;
 using System;
-using Ralnevio.Utilities;
 
 namespace Ralnevio.Triceps.Core.Entities {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Triceps.Utils;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

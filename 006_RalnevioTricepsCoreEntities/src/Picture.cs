@@ -14,7 +14,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		[Ralnevio.Jacar.Entity.EntityDefaultProperty("Name")]
 		[Ralnevio.Jacar.Entity.EntityJournal(false)]
 		[Ralnevio.Jacar.Entity.EntityReplication(1000)]
-		public class Picture : Ralnevio.Jacar.Entity.EntitySecureBase
+		public class Picture : EntitySecureBase
 		{
 			/// <summary>
 			/// The loaded reference object wins over the stored ID: when set, ReferenceID reads its

@@ -5,7 +5,6 @@ namespace Ralnevio.Triceps.Core.Entities
     using System;
     using System.Collections.Generic;
     using Ralnevio.Jacar.Entity;
-    using Ralnevio.Triceps.Runtime.Service;
     using Ralnevio.Jacar.Expressions;
     using Ralnevio.Jacar.Data.Mapping;
 

@@ -11,7 +11,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// product rebuilds its plural-product list when this group is reloaded or committed.
     /// </summary>
     [EntityCollection(typeof(PluralProductCollection))]
-    [EntityReplication(ReplicationPriority.Inherited)]
+    [EntityReplication(7)]
     [EntityDefaultProperty("FullName")]
 
     public class PluralProduct : EntityAuditedBase

@@ -1,11 +1,8 @@
 using System.ComponentModel;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Helpers;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Exceptions;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Entity.Exceptions;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -17,7 +14,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [
     EntityDefaultProperty("Product")
-    ,EntityReplication(ReplicationDirection.PowerBypassAndConstraints)
+    ,EntityReplication(400)
     ,EntityNonParameter
     ,EntityCollection(typeof(PluralProductItemCollection))
     ,EntitySkipRefresh

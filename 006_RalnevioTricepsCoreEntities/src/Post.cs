@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
+using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -9,7 +10,7 @@ namespace Ralnevio.Triceps.Core.Entities
 	/// </summary>
     [EntityCollection(typeof(PostCollection))]
     [EntityDefaultProperty("Name")]
-    [EntityReplication(ReplicationType.Post)]
+    [EntityReplication(56)]
     [EntityHiddenType(typeof(PostND))]
     [EntityDispositionSoftDelete()]
     public class Post : EntitySecureBase

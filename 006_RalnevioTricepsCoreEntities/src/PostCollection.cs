@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Ralnevio.Jacar.Common;
 using Ralnevio.Jacar.Entity;
 
 namespace Ralnevio.Triceps.Core.Entities

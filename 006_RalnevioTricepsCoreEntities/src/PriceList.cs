@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Helpers;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Exceptions;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Entity.Exceptions;
 
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -15,7 +12,7 @@ namespace Ralnevio.Triceps.Core.Entities
 
     [
     EntityDefaultProperty("Name"),
-    EntityReplication(ReplicationDirection.All),
+    EntityReplication(2),
     EntityHiddenType(typeof(PriceList.PriceListND)),
     EntityCollection(typeof(PriceListCollection)),
     EntityDescription("Административные")

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Data.Query;
 using Ralnevio.Jacar.Entity;
 using Elvezo.ComponentModel;
 using Ralnevio.Utils;
@@ -11,7 +10,7 @@ namespace Ralnevio.Triceps.Core.Entities
 {
     [EntityDefaultProperty("Name")]
 	[EntityCollection (typeof(ProductCollection))]
-	[EntityReplication(EntityReplicationStyle.Agent)]
+	[EntityReplication(5)]
 	[DataContract]
     [EntityHiddenType(typeof(Product.ProductND))]
 	public class Product : EntityAuditedBase, IProduct
@@ -822,7 +821,7 @@ namespace Ralnevio.Triceps.Core.Entities
 						_barcodes = EntityDomain.ListBarcodes(this);
 
 					_barcodes.TrackingAll = true;
-					_barcodes.SetRelation(typeof(Barcode), "Product", this);
+					_barcodes.SetRelation(typeof(Barcode), "Reference", this);
 				}
 
 				return _barcodes;
@@ -1847,7 +1846,7 @@ namespace Ralnevio.Triceps.Core.Entities
                         _productCodes = EntityDomain.ListProductCodes(this);
 
 					_productCodes.TrackingAll = true;
-					_productCodes.SetRelation(typeof(Contact), "Product", this);
+					_productCodes.SetRelation(typeof(ProductCode), "Product", this);
 				}
 
 				return _productCodes;

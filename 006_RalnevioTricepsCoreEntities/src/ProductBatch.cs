@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
+using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -11,7 +12,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [EntityCollection(typeof(ProductBatchCollection))]
     [EntityDefaultProperty("Identifier")]
-    [EntityReplication(ReplicationType.Product)]
+    [EntityReplication(10)]
     public class ProductBatch : EntityAuditedBase
     {
 

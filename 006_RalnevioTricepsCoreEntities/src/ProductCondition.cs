@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using Elvezo.Collections;
 
-using Ralnevio.Jacar.Security;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
 

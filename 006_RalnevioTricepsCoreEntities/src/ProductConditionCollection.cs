@@ -3,9 +3,6 @@ using System.Xml.Serialization;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Elvezo.Attributes;
-using Ralnevio.Elvezo.Attributes.Express;
-using Ralnevio.Elvezo.Domain;
 //Elvezo:ManualUsingsStart
 //Elvezo:ManualUsingsEnd
 

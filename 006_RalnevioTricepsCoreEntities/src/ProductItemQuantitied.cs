@@ -4,11 +4,6 @@ using Ralnevio.Jacar.Entity;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using Ralnevio.Utils;
-using Ralnevio.Triceps.Core.Entities.Accounting;
-using Ralnevio.Triceps.Core.Entities.Cash;
-using Ralnevio.Triceps.Core.Entities.Crm;
-using Ralnevio.Triceps.Core.Entities.Sales;
-using Ralnevio.Triceps.Core.Entities.Finance;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -4,13 +4,7 @@ using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
 using System.Xml.Serialization;
 using Ralnevio.Utils;
-using Ralnevio.Triceps.Core.Entities.Accounting;
-using Ralnevio.Triceps.Core.Entities.Cash;
-using Ralnevio.Triceps.Core.Entities.Crm;
-using Ralnevio.Triceps.Core.Entities.Sales;
-using Ralnevio.Triceps.Core.Entities.Finance;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Ext.Pipeline;
 using System.ComponentModel;
 
 namespace Ralnevio.Triceps.Core.Entities

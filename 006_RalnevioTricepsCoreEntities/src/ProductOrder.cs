@@ -4,9 +4,6 @@ using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Triceps.Core.Enterprises;
-using Ralnevio.Triceps.Core.Vehicles;
-using Ralnevio.Triceps.Core.Warehouses;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -7,7 +7,7 @@ namespace Ralnevio.Triceps.Core.Entities
 {
     [Ralnevio.Jacar.Entity.EntityReplication(301)]
     [Ralnevio.Jacar.Entity.EntityCollection(typeof(ProductOrderClientChangeCollection))]
-    [Ralnevio.Jacar.Entity.EntityDescription(@"Под заказ")]
+    [EntityDescription(@"Под заказ")]
     public class ProductOrderClientChange : EntityWorkflowBase
     {
         private ProductOrderClientChangeItemCollection _items;
@@ -78,7 +78,7 @@ namespace Ralnevio.Triceps.Core.Entities
                 // Clearing the field makes the getter below query again, and each fetched item is
                 // then reloaded too.
                 this._items = null;
-                foreach (var item in this.Items)
+                foreach (ProductOrderClientChangeItem item in this.Items)
                     item.Reload(false);
                 // Raised after the reload so listeners see the new collection instance.
                 OnPropertyChanged(new PropertyChangedEventArgs("Items"));

@@ -3,7 +3,6 @@ using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Triceps.Core.Vehicles;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

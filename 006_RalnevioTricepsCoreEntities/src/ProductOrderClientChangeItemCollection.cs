@@ -1,6 +1,5 @@
 using System;
 using Elvezo.Collections;
-using Ralnevio.Jacar.Collections;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Triceps.Core;

@@ -2,7 +2,6 @@ namespace Ralnevio.Triceps.Core.Entities {
     #region using
     using System.ComponentModel;
     using Ralnevio.Jacar.Entity;
-    using Ralnevio.Triceps.Runtime.Service;
     using Ralnevio.Jacar.Data.Mapping;
 
     #endregion

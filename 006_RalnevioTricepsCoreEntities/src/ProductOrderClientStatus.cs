@@ -7,7 +7,6 @@ namespace Ralnevio.Triceps.Core.Entities
     using System.ComponentModel;
     using Ralnevio.Jacar.Entity;
     using Ralnevio.Jacar.Expressions;
-    using Ralnevio.Triceps.Runtime.Service;
     using Ralnevio.Jacar.Data.Mapping;
 
     #endregion

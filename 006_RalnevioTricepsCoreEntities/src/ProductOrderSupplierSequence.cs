@@ -1,8 +1,6 @@
 using System;
-using Ralnevio.Jacar.Architecture;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar;
-using Ralnevio.Jacar.Schema;
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Utils;
 using System.ComponentModel;

@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Helpers;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Exceptions;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Entity.Exceptions;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
@@ -18,7 +15,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [
     EntityDefaultProperty("Name"),
-    EntityReplication(ReplicationDirection.All),
+    EntityReplication(300),
     EntityCollection(typeof(ProductOrderSupplierStatusCollection)),
     EntityDescription("Под заказ")]
     public class ProductOrderSupplierStatus : EntityAuditedBase

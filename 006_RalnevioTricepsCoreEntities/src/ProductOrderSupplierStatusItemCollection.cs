@@ -4,7 +4,6 @@ using System.Data.Common;
 
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Data.Ado;
 using Ralnevio.Jacar.Expressions;
 
 using Ralnevio.Triceps.Core;

@@ -1,5 +1,4 @@
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Criteria;
 using Ralnevio.Triceps.Core;
 using Ralnevio.Jacar.Data.Mapping;
 

@@ -5,7 +5,6 @@ using Ralnevio.Triceps.Core.Properties;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Data.Query;
 using Elvezo.Collections;
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -16,7 +15,7 @@ namespace Ralnevio.Triceps.Core.Entities
 	[EntityDescription("Под заказ")]
 	[EntityDefaultProperty("Name")]
 	[EntityCollection(typeof(ProductOrderWorkflowCollection))]
-	[global::Ralnevio.Jacar.Entity.EntityReplicationAttribute ( EntityReplicationMode.Full ),
+	[global::Ralnevio.Jacar.Entity.EntityReplicationAttribute ( 3 ),
 	global::Ralnevio.Jacar.Entity.EntityHiddenTypeAttribute(typeof(ProductOrderWorkflowND))]
 	[Serializable]
 	public class ProductOrderWorkflow : EntityAuditedBase, ISiteEntity

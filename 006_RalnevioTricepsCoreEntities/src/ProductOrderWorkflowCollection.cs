@@ -1,11 +1,8 @@
 using System;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Helpers;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Exceptions;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Jacar.Entity.Exceptions;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,9 +1,7 @@
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Triceps.Entities.Portable;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Entity.Query;
 using Elvezo.ComponentModel;
 using Ralnevio.Jacar.Documents;
 

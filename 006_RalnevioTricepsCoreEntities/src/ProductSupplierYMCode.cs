@@ -9,7 +9,7 @@ namespace Ralnevio.Triceps.Core.Entities {
     /// replicated, by link.
     /// </summary>
     [EntityCollection(typeof(ProductSupplierYMCodeCollection))]
-    [EntityReplication(EntityReplication.ByLink | EntityReplication.ThisTableOnly)]
+    [EntityReplication(7)]
     [Entity(false)]
     public class ProductSupplierYMCode : TricepsEntityBase {
 

@@ -2,7 +2,6 @@ using System;
 
 namespace Ralnevio.Triceps.Core.Entities
 {
-    using Database.CommonDB.Messages;
 
     /// <summary>
     /// Exception type for errors raised by this application.

@@ -257,7 +257,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		#region Items
 		private EntityTemplateMappingCollection _items;
 
-		[EntityPropertyVisibility(Style=EntityPropertyVisibilityStyle.None)]
+		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.None)]
 		[EntityDispositionSkip]
 		[Ralnevio.Jacar.Data.Mapping.MapCollection]
 		[Ralnevio.Jacar.Data.Mapping.MapIgnore]

@@ -1,8 +1,6 @@
 using Ralnevio.Jacar.Entity;
 using System.ComponentModel;
-using Ralnevio.Utils.Caseless;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Utils.Reflection;
 using Ralnevio.Utils;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -1,14 +1,11 @@
 using System;
 using System.ComponentModel;
-using Elvezo.Data;
 
 using Ralnevio.Jacar.Entity;
 using Elvezo.ComponentModel;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Extensions;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Triceps.Core.Entities.Reports;
 
 namespace Ralnevio.Triceps.Core.Entities {
 

@@ -1,11 +1,8 @@
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Triceps.Entities.Portable;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Entity.Query;
 using Elvezo.ComponentModel;
-using Ralnevio.Triceps.Entities.Documents;
 using Ralnevio.Jacar.Documents;
 
 namespace Ralnevio.Triceps.Core.Entities

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Elvezo.Attributes;
-using Ralnevio.Elvezo.Attributes.Express;
-using Ralnevio.Elvezo.Domain;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,6 +1,5 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Security;
 
 namespace Ralnevio.Triceps.Core.Entities {
   #region SecurityGroupAllowedOperationCollection

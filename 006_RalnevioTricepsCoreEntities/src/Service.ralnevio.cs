@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using Ralnevio.Utils;
 using Ralnevio.Jacar;
 using Elvezo.Collections;
-using Elvezo.System;
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Jacar.Entity;
 

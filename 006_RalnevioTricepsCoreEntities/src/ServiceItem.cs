@@ -2,9 +2,6 @@ using System.ComponentModel;
 
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Security;
-using Ralnevio.Jacar.State;
-using Ralnevio.Jacar.Cache;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Utils;
 

@@ -4,9 +4,6 @@ using System.Data;
 
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Expression.Operands.Property;
-using Ralnevio.Jacar.Expression.Operators;
-using Ralnevio.Triceps.Core.Services.Configuration;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -5,13 +5,9 @@ using System.Data.SqlTypes;
 
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Security;
-using Ralnevio.Jacar.State;
-using Ralnevio.Jacar.Cache;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Utils;
 
-using Ralnevio.Triceps.Core.Context.ExpressionParser;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -4,10 +4,7 @@ using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using System.Data;
-using Ralnevio.Jacar.Services;
-using Elvezo.Diagnostics;
 using Ralnevio.Utils;
-using Elvezo.Text;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

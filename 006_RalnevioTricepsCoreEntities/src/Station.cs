@@ -1,13 +1,10 @@
 using System.ComponentModel;
-using Ralnevio.Jacar.Common;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Triceps.Core.Entities.Exceptions;
 using Ralnevio.Jacar.Data.Mapping;
 using System.Web;
 using Ralnevio.Triceps.Core;
-using Ralnevio.Jacar.EntityPropertyConverter;
 namespace Ralnevio.Triceps.Core.Entities
 {
 	[EntityReplication(55)]

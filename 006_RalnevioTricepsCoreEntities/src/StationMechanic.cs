@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Expressions;
-using Ralnevio.Utils.Collections;
 
 namespace Ralnevio.Triceps.Core.Entities {
 	/// <summary>

@@ -1,12 +1,9 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Data.Querying;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Jacar.Extensibility;
 using System.Linq;
 using Ralnevio.Triceps.Core.Entities;
 using System.ComponentModel;
-using Ralnevio.Triceps.Core.Interfaces;
 
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -15,7 +12,7 @@ namespace Ralnevio.Triceps.Core.Entities
 	/// Dostawa
 	/// </summary>
 	[EntityCollection(typeof(SupplyCollection))]
-	[EntityReplication(ReplicationScope.Enterprise)]
+	[EntityReplication(13)]
 	public class Supply : Ralnevio.Triceps.Core.Entities.EntityWorkflowBase, IEnterpriseObject, IBalanceAffection
 	{
 

@@ -1,7 +1,6 @@
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Elvezo.Text;
 using System.ComponentModel;
 using Ralnevio.Utils;
 

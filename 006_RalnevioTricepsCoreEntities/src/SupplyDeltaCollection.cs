@@ -3,10 +3,7 @@ using System;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
-using Ralnevio.Elvezo.Reflection;
-using Ralnevio.Utils.Collections;
 
-using Ralnevio.Triceps.Core.Core.Naming;
 
 namespace Ralnevio.Triceps.Core.Entities {
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Security;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Triceps.Core.Entities;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Attributes;
 using System.ComponentModel;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
@@ -13,7 +12,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// </summary>
     [EntityCollection(typeof(TaskRelationCollection))]
     [EntityDefaultProperty("TaskMain")]
-    [EntityReplication(Way.ConnectLAN)]
+    [EntityReplication(46)]
     [EntityDispositionSoftDelete]
     [EntityNonParameter]
     public class TaskRelation : EntitySecureBase

@@ -6,9 +6,7 @@ namespace Ralnevio.Triceps.Core.Entities
 	using System.Collections.Generic; 
 	using Ralnevio.Jacar.Entity;
 	using Ralnevio.Jacar.Data;
-	using Ralnevio.Jacar.Data.Queries;
 	using Ralnevio.Jacar.Data.Mapping;
-	using Ralnevio.Common.Logging;
 	
 	/// <summary>
 	/// Таймер для работы

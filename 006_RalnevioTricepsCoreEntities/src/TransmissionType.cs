@@ -1,6 +1,5 @@
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Triceps.Entities.Portable;
 using Ralnevio.Jacar.Data;
 using Elvezo.ComponentModel;
 

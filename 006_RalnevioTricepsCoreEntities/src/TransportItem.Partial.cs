@@ -1,10 +1,8 @@
 using System.ComponentModel;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Data;
-using Ralnevio.Jacar.Data.Exceptions;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -2,13 +2,9 @@ namespace Ralnevio.Triceps.Core.Entities
 {
 	using System;
 	using Ralnevio.Jacar.Data;
-	using Ralnevio.Jacar.Sql;
 	using Ralnevio.Jacar.Entity;
 	using Ralnevio.Jacar.Data.Mapping;
-	using Ralnevio.Jacar.Exceptions;
 	using Ralnevio.Jacar.Expressions;
-	using Ralnevio.Jacar.Expressions.SqlExpression;
-	using Ralnevio.Jacar.Expressions.LinqProvider;
 
 	using Elvezo.Collections;
 

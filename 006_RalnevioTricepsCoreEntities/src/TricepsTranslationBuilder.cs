@@ -7,8 +7,6 @@ using System.Text;
 using Elvezo.Collections;
 
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Core;
-using Ralnevio.Jacar.Action;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

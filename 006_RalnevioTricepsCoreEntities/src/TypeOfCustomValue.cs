@@ -4,9 +4,6 @@ using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Jacar.Documents;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Query;
-using Ralnevio.Triceps.Entities.Documents;
-using Ralnevio.Triceps.Entities.Portable;
 using Ralnevio.Utils;
 
 namespace Ralnevio.Triceps.Core.Entities

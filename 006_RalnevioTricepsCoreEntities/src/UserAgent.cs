@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
-using Ralnevio.Jacar.Query.QueryObject;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Data.Mapping;
 using Ralnevio.Triceps;

@@ -6,8 +6,6 @@ namespace Ralnevio.Triceps.Core.Entities
 	using System.Collections.Generic;
 	using System.Linq.Expressions;
 	
-	using Elvezo.Orm;
-	using Elvezo.System;
 	
 using Ralnevio.Jacar.Entity;
 

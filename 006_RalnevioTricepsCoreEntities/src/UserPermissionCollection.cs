@@ -1,6 +1,5 @@
 using System;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Data.Manage;
 
 namespace Ralnevio.Triceps.Core.Entities
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities 
@@ -45,7 +44,7 @@ namespace Ralnevio.Triceps.Core.Entities
     /// <summary>
     /// Производитель транспорта
     /// </summary>
-    [EntityDispositionNull(false), EntityPropertyVisibility(PropertyVisibility.All), MapIgnore]
+    [EntityDispositionNull(false), EntityPropertyVisibility(EntityPropertyVisibilityStyle.All), MapIgnore]
     public VehicleVendor VehicleVendor 
 		{
       get 
@@ -102,7 +101,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Название модели
 		/// </summary> 
-		[DataMember, EntityDispositionIndex, EntityPropertyDefault, EntityDispositionLength(50), EntityPropertyVisibility(PropertyVisibility.All)]
+		[DataMember, EntityDispositionIndex, EntityPropertyDefault, EntityDispositionLength(50), EntityPropertyVisibility(EntityPropertyVisibilityStyle.All)]
 		public string Name 
 		{
 			get 

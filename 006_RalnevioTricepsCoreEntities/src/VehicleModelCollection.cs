@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Entity.Attributes;
 using Ralnevio.Jacar.Data;
 using System.Runtime.Serialization;
 

@@ -6,11 +6,8 @@ namespace Ralnevio.Triceps.Core.Entities
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	
-	using Elvezo.Orm;
-	using Elvezo.System;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Replication;
 
 using Ralnevio.Jacar.Expressions;
 using Ralnevio.Jacar.Data;

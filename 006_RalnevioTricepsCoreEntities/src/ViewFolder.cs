@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Security;
 using Ralnevio.Utils;
 using Ralnevio.Jacar.Data.Mapping;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using Ralnevio.Jacar.Entity;
-using Ralnevio.Jacar.Query;
 using Ralnevio.Jacar.Data.Mapping;
 
 namespace Ralnevio.Triceps.Core.Entities
@@ -63,7 +62,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		/// <summary>
 		/// Складское зарезервирование
 		/// </summary>
-		[EntityPropertyDefault, EntityPropertyVisibility(PropertyVisibility.All), EntityDispositionNull(false), 
+		[EntityPropertyDefault, EntityPropertyVisibility(EntityPropertyVisibilityStyle.All), EntityDispositionNull(false), 
     MapIgnore, EntityPropertyReplication(ReplicationDirection.None)]
     public WarehouseReserve WarehouseReserve 
 		{

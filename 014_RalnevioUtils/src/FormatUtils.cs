@@ -17,7 +17,7 @@ namespace Ralnevio.Utils
         /// </summary>
         private static readonly HashSet<char> IgnoreChars = new HashSet<char> {',', '.', ';', '\'', '[', ']'};
 
-        public static string RemoveSymbolsFromString(string input, bool ignoreWhitespaces)
+        public static string RemoveSymbolsFromString(string input, bool ignoreWhitespaces = false)
         {
             var builder = new System.Text.StringBuilder(input);
             foreach (var symbol in input)

@@ -68,7 +68,7 @@ namespace Ralnevio.Jacar.Tests
 
             // Own properties first, then the stored columns of EntityBase; excluded and state
             // properties are left out.
-            Assert.Equal(new[] { "Name", "Owner", "ID", "Uuid", "Version", "ReplVersion", "ReplModified" }, names);
+            Assert.Equal(new[] { "Name", "Owner", "ID", "Uuid", "Version", "DBVersion", "ReplVersion", "ReplModified" }, names);
 
             EntityPropertyDescriptor name = descriptor.GetProperty("Name");
             Assert.Equal(40, ((EntityDispositionLengthAttribute[])name.GetAttributes(typeof(EntityDispositionLengthAttribute)))[0].Length);

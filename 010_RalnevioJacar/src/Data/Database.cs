@@ -636,7 +636,7 @@ namespace Ralnevio.Jacar.Data
 			if (value is EntityID)
 			{
 				EntityID id = (EntityID) value;
-				return id.IsNull ? DBNull.Value : id.Value;
+				return id.IsNull ? DBNull.Value : (object) id.Value;
 			}
 			if (value is IEntity) return ToParameterValue(((IEntity) value).ID, null);
 			if (value.GetType().IsEnum)

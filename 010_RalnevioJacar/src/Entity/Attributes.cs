@@ -5,7 +5,7 @@ namespace Ralnevio.Jacar.Entity
     /// <summary>
     /// Entity replicaiton as item only attribute class
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Method)]
     public class ReplicateAsItemOnlyAttribute : Attribute
     {
         /// <summary>

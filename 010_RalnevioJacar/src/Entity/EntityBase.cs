@@ -75,6 +75,12 @@ namespace Ralnevio.Jacar.Entity
 		}
 
 		/// <summary>
+		/// The database's row version stamp, which the triggers copy into Version.
+		/// </summary>
+		[EntityDispositionSkip, EntityPropertyVisibility(EntityPropertyVisibilityStyle.Hidden)]
+		public long DBVersion { get; set; }
+
+		/// <summary>
 		/// The package version the row was last replicated with; written by replication only.
 		/// </summary>
 		[EntityDispositionSkipStore(true), EntityPropertyVisibility(EntityPropertyVisibilityStyle.Hidden)]

@@ -169,6 +169,14 @@ namespace Ralnevio.Jacar.Entity
 		}
 
 		/// <summary>
+		/// Reads every entity of the collection again from its source.
+		/// </summary>
+		public void Reload()
+		{
+			foreach (IEntity entity in this) entity.Reload();
+		}
+
+		/// <summary>
 		/// Sorts the collection in place and raises one Reset.
 		/// </summary>
 		public static void Sort(EntityCollection collection, IComparer comparer)

@@ -13,6 +13,7 @@ namespace Ralnevio.Jacar.Entity
 	public abstract class EntityDatabaseSource : IEntityCachedSource, IEntitySource, IMapObjectFactory
 	{
 		private EntityCache			_cache;			// cached entity instances
+		private IDatabase			_database;		// the source's own database
 		private readonly Type		_entityType;	// type of entity this source provides access to		
 		private readonly ConstructorInfo _entityTypeConstructorInfo;
 
@@ -72,11 +73,20 @@ namespace Ralnevio.Jacar.Entity
 		/// <param name="entityType">Type of entity this source provides access to.</param>
 		/// <param name="cachePolicy">Cache policy to use.</param>
 		protected EntityDatabaseSource(EntityDomainSourced domain, Type entityType, EntityCachePolicy cachePolicy, bool checkVersion)
+			: this(domain, null, entityType, cachePolicy, checkVersion)
+		{
+		}
+
+		/// <summary>
+		/// Initializes the source with its own database, which GetDatabase returns.
+		/// </summary>
+		protected EntityDatabaseSource(EntityDomainSourced domain, IDatabase database, Type entityType, EntityCachePolicy cachePolicy, bool checkVersion)
 		{
 			// The domain is required because entity construction and child-collection lookups go
 			// through it.
 			if(domain == null)
 				throw new ArgumentNullException("domain");
+			_database = database;
 
 			// GetDatabase is virtual and called from the constructor, so an override runs before
 			// derived fields are set; the source needs either its own database or the domain's.
@@ -93,8 +103,7 @@ namespace Ralnevio.Jacar.Entity
 
 			// The source's own database takes precedence over the domain's; this is the database
 			// the source registers itself with as object factory.
-			IDatabase database = GetDatabase() ?? domain.GetDatabase();
-			database.RegisterObjectFactory(entityType, this);
+			(GetDatabase() ?? domain.GetDatabase()).RegisterObjectFactory(entityType, this);
 
 			_entityType = entityType;
 			// make sure the descriptor is initialized
@@ -112,7 +121,7 @@ namespace Ralnevio.Jacar.Entity
         /// <returns>Implementation of <see cref="IDatabase"/>.</returns>
 	    public virtual IDatabase GetDatabase()
 	    {
-	        return null;
+	        return _database;
 	    }
 
 	    /// <summary>

@@ -10,7 +10,7 @@ namespace Ralnevio.Jacar.Entity
 	[Serializable]
 	public struct EntityID : IComparable
 	{
-		private readonly object _value;
+		private readonly int? _value;
 
 		/// <summary>
 		/// The identity of an entity that has no key.
@@ -27,8 +27,6 @@ namespace Ralnevio.Jacar.Entity
 				_value = null;
 			else if (value is EntityID)
 				_value = ((EntityID) value)._value;
-			else if (value is int)
-				_value = value;
 			else
 				_value = Convert.ToInt32(value, CultureInfo.InvariantCulture);
 		}
@@ -46,15 +44,18 @@ namespace Ralnevio.Jacar.Entity
 			get { return _value == null; }
 		}
 
-		public object Value
+		/// <summary>
+		/// The key; reading it from Null throws InvalidOperationException.
+		/// </summary>
+		public int Value
 		{
-			get { return _value; }
+			get { return _value.Value; }
 		}
 
 		public override bool Equals(object obj)
 		{
 			if (!(obj is EntityID)) return false;
-			return Equals(_value, ((EntityID) obj)._value);
+			return _value == ((EntityID) obj)._value;
 		}
 
 		public override int GetHashCode()
@@ -80,12 +81,12 @@ namespace Ralnevio.Jacar.Entity
 			EntityID other = obj is EntityID ? (EntityID) obj : new EntityID(obj);
 			if (IsNull) return other.IsNull ? 0 : -1;
 			if (other.IsNull) return 1;
-			return ((int) _value).CompareTo((int) other._value);
+			return _value.Value.CompareTo(other._value.Value);
 		}
 
 		public override string ToString()
 		{
-			return _value == null ? "null" : ((int) _value).ToString(CultureInfo.InvariantCulture);
+			return _value == null ? "null" : _value.Value.ToString(CultureInfo.InvariantCulture);
 		}
 	}
 }

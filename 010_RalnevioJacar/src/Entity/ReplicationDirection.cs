@@ -33,6 +33,7 @@ namespace Ralnevio.Jacar.Entity
         Forward                   = Both,
         Export                    = Both,
         BothDirections            = Both,
+        UpDown                    = Both,
         Upward                    = Both,
         ToPublication             = Both,
         ServerToClient            = Both,

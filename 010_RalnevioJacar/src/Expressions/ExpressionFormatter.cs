@@ -230,7 +230,7 @@ namespace Ralnevio.Jacar.Expressions
         private string _longDescription;
         private string _registerName;
 
-        public ExpressionFunctionInfo(string shortDescription, ExpressionFunctionUsage[] usages)
+        public ExpressionFunctionInfo(string shortDescription, params ExpressionFunctionUsage[] usages)
             : this(shortDescription, null, usages)
         {
         }
@@ -343,7 +343,7 @@ namespace Ralnevio.Jacar.Expressions
 
         private ExpressionFunctionInfo _ownerInfo = null;
 
-        public ExpressionFunctionUsage(ExpressionInfo resultInfo, ExpressionInfo entityInfo, ExpressionInfo[] parameters)
+        public ExpressionFunctionUsage(ExpressionInfo resultInfo, ExpressionInfo entityInfo, params ExpressionInfo[] parameters)
         {
             _resultInfo = resultInfo;
             _entityInfo = entityInfo;

@@ -6,14 +6,12 @@ namespace Ralnevio.Triceps.Core.Entities.CTO.Abstract
 	using System.Collections.Generic; 
 	using Ralnevio.Jacar.Entity;
 	using Ralnevio.Jacar.Data;
-	using Ralnevio.Jacar.Data.Queries;
 	using Ralnevio.Jacar.Data.Mapping;
-	using Ralnevio.Common.Logging;
 	using Ralnevio.Triceps.Core.Entities.CTO;
 	/// <summary>
 	/// Нормы расхода материалов
 	/// </summary>
-	[EntityCollection(typeof(Ralnevio.Triceps.Core.Entities.CTO.Abstract.AbstractOperationConditionCollection))]
+	[EntityCollection(typeof(AbstractMaterialConditionCollection))]
 	[EntityDefaultProperty("Filter")]
 	[EntityDescription("СТО")]
 	[EntityNonParameter()]

@@ -1,7 +1,7 @@
 namespace Ralnevio.Triceps.Core.Searcher.Implementation
 {
 	using System.Linq;
-	using Ralnevio.Triceps.Core.Entities.Enums;
+	using Ralnevio.Triceps.Core.Entities;
 	using Ralnevio.Triceps.Core.Searcher.Operations;
 
 	public class PhoneNormalizer : IPhoneNormalizer
@@ -11,7 +11,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 		/// Only these contact types are normalized as phones. Every other type is compared or
 		/// returned as plain text.
 		/// </summary>
-		private static readonly byte[] _needNormTypes = new byte[] { (byte)ContactType.Mobile, (byte)ContactType.Phone }; // ContactTypes.Mobile (2), ContactTypes.Phone (1),
+		private static readonly byte[] _needNormTypes = new byte[] { (byte)ContactType.CellPhone, (byte)ContactType.Phone }; // ContactTypes.Mobile (2), ContactTypes.Phone (1),
 		private static readonly char[] _excludeChars = new[] { ' ', '.', ',', ';', '-', '(', ')', '#', '+' };
 
 		#region implement IPhoneNormalizer

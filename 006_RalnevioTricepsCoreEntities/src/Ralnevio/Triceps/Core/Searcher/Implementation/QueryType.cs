@@ -1,4 +1,3 @@
-using Ralnevio.Common.Settings;
 
 namespace Ralnevio.Triceps.Core.Searcher.Implementation
 {

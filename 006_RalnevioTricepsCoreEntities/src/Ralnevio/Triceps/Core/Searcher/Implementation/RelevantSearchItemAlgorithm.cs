@@ -121,7 +121,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
             sb.AppendLine(product.Comment);
             sb.AppendLine(product.Description);
             sb.AppendLine(product.Name);
-            var oem = product.OEM.NormalizeOem(false);
+            var oem = OemUtils.NormalizeOem(product.OEM, false);
             sb.AppendLine(oem);
             // Adds a variant with both the Latin and the Cyrillic letter O turned into zero, so a
             // part number typed with either letter or a zero is found in the text.
@@ -281,7 +281,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
                     help.CmpQuery(vehicleItem.VehicleModel, "Модель", query, queryNumber, QueryType.Default, vehicleItem);
                     // The register number is normalized before comparing, so the query is matched
                     // against the normalized form, not the stored text.
-                    help.CmpQuery(vehicleItem.RegisterNumber.NormalizeRegisterNumber(false), "Знак", query, queryNumber, QueryType.RegisterNumber, vehicleItem);
+                    help.CmpQuery(VehicleUtils.NormalizeRegisterNumber(vehicleItem.RegisterNumber, false), "Знак", query, queryNumber, QueryType.RegisterNumber, vehicleItem);
                     help.CmpQuery(vehicleItem.VIN, "VIN", query, queryNumber, QueryType.Default, vehicleItem);
                     help.CmpQuery(vehicleItem.FrameNumber, "Номер кузова", query, queryNumber, QueryType.Default, vehicleItem);
                     help.CmpQuery(vehicleItem.EngineNumber, "Номер двигателя", query, queryNumber, QueryType.Default, vehicleItem);
@@ -303,7 +303,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
             help.CmpQuery(item.Vendor, "Призводитель", query, queryNumber);
             // OEM is normalized the same way as in GetStringFromProductItem, so both views see the
             // same value.
-            help.CmpQuery(item.OEM.NormalizeOem(false), "OEM", query, queryNumber, QueryType.Oem);
+            help.CmpQuery(OemUtils.NormalizeOem(item.OEM, false), "OEM", query, queryNumber, QueryType.Oem);
             help.CmpQuery(item.Comment, "Комментарий", query, queryNumber);
             help.CmpQuery(item.OriginalName, "OriginalName", query, queryNumber);
             help.CmpQuery(item.Description, "Описание", query, queryNumber);

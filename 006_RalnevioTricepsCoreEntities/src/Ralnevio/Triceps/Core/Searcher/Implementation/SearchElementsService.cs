@@ -11,8 +11,9 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
+using ServiceItem = Ralnevio.Triceps.Core.Searcher.Models.ServiceItem;
 using Ralnevio.Utils;
-using Ralnevio.Utils.String;
 using Ralnevio.Common.ExtensionMethods;
 using Ralnevio.Utils.Helpers;
 using System.Runtime.CompilerServices;
@@ -144,7 +145,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 					// form or the twin is a substring, so every word must match in one form or the
 					// other (AND across words).
 					querySplittedAdoptedToNormalPhone[groupIndex] =
-						PhoneNormalizer.GetNormalizedValue(PhoneNormalizationLevel.UniversalNormalization, querySplittedAdoptedToNormalPhone[groupIndex]).ToLower();
+						PhoneNormalizer.GetNormalizedValue(querySplittedAdoptedToNormalPhone[groupIndex]).ToLower();
 				}
 
 				// The strings are copied under the read lock so the long scan below runs without

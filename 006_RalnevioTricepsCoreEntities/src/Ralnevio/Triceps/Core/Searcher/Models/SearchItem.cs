@@ -4,7 +4,6 @@ namespace Ralnevio.Triceps.Core.Searcher.Models
 	using System.Collections.Generic;
 	using System.Linq;
 	using Ralnevio.Triceps.Core.Entities;
-	using Ralnevio.Triceps.Core.Entities.Enums;
 
 	/// <summary>
 	/// Базовый класс для хранения документа в поиске, помимо помонтых полей,
@@ -79,7 +78,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Models
 		{
 			if (!String.IsNullOrEmpty(this.Name))
 				return Name;
-			if (this.AgentFaceType == (Byte)Entities.Enums.AgentFaceType.Organization && !String.IsNullOrEmpty(this.LegalName))
+			if (this.AgentFaceType == (Byte)Entities.AgentFaceType.Legal && !String.IsNullOrEmpty(this.LegalName))
 				return this.LegalName;
 			return String.Join(" ", this.LastName, this.FirstName, this.MiddleName);
 		}
@@ -94,7 +93,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Models
 				// Organizations use the legal name. Persons use the name parts joined by AddVal,
 				// which skips empty ones. A blank result falls back to Name, e.g. "42: Ivanov
 				// Petr".
-				var title = (this.AgentFaceType == (Byte)Entities.Enums.AgentFaceType.Organization)
+				var title = (this.AgentFaceType == (Byte)Entities.AgentFaceType.Legal)
 					? this.LegalName
 					: "".AddVal("", this.LastName).AddVal(" ", this.FirstName).AddVal(" ", this.MiddleName);
 				title = String.IsNullOrWhiteSpace(title) ? this.Name : title;

@@ -4,7 +4,6 @@ namespace Ralnevio.Triceps.Core.Searcher.Models
 	using System.Collections.Generic;
 	using System.Linq;
 	using Ralnevio.Triceps.Core.Entities;
-	using Ralnevio.Triceps.Core.Entities.Enums;
 
 	/// <summary>
 	/// Found item with its weight and further details

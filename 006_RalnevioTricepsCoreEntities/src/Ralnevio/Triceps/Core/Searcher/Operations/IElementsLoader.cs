@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Ralnevio.Common.Logging;
 using Ralnevio.Triceps.Core.Entities;
-using Ralnevio.Triceps.Core.Searcher.Api;
 using Ralnevio.Triceps.Core.Searcher.Models;
 
 namespace Ralnevio.Triceps.Core.Searcher.Operations

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Ralnevio.Common;
-using Ralnevio.Common.Logging;
 using Ralnevio.Triceps.Core.Entities;
-using Ralnevio.Triceps.Core.Entities.HelperObjects;
 using Ralnevio.Triceps.Core.Searcher.Models;
-using Ralnevio.Triceps.Core.Settings;
 
 namespace Ralnevio.Triceps.Core.Searcher.Operations
 {

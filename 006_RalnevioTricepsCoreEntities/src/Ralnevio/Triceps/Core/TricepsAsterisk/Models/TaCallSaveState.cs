@@ -1,5 +1,3 @@
-using Ralnevio.Common.Interfaces;
-using Ralnevio.Common.Logging;
 using Newtonsoft.Json;
 
 namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models

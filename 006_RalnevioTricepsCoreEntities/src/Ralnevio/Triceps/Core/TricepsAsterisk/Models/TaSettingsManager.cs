@@ -1,5 +1,4 @@
 using System;
-using Ralnevio.Triceps.Core.Queries;
 using Newtonsoft.Json;
 using Ralnevio.Triceps.Core.Entities;
 
@@ -112,9 +111,9 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
             if (largeDataSetting == null)
             {
                 largeDataSetting = new LargeData(_domain);
-                largeDataSetting.Reference = _domain.CurrentSite;
+                largeDataSetting.Reference = _domain.CurrentSiteDB();
                 largeDataSetting.Tag = TaSettings.TricepsAsteriskSettingsName;
-                largeDataSetting.SecurityGroup = _domain.CurrentSite.SecurityGroup;
+                largeDataSetting.SecurityGroup = _domain.CurrentSiteDB().SecurityGroup;
             }
 
             largeDataSetting.Data = JsonConvert.SerializeObject(settings ?? new TaSettings());
@@ -139,9 +138,9 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
             if (largeDataSetting == null)
             {
                 largeDataSetting = new LargeData(_domain);
-                largeDataSetting.Reference = _domain.CurrentSite;
+                largeDataSetting.Reference = _domain.CurrentSiteDB();
                 largeDataSetting.Tag = settingName;
-                largeDataSetting.SecurityGroup = _domain.CurrentSite.SecurityGroup;
+                largeDataSetting.SecurityGroup = _domain.CurrentSiteDB().SecurityGroup;
             }
 
             largeDataSetting.Data = JsonConvert.SerializeObject(settings ?? new T());
@@ -160,7 +159,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
         {
             // Settings are scoped per site, so switching CurrentSite reads a different record. A
             // value already cached is kept.
-            return _domain.GetLargeData(_domain.CurrentSite, largeDataName);
+            return _domain.GetLargeData(_domain.CurrentSiteDB(), largeDataName);
         }
     }
 }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Ralnevio.Common.Logging;
 
 namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
 {
@@ -20,6 +19,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
     Unknown = 0,
     Incoming,
     Outgoing,
-    PickUp
+    PickUp,
+    Internal
   }
 }

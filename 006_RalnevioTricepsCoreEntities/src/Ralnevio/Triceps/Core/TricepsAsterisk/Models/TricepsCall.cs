@@ -4,7 +4,6 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
 	using System.Collections.Generic;
 
 	using Ralnevio.Triceps.Core.Entities;
-	using Ralnevio.Triceps.Core.Entities.Enums;
 	using Ralnevio.Triceps.Core.Searcher.Models;
 
     /// <summary>
@@ -40,7 +39,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
         /// </summary>
         public Agent GetConversationAgent()
         {
-	        var res = _domain.CurrentSite.DefaultCustomer;
+	        var res = _domain.CurrentSiteDB().DefaultCustomer;
 
 	        if (ConversationAgent == null)
 		        return res;

@@ -14,6 +14,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
         STATE_CALL_INPUT_FINISH = 6,
         STATE_CALL_OUTPUT_FINISH = 7,
         STATE_INPUT_CALL_MISSED = 8,
-        STATE_OUTPUT_CALL_MISSED = 9
+        STATE_OUTPUT_CALL_MISSED = 9,
+        STATE_CALL_DOWN = 10
     }
 }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Ralnevio.Common.Logging;
 
 namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
 {

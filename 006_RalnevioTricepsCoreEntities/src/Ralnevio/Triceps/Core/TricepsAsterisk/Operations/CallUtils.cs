@@ -22,9 +22,9 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Operations
                 Spoke = agent,
                 Type = ConversationType.Phone,
                 Reason = ReasonType.ClientCall,
-                SecurityGroup = domain.CurrentSite.DefaultSecurityGroup,
+                SecurityGroup = domain.CurrentSiteDB().DefaultSecurityGroup,
                 Responsible = domain.CurrentUser,
-                Site = domain.CurrentSite,
+                Site = domain.CurrentSiteDB(),
                 State = "draft",
                 ExternalLink = tricepsCall.PhoneCall.RecordedFileName ?? ""
             };
@@ -43,7 +43,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Operations
         {
             // Internal and pickup calls are checked by both type and direction, so either marker
             // alone excludes the call.
-            if (phoneCall.CallType == TaCallType.InternalCall || phoneCall.CallType == TaCallType.PickUp)
+            if (phoneCall.CallType == TaCallType.Internal || phoneCall.CallType == TaCallType.PickUp)
                 return null;
 
             if (phoneCall.CallDirection == TaCallDirection.Internal || phoneCall.CallDirection == TaCallDirection.PickUp)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ralnevio.Interfaces;
-using Ralnevio.Interfaces.TAsteriskInterfaces;
 using Ralnevio.Triceps.Core.Entities;
 using Ralnevio.Triceps.Core.TricepsAsterisk.Models;
 
