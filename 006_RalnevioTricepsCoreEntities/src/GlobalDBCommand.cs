@@ -14,7 +14,7 @@ namespace Ralnevio.Triceps.Core.Entities.Configuration
 
         protected GlobalDBCommand() { }
 
-        public GlobalDBCommand(EntityDomainTriceps entityDomain)
+        public GlobalDBCommand(IEntityDomain entityDomain)
             : base(entityDomain)
         {
         }
