@@ -7,6 +7,7 @@ using static Ralnevio.Jacar.Application;
 using Ralnevio.Jacar.Data;
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Tracer;
+using Ralnevio.Interfaces.TracerInterfaces;
 
 namespace Ralnevio.Triceps.Replicator.Core
 {
@@ -517,10 +518,9 @@ namespace Ralnevio.Triceps.Replicator.Core
 				cmd.Transaction = srcTransaction;
 				cmd.CommandType = CommandType.Text;
 				cmd.CommandTimeout = 60;
-				// A distributor download takes every row still marked ReplModified = 1. Every
-				// other case takes rows with Version above the site's upload version. A subscriber
-				// always passes 0 here, so it sends all rows.
-				if (package.SourceType == PackageSourceType.Distributor && package.PackageType == PackageType.Download)
+				// A subscriber download takes every row still marked ReplModified = 1. A distributor
+				// takes the rows with Version above the site's upload version.
+				if (package.SourceType == PackageSourceType.Subscriber && package.PackageType == PackageType.Download)
 					cmd.CommandText = String.Format("select * from [{0}{1}] where ReplModified = 1", type.Name, _uPrefix);
 				else
 				{

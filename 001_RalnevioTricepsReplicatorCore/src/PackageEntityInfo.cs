@@ -4,6 +4,7 @@ using System.Collections;
 
 using Ralnevio.Jacar.Entity;
 using Ralnevio.Jacar.Tracer;
+using Ralnevio.Interfaces.TracerInterfaces;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Data.Mapping;
 

@@ -367,6 +367,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		[MapCollection]
 		[EntityDispositionSkip]
 		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.Hidden)]
+		[ChildEntityCollection(typeof(Barcode), "Reference")]
 		public BarcodeCollection Barcodes
 		{
 			get

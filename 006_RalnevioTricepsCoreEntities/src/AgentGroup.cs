@@ -96,6 +96,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		[MapCollection]
 		[EntityDispositionSkip]
 		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.Hidden)]
+		[ChildEntityCollection(typeof(AgentGroupMember), "AgentGroup")]
 		public EntityCollection AgentGroupMembers
 		{
 			get

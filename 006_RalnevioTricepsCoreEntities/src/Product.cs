@@ -809,6 +809,7 @@ namespace Ralnevio.Triceps.Core.Entities
 		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.Hidden)]
 		[EntityDispositionSkip]
 		[MapCollection]
+		[ChildEntityCollection(typeof(Barcode), "Reference")]
 		public BarcodeCollection Barcodes
 		{
 			get 

@@ -662,6 +662,7 @@ namespace Ralnevio.Triceps.Core.Entities
         [Ralnevio.Jacar.Data.Mapping.MapCollection()]
 		[Ralnevio.Jacar.Data.Mapping.MapIgnore()]
 		[EntityPropertyVisibility(EntityPropertyVisibilityStyle.None)]
+		[ChildEntityCollection(typeof(ServiceItem), "ParentService")]
         public ServiceItemCollection ServiceItems
         {
             get

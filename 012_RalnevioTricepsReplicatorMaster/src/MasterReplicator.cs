@@ -13,7 +13,7 @@ namespace Ralnevio.Triceps.Replicator.Master
     using Ralnevio.Triceps.Replicator;
     using Ralnevio.Triceps.Replicator.Core;
     using Ralnevio.Triceps.Replicator.Core.Statistics;
-    using TracerEventKind = Ralnevio.Jacar.Tracer.TracerEventKind;
+    using TracerEventKind = Ralnevio.Interfaces.TracerInterfaces.TracerEventKind;
 
     public class MasterReplicator
     {
@@ -151,7 +151,7 @@ namespace Ralnevio.Triceps.Replicator.Master
         private void AddTotals(String hostName, int total)
         {
             //Count the total bytes that replicated during 24 hours
-            if (DateTime.Now.Hour > 0 && DateTime.Now.Hour < 1)
+            if (DateTime.Now.Hour == 0)
                 return;
 
             if (!_totals.ContainsKey(hostName))
@@ -174,7 +174,7 @@ namespace Ralnevio.Triceps.Replicator.Master
                     String.Format("{0}\t: {1} b", de.Key, de.Value));
             }
 
-            if (DateTime.Now.Hour > 0 && DateTime.Now.Hour < 1)
+            if (DateTime.Now.Hour == 0)
                 _totals.Clear();
         }
 
@@ -213,7 +213,7 @@ namespace Ralnevio.Triceps.Replicator.Master
                 {
                     foreach (IDatabaseConnectionInfo subscriberConnection in service.Connections)
                     {
-                        siteSessionInfo = new SiteReplicationSessionInfo(FormatSiteName(subscriberConnection),FormatSiteName(company.Distributor.Distributor),PackageType.Subscriber);
+                        siteSessionInfo = new SiteReplicationSessionInfo(FormatSiteName(subscriberConnection),FormatSiteName(company.Distributor.Distributor),PackageSourceType.Subscriber);
                         replicationInfo.SiteSessions.Add(siteSessionInfo);
 
                         try
@@ -233,7 +233,7 @@ namespace Ralnevio.Triceps.Replicator.Master
 
                         if (_roundRobin == RoundRobinType.Mixed)
                         {
-                            siteSessionInfo = new SiteReplicationSessionInfo(FormatSiteName(subscriberConnection), FormatSiteName(company.Distributor.Distributor), PackageType.Distributor);
+                            siteSessionInfo = new SiteReplicationSessionInfo(FormatSiteName(subscriberConnection), FormatSiteName(company.Distributor.Distributor), PackageSourceType.Distributor);
                             replicationInfo.SiteSessions.Add(siteSessionInfo);
 
                             try
@@ -261,7 +261,7 @@ namespace Ralnevio.Triceps.Replicator.Master
                             siteSessionInfo = new SiteReplicationSessionInfo(
                                 FormatSiteName(subscriberConnection),
                                 FormatSiteName(company.Distributor.Distributor),
-                                PackageType.Distributor);
+                                PackageSourceType.Distributor);
                             
                             replicationInfo.SiteSessions.Add(siteSessionInfo);
 
@@ -418,7 +418,7 @@ namespace Ralnevio.Triceps.Replicator.Master
 
                 Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Package received  ", downloadedPackage.Uuid));
 
-                Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Sending package to [{0}] ", distributorName));
+                Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Sending package to [{1}] ", downloadedPackage.Uuid, distributorName));
 
                 UploadDataRequest uploadPackageRequest = new UploadDataRequest(downloadedPackage, company.Distributor.Distributor, subscriberName, session, _masterHost, company.Name);
                 TcpClient tcpClient = new TcpClient(company.Distributor.Host, SlavePort);
@@ -426,7 +426,7 @@ namespace Ralnevio.Triceps.Replicator.Master
                 TcpClient client = tcpClient;
 
                 responce = SendReceive(client, uploadPackageRequest, siteSessionInfo, true);
-                if (responce.Type == MessageType.Pong || responce.Type == MessageType.Ping1)//Pong = 4, Ping1 = 3
+                if (responce.Type == MessageType.Pong || responce.Type == MessageType.Ping)//Pong = 4, Ping = 3
                 {
                     client.GetStream().Close(); 
                     responce = ReadReply(service);
@@ -515,7 +515,7 @@ namespace Ralnevio.Triceps.Replicator.Master
             Application.Tracer.Trace(this, TracerEventKind.Process,
                                      String.Format("Uploading to {0} ...", subscriberName));
 
-            Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Requesting package from [{0}] ", distributorName));
+            Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Requesting package from [{1}] ", session, distributorName));
 
             DownloadDataRequest downloadDataRequest = new DownloadDataRequest(PackageSourceType.Distributor, company.Distributor.Distributor, subscriberName, session, _masterHost, company.Name);
             Message responce = SendReceive(company.Distributor, downloadDataRequest, siteSessionInfo);
@@ -545,7 +545,7 @@ namespace Ralnevio.Triceps.Replicator.Master
 
                 Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Package received  ", downloadedPackage.Uuid));
 
-                Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Sending package to [{0}] ", subscriberName));
+                Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format(" * {0,-30}: Sending package to [{1}] ", downloadedPackage.Uuid, subscriberName));
 
                 UploadDataRequest uploadPackageRequest = new UploadDataRequest(downloadedPackage, subscriberConnection, subscriberName, session, _masterHost, company.Name);
                 TcpClient tcpClient = new TcpClient(service.Host, SlavePort);
@@ -555,7 +555,7 @@ namespace Ralnevio.Triceps.Replicator.Master
 
                 responce = SendReceive(client, uploadPackageRequest, siteSessionInfo, true);
 
-                if (responce.Type == MessageType.Pong || responce.Type == MessageType.Ping1)//Pong = 4, Ping1 = 3
+                if (responce.Type == MessageType.Pong || responce.Type == MessageType.Ping)//Pong = 4, Ping = 3
                 {
                     responce = ReadReply(service);
                     if (responce.Session != session && responce.Session != Guid.Empty)

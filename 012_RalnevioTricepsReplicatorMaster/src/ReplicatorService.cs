@@ -6,6 +6,7 @@ using Elvezo.Threading;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.WindowsService;
 using Ralnevio.Jacar.Tracer;
+using Ralnevio.Interfaces.TracerInterfaces;
 using Ralnevio.Jacar.ServiceModel;
 using Ralnevio.Jacar.Configuration;
 using Ralnevio.Triceps.Replicator.Core;
@@ -18,17 +19,17 @@ namespace Ralnevio.Triceps.Replicator.Master
 	{
 		public override string ServiceName
 		{
-			get { return string.Format("Ralnevio.{0}.Replicator.Master", Product.ShortName); }
+			get { return string.Format("Ralnevio.{0}.Replicator.Master", Ralnevio.Triceps.Core.CoreVersionInfo.Signature); }
 		}
 
 		public static string ServicePublicName
 		{
-			get { return string.Format("{0} Replication Service (Master)", Product.ShortName); }
+			get { return string.Format("{0} Replication Service (Master)", Ralnevio.Triceps.Core.CoreVersionInfo.Signature); }
 		}
 
 		public static string DisplayPublicName
 		{
-			get { return string.Format("{0} Replication Service (Master)", Product.ShortName); }
+			get { return string.Format("{0} Replication Service (Master)", Ralnevio.Triceps.Core.CoreVersionInfo.Signature); }
 		}
 
 		public static MasterReplicatorService Instance
@@ -133,7 +134,7 @@ namespace Ralnevio.Triceps.Replicator.Master
 			base.ServiceStart(args);
             // Uses the companies, host and wait time gathered at the Ready stage.
             _replicator = new MasterReplicator(ControlConfig, _companies, _masterHost, _maxWaitTime);
-            _workerThread = new ThreadEx(string.Format("Ralnevio.{0}.Replicator.Master", Product.ShortName),
+            _workerThread = new ThreadEx(string.Format("Ralnevio.{0}.Replicator.Master", Ralnevio.Triceps.Core.CoreVersionInfo.Signature),
                 new ExecuteCallback(_replicator.Run));
             _workerThread.Start();
 		}

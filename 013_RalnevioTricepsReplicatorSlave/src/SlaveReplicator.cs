@@ -6,6 +6,7 @@ using System.Net;
 using Ralnevio.Triceps.Replicator.Core;
 using Ralnevio.Jacar;
 using Ralnevio.Jacar.Tracer;
+using Ralnevio.Interfaces.TracerInterfaces;
 using System.Threading;
 
 namespace Ralnevio.Triceps.Replicator.Slave
@@ -293,7 +294,7 @@ namespace Ralnevio.Triceps.Replicator.Slave
 								}
 								break;
 							}
-						case MessageType.Response:
+						case MessageType.Responce:
 							{
 								// Here we receive the response for the data we should upload to the server
 								if (message.GetType() == typeof(DownloadDataResponce))

@@ -17,7 +17,7 @@ namespace Ralnevio.Triceps.Replicator.Core.Statistics
         int _packageSize;
 
         ArrayList _packageInfo;
-		PackageType _packageType;
+		PackageSourceType _packageType;
 
 		static int _maxSize=104857600;
 
@@ -27,7 +27,7 @@ namespace Ralnevio.Triceps.Replicator.Core.Statistics
         string _exceptionStack;
 
 
-        public SiteReplicationSessionInfo(string subscriber, string distributor, PackageType packageType)
+        public SiteReplicationSessionInfo(string subscriber, string distributor, PackageSourceType packageType)
         {
             _subscriber = subscriber;
             _distributor = distributor;
@@ -52,7 +52,7 @@ namespace Ralnevio.Triceps.Replicator.Core.Statistics
             get { return _distributor;}
         }
 
-		public PackageType PackageType
+		public PackageSourceType PackageType
 		{
 			get { return _packageType;}
 		}

@@ -36,6 +36,7 @@ namespace Ralnevio.Jacar.WindowsService
             // not depend on state set in the derived constructor.
             _service = new WindowsService( this );
             _service.ServiceName = ServiceName;
+            _service.CanPauseAndContinue = true;
         }
 
         #endregion
@@ -148,8 +149,10 @@ namespace Ralnevio.Jacar.WindowsService
         protected internal virtual void ServiceStart( string[] args )
         {
             // Names the service thread so log output from it goes to a file named after the
-            // service.
-            Thread.CurrentThread.Name = ServiceName;
+            // service. Under mono-service OnStart runs on the thread Execute already named, and a
+            // thread's name can be set only once.
+            if( Thread.CurrentThread.Name == null )
+                Thread.CurrentThread.Name = ServiceName;
             Tracer.Trace( this, TracerEventKind.Information, "SRV: Start" ); 
         }
 
@@ -225,6 +228,9 @@ namespace Ralnevio.Jacar.WindowsService
         protected enum WindowsServiceStages
         {
             Configure,
+            Create,
+            Load,
+            Ready,
             BeforeStart,
             Start,
             AfterStart,
