@@ -29,6 +29,7 @@ namespace Ralnevio.Triceps.Replicator.Master
         private ArrayList _sessionLog = new ArrayList(10);
         private ManualResetEvent _stopEvent = new ManualResetEvent(false);
         private int _waitTime = 10;
+        private TcpListener _server;
         private int _minWaitTime = 10;
         private int _maxWaitTime = 300000; //m_waitTime will be at most 5 minutes.
         private Hashtable _totals = new Hashtable();
@@ -126,6 +127,10 @@ namespace Ralnevio.Triceps.Replicator.Master
                 Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format("Master Replication thread started."));
                 Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format("Waiting {0} seconds.", _waitTime / 1000));
 
+                // The reply port listens for the whole run: a slave may answer before the master
+                // has read its pong, and a reply that comes early then waits in the backlog.
+                _server = StartServer();
+
                 for (;;)
                 {
                     //_stopEvent.WaitOne(_waitTime, true) is true if the _stopEvent is set, which will indicate the replication is stopped.
@@ -143,6 +148,7 @@ namespace Ralnevio.Triceps.Replicator.Master
             }
             finally
             {
+                if (_server != null) _server.Stop();
                 Application.Tracer.Trace(this, TracerEventKind.Debug, String.Format("Replication thread stopped."));
                 Application.Tracer.Trace(this, TracerEventKind.Debug, "-----------------------------------------------");
             }
@@ -346,32 +352,25 @@ namespace Ralnevio.Triceps.Replicator.Master
         {
             Message reply = null;
 
-            TcpListener server = this.StartServer();
-            try
+            TcpListener server = _server;
+            //Wait for client timeout
+            int nTimeOut = GetTimeOut(slaveInfo);
+            while (true)
             {
-                //Wait for client timeout
-                int nTimeOut = GetTimeOut(slaveInfo);
-                while (true)
+                //check for new connections
+                if (!server.Pending())
                 {
-                    //check for new connections
-                    if (!server.Pending())
-                    {
-                        //sleep for some time
-                        nTimeOut = nTimeOut - 100;
-                        Thread.Sleep(100);
-                    }
-                    else
-                    {
-                        TcpClient client = server.AcceptTcpClient();
-                        reply = DataTransfer.Receive(client, GetReplyTimeOut(slaveInfo));
-                    }
-                    if (reply != null) break;
-                    if (nTimeOut <= 0) break;
+                    //sleep for some time
+                    nTimeOut = nTimeOut - 100;
+                    Thread.Sleep(100);
                 }
-            }
-            finally
-            {
-                if (server != null) server.Stop();
+                else
+                {
+                    TcpClient client = server.AcceptTcpClient();
+                    reply = DataTransfer.Receive(client, GetReplyTimeOut(slaveInfo));
+                }
+                if (reply != null) break;
+                if (nTimeOut <= 0) break;
             }
 
             if (reply == null) throw new TimeoutException();

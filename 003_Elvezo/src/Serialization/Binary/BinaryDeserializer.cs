@@ -89,9 +89,13 @@ namespace Elvezo.Serialization.Binary
 			}
 		}
 
+		/// <summary>
+		/// Names are assembly-qualified, so a type whose assembly the receiving process has not
+		/// loaded yet is found as well.
+		/// </summary>
 		private Type ResolveType(string name)
 		{
-			Type type = FindType(name);
+			Type type = Type.GetType(name, false) ?? FindType(name);
 			if(type == null && _resolver != null)
 				type = _resolver.ResolveType(name);
 			if(type == null)

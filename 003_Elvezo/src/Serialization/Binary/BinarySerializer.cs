@@ -15,12 +15,12 @@ namespace Elvezo.Serialization.Binary
 	/// children first, then the root item; every item starts with an ItemDescriptor tag.
 	///</summary>
 	///<remarks>
-	/// Type table: count, then per type its id, full name, field names and object ids.
+	/// Type table: count, then per type its id, assembly-qualified name, field names and object ids.
 	/// Objects: count, then per object a ReferenceType (fields in table order) or Dictionary
 	/// (ISerializable name/value pairs) record with type id and object id.
 	/// Items: Null; Array (type id, length, items); Dictionary (type id, count, pairs);
 	/// ValueType (type id, fields); ReferenceType (type id, object id); Primitive (type id,
-	/// value); Type (full name).
+	/// value); Type (assembly-qualified name).
 	///</remarks>
 	public class BinarySerializer: BaseSerializer
 	{
@@ -107,7 +107,7 @@ namespace Elvezo.Serialization.Binary
 			foreach(SerializationTypeInfo typeInfo in types)
 			{
 				writer.Write(typeInfo.Id);
-				writer.Write(typeInfo.Type.FullName);
+				writer.Write(typeInfo.Type.AssemblyQualifiedName);
 				writer.Write(typeInfo.Fields.Count);
 				foreach(FieldInfo field in typeInfo.Fields)
 					writer.Write(field.Name);
@@ -163,7 +163,7 @@ namespace Elvezo.Serialization.Binary
 			if(value is Type)
 			{
 				_writer.Write((byte)ItemDescriptor.Type);
-				_writer.Write(((Type)value).FullName);
+				_writer.Write(((Type)value).AssemblyQualifiedName);
 				return;
 			}
 			if(!DetailedTypeInfo(type))
