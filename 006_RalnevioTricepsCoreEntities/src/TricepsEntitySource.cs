@@ -142,7 +142,8 @@ namespace Ralnevio.Triceps.Core.Entities
 				throw new ArgumentNullException("query");
 			}
 			EntityCollection typedCollection = base.CreateTypedCollection();
-			base.Database.LoadList(typedCollection, base.Type, this.StoredProcedureQuerySpecial, new object[] { query });
+			// The text is embedded in a quoted procedure argument ('{0}'), so its quotes are doubled.
+			base.Database.LoadList(typedCollection, base.Type, this.StoredProcedureQuerySpecial, new object[] { query.Replace("'", "''") });
 			return typedCollection;
 		}
 
@@ -153,7 +154,7 @@ namespace Ralnevio.Triceps.Core.Entities
 				throw new ArgumentNullException("query");
 			}
 			EntityCollection typedCollection = base.CreateTypedCollection();
-			base.Database.LoadList(typedCollection, base.Type, this.StoredProcedureQueryE, new object[] { query });
+			base.Database.LoadList(typedCollection, base.Type, this.StoredProcedureQueryE, new object[] { query.Replace("'", "''") });
 			return typedCollection;
 		}
 

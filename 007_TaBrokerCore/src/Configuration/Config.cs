@@ -99,11 +99,25 @@ namespace TaBrokerCore.Configuration
         {
             // Membership is one-way with equal counts, so duplicate entries on one side can still
             // compare equal.
-            return(ObjectExtensions.GetPropertyValuesString(this) == ObjectExtensions.GetPropertyValuesString(other) &&
+            return(GetPropertyValuesString(this) == GetPropertyValuesString(other) &&
                    Offices.Count == other.Offices.Count &&
                    Channels.Count == other.Channels.Count &&
-                   Offices.All(myOffice => other.Offices.Any(o => ObjectExtensions.GetPropertyValuesString(o) == ObjectExtensions.GetPropertyValuesString(myOffice))) &&
-                   Channels.All(myChannel => other.Channels.Any(ch => ObjectExtensions.GetPropertyValuesString(ch) == ObjectExtensions.GetPropertyValuesString(myChannel))));
+                   Offices.All(myOffice => other.Offices.Any(o => GetPropertyValuesString(o) == GetPropertyValuesString(myOffice))) &&
+                   Channels.All(myChannel => other.Channels.Any(ch => GetPropertyValuesString(ch) == GetPropertyValuesString(myChannel))));
+        }
+
+        // Mend: Ralnevio.Common has no GetPropertyValuesString. Lists the public property and field values
+        // (the Trc*ID values are fields) as "Name=Value; ...".
+        private static string GetPropertyValuesString(object value)
+        {
+            if (value == null) return string.Empty;
+            var type = value.GetType();
+            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.GetIndexParameters().Length == 0)
+                .Select(p => p.Name + "=" + p.GetValue(value, null));
+            var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance)
+                .Select(f => f.Name + "=" + f.GetValue(value));
+            return string.Join("; ", properties.Concat(fields));
         }
     }
 
@@ -150,7 +164,7 @@ namespace TaBrokerCore.Configuration
         {
             // Polling only starts after a successful load, which sets both the path and the write
             // time.
-            if (!_filePath.IsNullOrEmpty() && _fileLastWriteTime.HasDate())
+            if (!string.IsNullOrEmpty(_filePath) && _fileLastWriteTime != default(DateTime))
             {
                 DateTime newFileLastWriteTime;
                 try
