@@ -69,7 +69,7 @@ namespace Elvezo.Windows.Forms
             {
                 ShowNoActivate();
 
-                message.Result = (IntPtr)MouseActivate.MA_NOACTIVATE;
+                message.Result = (IntPtr)MouseActivateFlags.NoActivate;
             }
             else
             {
@@ -104,7 +104,7 @@ namespace Elvezo.Windows.Forms
                  0, 0, SetWindowPosFlags.NOACTIVATE | SetWindowPosFlags.NOSIZE);
 
             // Show the window - do not activate.
-            WindowsAPI.ShowWindow(new HandleRef(this, this.Handle), ShowWindowStyle.SW_SHOWNOACTIVATE);
+            WindowsAPI.ShowWindow(new HandleRef(this, this.Handle), ShowWindowStyle.ShowNoActivate);
 
             // Each show installs the hook that hides the window again.
             StartHook();
@@ -129,7 +129,7 @@ namespace Elvezo.Windows.Forms
 
             // The hook covers the current UI thread only. A switch to another application shows up
             // here as WM_ACTIVATEAPP.
-            _mouseHookHandle = WindowsHook.SetWindowsHookEx(HookType.WH_CALLWNDPROC, mouseDel, IntPtr.Zero, WindowsAPI.GetCurrentThreadId());
+            _mouseHookHandle = WindowsHook.SetWindowsHookEx(HookType.CallWindowProc, mouseDel, IntPtr.Zero, WindowsAPI.GetCurrentThreadId());
         }
 
         private void EndHook()

@@ -16,7 +16,7 @@ namespace Elvezo.Windows.Forms
         private System.Windows.Forms.TreeView tvFolders;
         private System.Windows.Forms.ImageList ilFolders;
 
-        private DriveTypes _driveType = DriveTypes.DRIVE_FIXED;
+        private DriveTypes _driveType = DriveTypes.Fixed;
 
         public FolderView()
         {

@@ -26,9 +26,10 @@ namespace Elvezo.Windows.Forms
     }
 
     /// <summary>
-    /// Scans forward while the current page ranks lower on either priority. The loop stops only on
-    /// a page that is not lower on both, so two pages with mixed priorities can land in an order
-    /// that depends on the order they were added. With an empty list the page is appended at 0.
+    /// Scans forward while the current page ranks lower, by CategoryPriority first and Priority
+    /// within the same CategoryPriority, and inserts before the first page that does not. A page
+    /// equal on both keys goes before the pages already there. With an empty list the page is
+    /// appended at 0.
     /// </summary>
     public int Add(OptionsDialogPage value) {
       int i = 0;
@@ -36,7 +37,8 @@ namespace Elvezo.Windows.Forms
         return List.Add(value);
       } else {
         OptionsDialogPage p = (OptionsDialogPage)List[i];
-        while ((p.CategoryPriority < value.CategoryPriority || p.Priority < value.Priority) && i < List.Count) {
+        while ((p.CategoryPriority < value.CategoryPriority ||
+                (p.CategoryPriority == value.CategoryPriority && p.Priority < value.Priority)) && i < List.Count) {
           i++;
           if (i < List.Count) {
             p = (OptionsDialogPage)List[i];

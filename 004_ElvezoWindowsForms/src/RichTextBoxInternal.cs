@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using Elvezo.Collections;
-using Elvezo.Werkzeug.Logic;
-
-using Ralnevio.Server.Core;
 
 namespace Elvezo.Windows.Forms
 {

@@ -64,7 +64,7 @@ namespace Elvezo.Windows.Forms
 			rect.Top=point.Y;
 			rect.Right=rect.Left+size.Width;
 			rect.Bottom=rect.Top+size.Height;
-			DrawTextStyle drawTextStyle=DrawTextStyle.Single;		// We don't want '\n' to be processed
+			DrawTextStyle drawTextStyle=DrawTextStyle.DT_SINGLELINE;		// We don't want '\n' to be processed
 
 			GdiAPI.DrawText(new HandleRef(this, _hdc), text, text.Length, ref rect, drawTextStyle);
 			GdiAPI.SetTextColor(new HandleRef(this, _hdc),oldColor);
@@ -83,8 +83,8 @@ namespace Elvezo.Windows.Forms
 			rect.Right=0;
 			rect.Top=0;
 			rect.Bottom=0;
-			DrawTextStyle drawTextStyle=DrawTextStyle.Calcrect		// We want size
-				|DrawTextStyle.Single;					// For performance reasons, and we don't want '\n' to be processed
+			DrawTextStyle drawTextStyle=DrawTextStyle.DT_CALCRECT		// We want size
+				|DrawTextStyle.DT_SINGLELINE;					// For performance reasons, and we don't want '\n' to be processed
 
 			GdiAPI.DrawText(new HandleRef(this, _hdc), text, text.Length, ref rect, drawTextStyle);
 			// With Calcrect the call only fills in the rectangle; starting at zero makes Right and

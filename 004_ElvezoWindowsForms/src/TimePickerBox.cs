@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using Ralnevio.Common;
 using Ralnevio.Common.Exceptions;
-using Ralnevio.Controls.Extensions;
 
 namespace Elvezo.Windows.Forms
 {
@@ -148,9 +147,11 @@ namespace Elvezo.Windows.Forms
                 _auxTime = TimeValue.FromText(Text, CultureInfo.CurrentCulture);
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new ParseException(String.Format("Не удалось преобразовать число {0} в корректное значение времени", Text), ex);
+                // Text that is not a time is reported as false; the callers flag it with
+                // ParseError or keep the last good value.
+                return false;
             }
         }
 

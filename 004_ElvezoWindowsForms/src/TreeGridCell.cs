@@ -6,8 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Elvezo.System;
-
 #endregion
 
 //---------------------------------------------------------------------------

@@ -8,8 +8,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Elvezo.System;
-
 #endregion
 
 //---------------------------------------------------------------------------

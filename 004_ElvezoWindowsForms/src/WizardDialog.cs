@@ -48,6 +48,7 @@ namespace Elvezo.Windows.Forms
             // 
             // wizardPanel
             // 
+            this.wizardPanel.Controls.Add(this.wizardPageWelcome1);
             this.wizardPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.wizardPanel.Location = new System.Drawing.Point(0, 0);
             this.wizardPanel.Name = "wizardPanel";
@@ -115,15 +116,23 @@ namespace Elvezo.Windows.Forms
         {
         }
 
+        /// <summary>
+        /// Keeps the OK that Finish set; any other close ends as Cancel.
+        /// </summary>
         protected virtual void OnClosed()
         {
-            DialogResult = DialogResult.Cancel;
+            if (DialogResult != DialogResult.OK)
+                DialogResult = DialogResult.Cancel;
         }
 
+        /// <summary>
+        /// The flag is set before DialogResult, because Mono closes a modal form as soon as
+        /// DialogResult is set and WizardDialog_Closing must already see it.
+        /// </summary>
         protected virtual void OnFinish()
         {
-            DialogResult = DialogResult.OK;
             _finishPressed = true;
+            DialogResult = DialogResult.OK;
         }
 
         protected virtual void OnNext()
@@ -135,12 +144,13 @@ namespace Elvezo.Windows.Forms
         }
 
         /// <summary>
-        /// Setting the flag stops WizardDialog_Closing from running the cancel a second time.
+        /// Setting the flag stops WizardDialog_Closing from running the cancel a second time; it is
+        /// set first for the same reason as in OnFinish.
         /// </summary>
         protected virtual void OnCancel(CancelEventArgs eventArgs)
         {
+            _cancelProcessed = true;
             this.DialogResult = DialogResult.Cancel;
-            _cancelProcessed = true;            
         }
 
         /// <summary>

@@ -157,6 +157,8 @@ namespace Elvezo.Windows.Forms
 		[Category( "Wizard Page" )]
 		private event EventHandler ShowIconChanged;
 
+		private bool _showIcon = true;
+
 		/// <summary>
 		/// Показывать иконку ?
 		/// </summary>
@@ -172,9 +174,12 @@ namespace Elvezo.Windows.Forms
 
 			set
 			{
-				if( value == imgIcon.Visible )
+				// Compared with the last value set, not imgIcon.Visible: that reads false while the
+				// page is not shown, so hiding the icon before the page appeared was ignored.
+				if( value == _showIcon )
 					return;
 
+				_showIcon = value;
 				imgIcon.Visible = value;
 			
 				OnShowIconChanged( EventArgs.Empty );

@@ -1,7 +1,5 @@
 using Elvezo.ComponentModel;
-using Elvezo.ComponentModel.PropertyBag;
 using Ralnevio.Jacar.Documents;
-using Ralnevio.Jacar.Documents.DocumentsStorage;
 
 namespace Ralnevio.Jacar.Windows
 {

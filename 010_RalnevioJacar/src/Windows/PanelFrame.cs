@@ -7,9 +7,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using Elvezo.Collections;
 using Elvezo.ComponentModel;
-using Elvezo.Data;
-using Elvezo.Reflection;
-using Elvezo.Services;
 using Elvezo.Windows;
 using Elvezo.Windows.Forms;
 using Elvezo.Windows.Forms.Panels;
@@ -76,8 +73,10 @@ namespace Ralnevio.Jacar.Windows
 		{
 			base.OnHandleCreated(e);
 			// Only a running build whose signature contains "Beta" gets the red title gradient;
-			// the designer and other builds keep the designed colours.
-			if(this.DesignMode || WindowsApplication.Signature.IndexOf("Beta") == -1)
+			// the designer, other builds and a program without a signature keep the designed
+			// colours.
+			string signature = this.DesignMode ? null : WindowsApplication.Signature;
+			if(signature == null || signature.IndexOf("Beta") == -1)
 				return;
 
 			this.pnlTitle.ToColor = Color.Red;
@@ -174,7 +173,10 @@ namespace Ralnevio.Jacar.Windows
 			// 
 			// zViewPane
 			// 
-			zViewPane.LayoutStyle = Elvezo.Windows.Forms.LayoutStyle.Horizontal;
+			// Title, toolbar and view are stacked top to bottom (their Height is set): in
+			// LayoutPanel a zone's LayoutStyle is the direction its child zones follow, and
+			// Horizontal would put them side by side.
+			zViewPane.LayoutStyle = Elvezo.Windows.Forms.LayoutStyle.Vertical;
 			zViewPane.Name = "zViewPane";
 			zViewPane.Sizable = false;
 			zViewPane.Spring = true;

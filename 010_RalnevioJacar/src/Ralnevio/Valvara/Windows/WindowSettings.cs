@@ -40,8 +40,10 @@ namespace Ralnevio.Jacar.Windows
 				zoneSizeNode.Value = zone.Size;
 				zoneExpandedNode.Value = zone.Expanded;
 
+				// Written under the same underscored name LoadLayout reads it from; the bare name
+				// (a space is not allowed in a configuration path) was never read back.
 				if( zone.Sizable || zone.Savable )
-					node[zone.Name].Value = zone.Size;
+					node.Combine( zone.Name.Replace( " ", "_" ) ).Value = zone.Size;
 
 				if( zone.Zones.Count > 0 )
 					SaveLayout( node.Combine( zone.Name.Replace( " ", "_" ) ), zone.Zones );
@@ -149,8 +151,9 @@ namespace Ralnevio.Jacar.Windows
 			if ( tab != null )
 			{
 				// Tab pages are stored under a separate "TabPages" node, so their names only need
-				// to be unique within that tab control.
-				foreach( Elvezo.Windows.Forms.TabPage page in tab.TabPages )
+				// to be unique within that tab control. Pages are taken as Windows Forms pages, so
+				// a plain TabPage added to an Elvezo tab control does not break the walk.
+				foreach( System.Windows.Forms.TabPage page in tab.TabPages )
 					SaveControlSettings( node.Combine( "TabPages" ), page, prefix );
 			}
 
@@ -191,7 +194,7 @@ namespace Ralnevio.Jacar.Windows
 			Elvezo.Windows.Forms.TabControl tab = control as Elvezo.Windows.Forms.TabControl;
 			if( tab != null )
 			{
-				foreach( Elvezo.Windows.Forms.TabPage page in tab.TabPages )
+				foreach( System.Windows.Forms.TabPage page in tab.TabPages )
 					LoadControlSettings( node.Combine( "TabPages" ), page, prefix );
 			}
 			

@@ -1,0 +1,4 @@
+namespace Elvezo.Windows.Forms
+{
+    public delegate void PaintCellAdorementsEventHandler(object sender, PaintCellAdorementsEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Elvezo.Windows.Forms
+{
+    public delegate void TreeGridRowEventHandler(object sender, TreeGridRowEventArgs e);
+}
