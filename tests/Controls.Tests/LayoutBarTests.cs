@@ -7,6 +7,20 @@ namespace Controls.Tests
 {
 	public class LayoutBarTests
 	{
+		/// <summary>A bar the test can click with the mouse, through the handlers a real click reaches.</summary>
+		private sealed class MouseBar : LayoutBar
+		{
+			public void Press(Point p) { OnMouseMove(Mouse(p)); OnMouseDown(Mouse(p)); }
+			public void Release(Point p) { OnMouseUp(Mouse(p)); }
+			public void Click(Point p) { Press(p); Release(p); }
+			private static MouseEventArgs Mouse(Point p) { return new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0); }
+		}
+
+		private static Point Middle(Rectangle r)
+		{
+			return new Point(r.Left + r.Width / 2, r.Top + r.Height / 2);
+		}
+
 		/// <summary>Where the bar last put the item, in bar coordinates.</summary>
 		private static Rectangle Place(LayoutBar bar, ButtonItem item)
 		{
@@ -68,6 +82,43 @@ namespace Controls.Tests
 					category.Expanded = false;
 					Ui.Pump(side);
 					Assert.Equal(collapsed, Place(side, after));
+				}
+			});
+		}
+
+		[Fact]
+		public void AClickInsideAnItemClicksThatItem_AClickBetweenItemsOrOffThePressedItemClicksNone()
+		{
+			Ui.Run(() =>
+			{
+				using (Form form = new Form { ClientSize = new Size(500, 100) })
+				{
+					MouseBar bar = new MouseBar { Bounds = new Rectangle(0, 0, 400, 28) };
+					ButtonItem one = new ButtonItem("One"), two = new ButtonItem("Two"), off = new ButtonItem("Off") { Enabled = false };
+					string clicks = "";
+					foreach (ButtonItem item in new[] { one, two, off })
+						item.Click += (s, e) => clicks += ((ButtonItem)s).Text + " ";
+					bar.Items.AddRange(new LayoutItem[] { one, two, off });
+					form.Controls.Add(bar);
+					form.Show();
+					Ui.Pump(bar);
+					Rectangle r1 = Place(bar, one), r2 = Place(bar, two), r3 = Place(bar, off);
+					Assert.True(r1.Right < r2.Left, "no gap between " + r1 + " and " + r2);
+
+					bar.Click(Middle(r2));
+					bar.Click(new Point(r1.Left, r1.Bottom - 1));           // corners are inside
+					bar.Click(new Point(r1.Right - 1, r1.Top));
+					Assert.Equal("Two One One ", clicks);
+
+					clicks = "";
+					bar.Click(new Point(r1.Right, Middle(r1).Y));           // the gap between the two
+					bar.Click(new Point(r3.Right + 5, Middle(r3).Y));       // past the last item
+					bar.Click(Middle(r3));                                  // a disabled item
+					bar.Press(Middle(r1));                                  // pressed on one, released on two
+					bar.Release(Middle(r2));
+					Assert.Equal("", clicks);
+					bar.Click(Middle(r1));
+					Assert.Equal("One ", clicks);
 				}
 			});
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Elvezo.Windows.Forms;
 using Xunit;
@@ -6,6 +7,12 @@ namespace Controls.Tests
 {
 	public class TreeGridTests
 	{
+		public sealed class Person
+		{
+			public string Name { get; set; }
+			public int Age { get; set; }
+			public string Note { get; set; }
+		}
 		[Fact]
 		public void RowsNest_KnowLevelAndPosition_CountShownRowsAsTheyExpandAndCollapse_AndLeaveWithTheirSubrows()
 		{
@@ -79,6 +86,37 @@ namespace Controls.Tests
 					Assert.Same(a2, a2x.Parent);
 					Assert.Equal(1, a.Rows.Count);
 					Assert.Same(b, grid.GetNextRow(a1));
+				}
+			});
+		}
+
+		[Fact]
+		public void ADataSourceFillsOneRowPerObject_BoundCellsShowItsProperties_AMissingPropertyShowsDataNoPropertyText()
+		{
+			Ui.Run(() =>
+			{
+				using (Form form = new Form())
+				using (TreeGrid grid = new TreeGrid { DataNoPropertyText = "(none)", DataNullText = "-" })
+				{
+					TreeGridColumn name = new TreeGridColumn { ColumnName = "Who", TextProperty = "Name" };
+					TreeGridColumn age = new TreeGridColumn { ColumnName = "Age" };              // bound through its ColumnName
+					TreeGridColumn note = new TreeGridColumn { ColumnName = "N", TextProperty = "Note" };
+					TreeGridColumn missing = new TreeGridColumn { ColumnName = "M", TextProperty = "Salary" };
+					grid.Columns.AddRange(new[] { name, age, note, missing });
+					form.Controls.Add(grid);
+
+					List<Person> people = new List<Person>
+					{
+						new Person { Name = "Ann", Age = 31, Note = "lead" },
+						new Person { Name = "Bob", Age = 7 },
+					};
+					grid.DataSource = people;
+
+					Assert.Equal(2, grid.Rows.Count);
+					TreeGridRow ann = grid.Rows[0], bob = grid.Rows[1];
+					Assert.Same(people[0], ann.DataValue);
+					Assert.Equal(new[] { "Ann", "31", "lead", "(none)" }, new[] { ann[name].Text, ann[age].Text, ann[note].Text, ann[missing].Text });
+					Assert.Equal(new[] { "Bob", "7", "-", "(none)" }, new[] { bob[name].Text, bob[age].Text, bob[note].Text, bob[missing].Text });
 				}
 			});
 		}

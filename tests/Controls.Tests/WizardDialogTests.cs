@@ -24,15 +24,18 @@ namespace Controls.Tests
 
 			protected override void OnNext() { Steps.Add("next"); }
 			protected override void OnBack() { Steps.Add("back"); }
+			protected override void OnSkip() { Steps.Add("skip"); }
+			protected override void OnFinish() { Steps.Add("finish"); base.OnFinish(); }
 		}
 
 		private static string Enabled(WizardPanel panel)
 		{
-			return string.Join(" ", new[] { "back", "next", "finish", "cancel" }.Where(code => panel.Buttons[code].Enabled));
+			return string.Join(" ", new[] { "back", "next", "skip", "finish", "cancel" }
+				.Where(code => panel.Buttons[code] != null && panel.Buttons[code].Enabled));
 		}
 
 		[Fact]
-		public void StepsFromTheWelcomePageToTheNextAndBack()
+		public void StepsFromTheWelcomePageToTheNextAndBack_AndSkipsForward()
 		{
 			Ui.Run(() =>
 			{
@@ -55,8 +58,37 @@ namespace Controls.Tests
 					Assert.True(wizard.Welcome.Visible);
 					Assert.False(wizard.Page.Visible);
 					Assert.Equal("next cancel", Enabled(wizard.Panel));
-					Assert.Equal(new[] { "next", "back" }, wizard.Steps);
+
+					// A skip button, once added, steps forward like Next but raises Skip.
+					wizard.Panel.Buttons.Add(new WizardButton { Code = "skip", Text = "Skip" });
+					Assert.Equal("next skip cancel", Enabled(wizard.Panel));
+					wizard.Panel.Buttons["skip"].PerformClick();
+					Application.DoEvents();
+					Assert.True(wizard.Page.Visible);
+					Assert.Equal("back finish cancel", Enabled(wizard.Panel));
+					Assert.Equal(new[] { "next", "back", "skip" }, wizard.Steps);
 					wizard.Close();
+				}
+			});
+		}
+
+		[Fact]
+		public void FinishOnTheLastPageClosesTheModalWizardWithOK()
+		{
+			Ui.Run(() =>
+			{
+				using (TestWizard wizard = new TestWizard())
+				using (Timer giveUp = new Timer { Interval = 10000 })
+				{
+					giveUp.Tick += (s, e) => { giveUp.Stop(); wizard.Close(); };
+					wizard.Shown += (s, e) => wizard.BeginInvoke(new MethodInvoker(() =>
+					{
+						wizard.Panel.Buttons["next"].PerformClick();
+						wizard.Panel.Buttons["finish"].PerformClick();
+					}));
+					giveUp.Start();
+					Assert.Equal(DialogResult.OK, wizard.ShowDialog());
+					Assert.Equal(new[] { "next", "finish" }, wizard.Steps);
 				}
 			});
 		}
