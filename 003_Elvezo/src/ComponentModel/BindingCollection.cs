@@ -52,8 +52,25 @@ namespace Elvezo.ComponentModel
 		#region ListChanged Event/Method
 		public event ListChangedEventHandler ListChanged; 
 
+		[NonSerialized] int _updateCount;
+
+		/// <summary>
+		/// Raised only outside BeginUpdate/EndUpdate brackets.
+		/// </summary>
 		protected virtual void OnListChanged(ListChangedEventArgs e) { 
-			if (ListChanged != null) ListChanged(this, e);
+			if (_updateCount == 0 && ListChanged != null) ListChanged(this, e);
+		}
+
+		/// <summary>
+		/// Holds back list change events until the matching EndUpdate, which raises one Reset.
+		/// </summary>
+		public void BeginUpdate() {
+			_updateCount++;
+		}
+
+		public void EndUpdate() {
+			if (_updateCount > 0 && --_updateCount == 0)
+				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 		#endregion
 

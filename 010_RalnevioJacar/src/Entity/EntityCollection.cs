@@ -19,7 +19,6 @@ namespace Ralnevio.Jacar.Entity
 		private Type _relationItemType;
 		private string _relationProperty;
 		private object _relationOwner;
-		[NonSerialized] private int _updateCount;
 
 		public EntityCollection()
 		{
@@ -188,25 +187,6 @@ namespace Ralnevio.Jacar.Entity
 		#endregion
 
 		#region List events
-
-		/// <summary>
-		/// Holds back list change events until the matching EndUpdate, which raises one Reset.
-		/// </summary>
-		public void BeginUpdate()
-		{
-			_updateCount++;
-		}
-
-		public void EndUpdate()
-		{
-			if (_updateCount > 0 && --_updateCount == 0)
-				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
-		}
-
-		protected override void OnListChanged(ListChangedEventArgs e)
-		{
-			if (_updateCount == 0) base.OnListChanged(e);
-		}
 
 		protected override void OnValidate(object value)
 		{
