@@ -65,9 +65,9 @@ namespace Ralnevio.Jacar.Entity
 			WeakReference reference = new WeakReference(entity);
 			lock (_byId.SyncRoot) _byId[id] = reference;
 			lock (_byUuid.SyncRoot) _byUuid[uuid] = reference;
+			// Sources put an entity only when its id is not cached, so it is not held here yet.
 			if (_policy.StrongCache || _initializing)
-				lock (_strongCache)
-					if (!_strongCache.Contains(entity)) _strongCache.Add(entity);
+				lock (_strongCache) _strongCache.Add(entity);
 		}
 
 		public void Remove(EntityID id, Guid uuid)
