@@ -26,7 +26,9 @@
 --               session variable @approle (the stand-in turns sp_setapprole into SET @approle):
 --                 replication_package                       nothing
 --                 replication_upload, replication_download  Version = NEXT VALUE FOR dbts, ReplModified = 0
---                 anything else (user edits)                Version = NEXT VALUE FOR dbts, ReplModified = 1
+--                 anything else (user edits)                Version = NEXT VALUE FOR dbts, ReplModified = 1,
+--                                                           and on UPDATE a fresh ReplVersion = UUID(), so that
+--                                                           a subscriber holding the row takes the edit
 --               (TricepsSqlBuilder left Version alone under replication_download, a role the
 --               replicator never takes; here it is stamped too, so that no row stays without one.)
 --   The version counter is the sequence [dbts] (NOCACHE; its current value, the @@DBTS of SQL Server,
@@ -6211,6 +6213,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6269,6 +6272,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6327,6 +6331,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6429,6 +6434,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6508,6 +6514,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6558,6 +6565,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6648,6 +6656,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6724,6 +6733,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6798,6 +6808,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6862,6 +6873,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -6972,6 +6984,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7032,6 +7045,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7114,6 +7128,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7213,6 +7228,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7277,6 +7293,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7348,6 +7365,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7398,6 +7416,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7462,6 +7481,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7530,6 +7550,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7587,6 +7608,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7641,6 +7663,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7715,6 +7738,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7872,6 +7896,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -7940,6 +7965,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8033,6 +8059,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8117,6 +8144,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8199,6 +8227,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8253,6 +8282,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8324,6 +8354,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8397,6 +8428,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8474,6 +8506,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8538,6 +8571,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8610,6 +8644,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8660,6 +8695,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8744,6 +8780,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8823,6 +8860,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -8889,6 +8927,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9009,6 +9048,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9065,6 +9105,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9267,6 +9308,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9341,6 +9383,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9395,6 +9438,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9445,6 +9489,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9512,6 +9557,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9571,6 +9617,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9632,6 +9679,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9711,6 +9759,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9805,6 +9854,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9878,6 +9928,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -9954,6 +10005,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10035,6 +10087,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10111,6 +10164,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10202,6 +10256,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10339,6 +10394,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10430,6 +10486,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10524,6 +10581,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10598,6 +10656,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10720,6 +10779,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10823,6 +10883,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -10929,6 +10990,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11055,6 +11117,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11140,6 +11203,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11249,6 +11313,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11355,6 +11420,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11505,6 +11571,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11632,6 +11699,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11723,6 +11791,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11787,6 +11856,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11851,6 +11921,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -11936,6 +12007,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12009,6 +12081,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12076,6 +12149,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12144,6 +12218,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12239,6 +12314,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12315,6 +12391,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12430,6 +12507,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12488,6 +12566,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12546,6 +12625,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12604,6 +12684,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12686,6 +12767,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12762,6 +12844,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12838,6 +12921,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12914,6 +12998,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -12996,6 +13081,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13097,6 +13183,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13161,6 +13248,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13244,6 +13332,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13327,6 +13416,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13403,6 +13493,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13494,6 +13585,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13552,6 +13644,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13623,6 +13716,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13673,6 +13767,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13757,6 +13852,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13811,6 +13907,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13907,6 +14004,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -13997,6 +14095,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14123,6 +14222,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14223,6 +14323,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14305,6 +14406,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14387,6 +14489,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14476,6 +14579,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14546,6 +14650,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14596,6 +14701,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14670,6 +14776,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14774,6 +14881,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -14929,6 +15037,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15076,6 +15185,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15150,6 +15260,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15230,6 +15341,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15352,6 +15464,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15429,6 +15542,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15505,6 +15619,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15581,6 +15696,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15631,6 +15747,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15705,6 +15822,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15779,6 +15897,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15880,6 +15999,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -15958,6 +16078,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16008,6 +16129,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16061,6 +16183,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16111,6 +16234,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16178,6 +16302,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16248,6 +16373,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16333,6 +16459,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16424,6 +16551,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16534,6 +16662,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16611,6 +16740,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16704,6 +16834,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16804,6 +16935,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16941,6 +17073,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -16991,6 +17124,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17047,6 +17181,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17111,6 +17246,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17238,6 +17374,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17296,6 +17433,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17356,6 +17494,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17420,6 +17559,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17473,6 +17613,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17530,6 +17671,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17616,6 +17758,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17698,6 +17841,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17816,6 +17960,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17891,6 +18036,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -17972,6 +18118,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18057,6 +18204,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18142,6 +18290,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18227,6 +18376,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18281,6 +18431,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18338,6 +18489,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18396,6 +18548,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18517,6 +18670,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18615,6 +18769,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18684,6 +18839,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18741,6 +18897,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18791,6 +18948,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18844,6 +19002,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18898,6 +19057,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -18979,6 +19139,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19072,6 +19233,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19160,6 +19322,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19224,6 +19387,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19322,6 +19486,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19388,6 +19553,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19453,6 +19619,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19525,6 +19692,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19599,6 +19767,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19687,6 +19856,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19810,6 +19980,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19875,6 +20046,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -19924,6 +20096,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20001,6 +20174,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20057,6 +20231,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20122,6 +20297,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20209,6 +20385,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20298,6 +20475,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20362,6 +20540,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20432,6 +20611,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20511,6 +20691,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20598,6 +20779,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20664,6 +20846,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20725,6 +20908,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20784,6 +20968,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20848,6 +21033,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -20918,6 +21104,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21007,6 +21194,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21099,6 +21287,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21157,6 +21346,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21271,6 +21461,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21389,6 +21580,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 
@@ -21457,6 +21649,7 @@ BEGIN
   IF COALESCE(@approle, '') <> 'replication_package' THEN
     SET NEW.[Version] = NEXT VALUE FOR [dbts];
     SET NEW.[ReplModified] = COALESCE(@approle, '') NOT IN ('replication_upload', 'replication_download');
+    IF NEW.[ReplModified] THEN SET NEW.[ReplVersion] = UUID(); END IF;
   END IF;
 END$$
 

@@ -94,5 +94,25 @@ namespace Ralnevio.Jacar.Tests
                 Assert.False(File.Exists(temp.File("Replicator_d.log")));
             }
         }
+
+        [Fact]
+        public void LoggingService_RollsAFileThatReachedItsSizeOverToOld()
+        {
+            using (var temp = new TempFolder())
+            using (new TestApplication())
+            {
+                var logging = new LoggingService();
+                logging.SetParameter("path", temp.Path);
+                logging.SetParameter("size", "100");
+                logging.Start();
+
+                for (int line = 1; line <= 4; line++)
+                    logging.WriteLineLogFile("Replicator.log", "line " + line + " " + new string('x', 30));
+
+                Assert.True(new FileInfo(temp.File("Replicator.log")).Length < 100);
+                Assert.StartsWith("line 4", File.ReadAllLines(temp.File("Replicator.log")).Single());
+                Assert.Equal(new[] { "line 1", "line 2", "line 3" }, File.ReadAllLines(temp.File("Replicator.log.old")).Select(l => l.Substring(0, 6)));
+            }
+        }
     }
 }

@@ -91,7 +91,7 @@ namespace Replication.Tests
         }
 
         [Fact]
-        public void SubscriberRowsReachTheDistributorAndTheirMarksAreCleared()
+        public void SubscriberRowsReachTheDistributorAndTheirMarksAreCleared_AndDistributorEditsComeBack()
         {
             Scalar(Site, "insert into [Agent] ([Name]) values ('Acme')");
             string uuid = Scalar(Site, "select [Uuid] from [Agent] where [Name] = 'Acme'").ToString();
@@ -108,6 +108,15 @@ namespace Replication.Tests
             Assert.IsNotType<Exception>(replicator.DownloadPackageSuccess(storedPackage, Info("Site1"), PackageSourceType.Subscriber, PackageType.Download, "Site1"));
             Assert.Equal(0, Convert.ToInt32(Scalar(Site, "select [ReplModified] from [Agent]")));
             Assert.Equal(Scalar(Distributor, "select [ReplVersion] from [Agent]"), Scalar(Site, "select [ReplVersion] from [Agent]"));
+
+            // The next round: an edit made in the distributor reaches the subscriber that holds the row.
+            Scalar(Distributor, "insert into [Site] ([Name]) values ('Site1')");
+            Scalar(Distributor, "insert into [SiteReplicationInfo] ([SiteID], [UploadVersion]) select [SiteID], 0 from [Site] where [Name] = 'Site1'");
+            Scalar(Distributor, "update [Agent] set [Name] = 'Globex Ltd' where [Uuid] = '" + uuid + "'");
+            var edits = Assert.IsType<Package>(replicator.DownloadPackage(Info("Distributor"), PackageSourceType.Distributor, PackageType.Download, "Site1"));
+            var storedEdits = Assert.IsType<Package>(replicator.UploadPackage(edits, Info("Site1"), "Site1"));
+            Assert.IsNotType<Exception>(replicator.UploadPackageSuccess(storedEdits, Info("Distributor"), PackageSourceType.Subscriber, PackageType.Upload, "Site1"));
+            Assert.Equal("Globex Ltd", Scalar(Site, "select [Name] from [Agent] where [Uuid] = '" + uuid + "'"));
         }
 
         public void Dispose()

@@ -127,9 +127,17 @@ namespace Ralnevio.Jacar.Tracer
             {
                 Directory.CreateDirectory(_path);
             }
+			// A file that has reached the maximum size is renamed with ".old" appended, replacing an
+			// earlier one, and the line starts a new file.
+			string file = Path.Combine(_path, filename);
+			if (File.Exists(file) && new FileInfo(file).Length >= _maximumLogSize)
+			{
+				File.Delete(file + ".old");
+				File.Move(file, file + ".old");
+			}
 			// Opens and closes the file for every line, appending, so other processes can read the
 			// log between writes.
-			using(StreamWriter sw = new StreamWriter(Path.Combine(_path, filename), true, Encoding.Default))
+			using(StreamWriter sw = new StreamWriter(file, true, Encoding.Default))
             {
                 sw.WriteLine(message);
             }
