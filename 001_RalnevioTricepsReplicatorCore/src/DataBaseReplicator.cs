@@ -15,14 +15,35 @@ namespace Ralnevio.Triceps.Replicator.Core
 	public class DataBaseReplicator
 	{
 		/// <summary>
-		/// Orders rows so that a row comes before the rows whose parent column points at it. Only
-		/// direct parent and child pairs compare unequal; unrelated rows compare as 0, so deeper
-		/// chains are ordered only as far as the sort happens to place them.
+		/// Orders rows so that a row comes before the rows whose parent column points at it. When
+		/// built with the list of rows, rows are ordered by their depth in the parent chain within
+		/// that list; otherwise only direct parent and child pairs compare unequal.
 		/// </summary>
 		private class TopologyComparer: IComparer
 		{
 			private int _propertyIndex;
 			private PackageEntityInfo _entityInfo;
+			private Hashtable _parents;
+
+			public TopologyComparer(Type type, PackageEntityInfo entityInfo, string propertyName, IList entities)
+				: this(type, entityInfo, propertyName)
+			{
+				_parents = new Hashtable();
+				foreach (PackageEntity entity in entities)
+					_parents[entity.Uuid] = (entity.Properties[_propertyIndex] != null) ? (Guid) entity.Properties[_propertyIndex] : Guid.Empty;
+			}
+
+			private int Depth(Guid uuid)
+			{
+				int depth = 0;
+				object parent = _parents[uuid];
+				while (parent != null && _parents.ContainsKey(parent) && depth <= _parents.Count)
+				{
+					depth++;
+					parent = _parents[parent];
+				}
+				return depth;
+			}
 
 			public TopologyComparer(Type type, PackageEntityInfo entityInfo, string propertyName)
 			{
@@ -45,6 +66,8 @@ namespace Ralnevio.Triceps.Replicator.Core
 					return 0;
 				PackageEntity currentEntity = (PackageEntity) x;
 				PackageEntity nextEntity = (PackageEntity) y;
+				if (_parents != null)
+					return Depth(currentEntity.Uuid).CompareTo(Depth(nextEntity.Uuid));
 				// A null parent column is read as Guid.Empty, so root rows never match an entity
 				// Uuid.
 				Guid nextParentUuid = (nextEntity.Properties[_propertyIndex] != null) ? (Guid) nextEntity.Properties[_propertyIndex] : Guid.Empty;
@@ -968,7 +991,7 @@ namespace Ralnevio.Triceps.Replicator.Core
 							String.Format(" -- tracing point 2: sorting by topology"));
 			// ArrayList.Adapter sorts the collection in place through its IList interface, so the
 			// caller's collection order changes.
-			ArrayList.Adapter(list).Sort(new TopologyComparer(type, entityInfo, propertyName));
+			ArrayList.Adapter(list).Sort(new TopologyComparer(type, entityInfo, propertyName, list));
 		}
 
 
