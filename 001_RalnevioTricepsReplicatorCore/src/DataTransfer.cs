@@ -226,7 +226,7 @@ namespace Ralnevio.Triceps.Replicator.Core
         {
             if (message.Type == MessageType.Ping || message.Type == MessageType.Pong)
             {
-                WriteSize(client, message.Type == MessageType.Ping ? 0 : 1);
+                WriteSize(client, message.Type == MessageType.Ping ? 0 : int.MinValue);
                 return _sizeOfInt;
             }
 
