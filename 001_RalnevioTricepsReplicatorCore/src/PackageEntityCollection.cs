@@ -49,7 +49,7 @@ namespace Ralnevio.Triceps.Replicator.Core
 			_ownerPropertyName = ownerProperty.Name;
 		}
 
-		public PackageChildEntityCollection(PackageChildEntityCollection prototype): this(prototype.EntityInfo, prototype._ownerInfo, prototype._ownerProperty) 
+		public PackageChildEntityCollection(PackageChildEntityCollection prototype): this(prototype.EntityInfo, prototype._ownerInfo, prototype.OwnerProperty) 
 		{
 		}
 
