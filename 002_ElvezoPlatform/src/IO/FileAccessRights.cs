@@ -23,7 +23,7 @@ namespace Elvezo.Platform.IO {
 		Traverse		 = 0x00000020,
 		DeleteChild	  = 0x00000040,
 		All			  = 0x01F01FF,
-		GenericRead	  = 0x08000000,
+		GenericRead	  = unchecked((int)0x80000000),
 		GenericWrite	 = 0x40000000,
 		GenericExecute   = 0x20000000,
 		GenericAll	   = 0x10000000
