@@ -1,5 +1,6 @@
 // \Elvezo.Platform\Windows\.Code\Shell\ShellFileInfo.cs
 using System;
+using System.Runtime.InteropServices;
 
 namespace Elvezo.Platform.Shell {
 	/// <summary>
@@ -9,7 +10,9 @@ namespace Elvezo.Platform.Shell {
         public nint hIcon;
         public int iIcon;
         public uint dwAttributes;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
         public string szDisplayName;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)]
         public string szTypeName;
 	}
 
