@@ -16,10 +16,12 @@ namespace Elvezo.Platform.Windows {
 		/// <summary>Details of area to be painted.</summary>
 		public WindowsRect rc;
 		/// <summary>Item-specific value or zero.</summary>
-		public int dwItemSpec;
+		public int dwItemSpec { get { return unchecked((int)dwItemSpecValue.ToInt64()); } set { dwItemSpecValue = (IntPtr)value; } }
+		private IntPtr dwItemSpecValue;
 		/// <summary>Item-specific states.</summary>
 		public CustomDrawItemState uItemState;
 		/// <summary>Item-specific value or zero.</summary>
-		public int lItemlParam;
+		public int lItemlParam { get { return unchecked((int)lItemlParamValue.ToInt64()); } set { lItemlParamValue = (IntPtr)value; } }
+		private IntPtr lItemlParamValue;
 	}
 }
