@@ -8,7 +8,7 @@ namespace Elvezo.Platform.Windows.TreeView
 		/// <summary>
 		/// Passed as wParam with SetImageList to choose which image list to replace.
 		/// </summary>
-		Normal = 1,
+		Normal = 0,
 		State = 2
 	}
 }
