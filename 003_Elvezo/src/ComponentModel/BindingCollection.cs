@@ -153,6 +153,7 @@ namespace Elvezo.ComponentModel
 		public virtual void Clear() {
 			OnClear();
 			InnerList.Clear();
+			if (IsSorted) DoSort();
 			OnClearComplete();
 		}
 
@@ -246,9 +247,8 @@ namespace Elvezo.ComponentModel
 				throw new ArgumentOutOfRangeException("index", index, "Index is out of range");
 
 			OnValidate(value);
-			// Inserting at Count is allowed by the range check, but MapIndex would read past the
-			// index table when sorted, so appending only works unsorted.
-			index = MapIndex(index);
+			// Inserting at Count appends, so that position is not mapped through the index table.
+			if (index < InnerList.Count) index = MapIndex(index);
 
 			//	Insert value into the list
 			OnInsert(index, value);
@@ -313,10 +313,11 @@ namespace Elvezo.ComponentModel
 		}
 
 		/// <summary>
-		/// The index is the inner position and is not mapped to the view order.
+		/// The list is re-sorted when sorted, and the index is mapped to the view order.
 		/// </summary>
 		private void ItemPropertyChanged(object sender, PropertyChangedEventArgs e) {
-			int itemIndex = InnerList.IndexOf(sender);
+			if (IsSorted) DoSort();
+			int itemIndex = MapReverse(InnerList.IndexOf(sender));
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, itemIndex, itemIndex));
 		}
 
