@@ -79,7 +79,25 @@ namespace Elvezo.Encryption
                         key += " ";
                 }
             }
-            return Encoding.UTF8.GetBytes(key);
+            var bytes = Encoding.UTF8.GetBytes(key);
+            if (_cryptoService.LegalKeySizes.Length > 0 && !_cryptoService.ValidKeySize(bytes.Length * 8))
+            {
+                var size = bytes.Length;
+                while (size * 8 < _cryptoService.LegalKeySizes[0].MaxSize && !_cryptoService.ValidKeySize(size * 8))
+                    size++;
+                while (size > 0 && !_cryptoService.ValidKeySize(size * 8))
+                    size--;
+                return FitBytes(bytes, size);
+            }
+            return bytes;
+        }
+
+        private static byte[] FitBytes(byte[] source, int length)
+        {
+            var result = new byte[length];
+            for (var i = 0; i < length; i++)
+                result[i] = i < source.Length ? source[i] : (byte) ' ';
+            return result;
         }
 
         /// <summary>
@@ -94,7 +112,7 @@ namespace Elvezo.Encryption
             var ms = new MemoryStream();
             var xKey = GetLegalKey(key);
             _cryptoService.Key = xKey;
-            _cryptoService.IV = xKey;
+            _cryptoService.IV = FitBytes(xKey, _cryptoService.BlockSize / 8);
             var sEncrypt = _cryptoService.CreateEncryptor();
             var cs = new CryptoStream(ms, sEncrypt, CryptoStreamMode.Write);
             cs.Write(xBuff, 0, xBuff.Length);
@@ -116,7 +134,7 @@ namespace Elvezo.Encryption
 
             var xKey = GetLegalKey(key);
             _cryptoService.Key = xKey;
-            _cryptoService.IV = xKey;
+            _cryptoService.IV = FitBytes(xKey, _cryptoService.BlockSize / 8);
 
             var sDecrypt = _cryptoService.CreateDecryptor();
             var cs = new CryptoStream(ms, sDecrypt, CryptoStreamMode.Read);
