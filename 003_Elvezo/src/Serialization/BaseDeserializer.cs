@@ -57,6 +57,7 @@ namespace Elvezo.Serialization
 		protected FieldInfo FindField(Type type, string name)
 		{
 			FieldInfo fi = null;
+			Type declaredType = type;
 
 			// The search walks base types so private fields declared higher in the hierarchy are
 			// found.
@@ -67,7 +68,7 @@ namespace Elvezo.Serialization
 				type = type.BaseType;
 			}
 			if(fi == null && _resolver != null)
-				fi = _resolver.ResolveField(type, name);
+				fi = _resolver.ResolveField(declaredType, name);
 
 			return fi;
 		}
