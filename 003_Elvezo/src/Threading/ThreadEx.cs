@@ -25,7 +25,7 @@ namespace Elvezo.Threading
             // A Thread can be started only once, so each ThreadEx runs its worker at most one
             // time.
             _worker = new Thread(ThreadStub);
-			_name = callback.Target.GetType().Name + "."
+			_name = (callback.Target != null ? callback.Target.GetType() : callback.Method.DeclaringType).Name + "."
 				+ callback.Method.Name;
 		}
 		public ThreadEx(string name, Delegate callback)
@@ -72,7 +72,8 @@ namespace Elvezo.Threading
 				// The named data slot lets code on this thread read the name back with
 				// Thread.GetData.
 				Thread.SetData(Thread.GetNamedDataSlot("ThreadName"), _name);
-				Thread.CurrentThread.Name = _name;
+				if (Thread.CurrentThread.Name == null)
+					Thread.CurrentThread.Name = _name;
 				_result = _callback.DynamicInvoke(_parameters);
 			}
 			catch (TargetInvocationException e)
