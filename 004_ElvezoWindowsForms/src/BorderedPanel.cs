@@ -12,10 +12,10 @@ namespace Elvezo.Windows.Forms
   public class BorderedPanel : Panel
   {
     /// <summary>
-    /// Static, so it is shared by all instances: a ForeColor change on one panel drops the brush,
-    /// and every panel then paints its text with the colour of whichever panel recreates it first.
+    /// Held per instance: a ForeColor change drops the brush, and the next paint recreates it
+    /// with this panel's new colour.
     /// </summary>
-    static private SolidBrush _foreBrush;
+    private SolidBrush _foreBrush;
     private Brush _brush = null;
     private Pen _borderPen = null;
     private Color _borderColor = Color.Gray;
