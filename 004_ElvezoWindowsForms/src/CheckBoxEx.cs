@@ -90,17 +90,9 @@ namespace Elvezo.Windows.Forms
 
     protected override void WndProc(ref Message m)
     {
-      if (PreprocessTabKey && m.Msg == (int)WinMessage.WM_KEYDOWN)
-      {
-        // Modifier state is ORed in so handlers get the same KeyData a normal KeyDown carries,
-        // e.g. Shift+Tab.
-        var key = (Keys)(int)m.WParam | ModifierKeys;
-        var e = new KeyEventArgs(key);
-        OnKeyDown(e);
-        // A handled key is not passed to the base control, so its default handling does not run.
-        if (e.Handled)
-          return;
-      }
+      // While PreprocessTabKey is set, IsInputKey takes every key, so base.WndProc raises KeyDown
+      // once (after the form's KeyPreview) and skips the default handling when a handler sets
+      // Handled.
       base.WndProc(ref m);
     }
 
