@@ -122,6 +122,9 @@ namespace Elvezo.Windows.Forms
 
         private void StartHook()
         {
+            if (_mouseHookHandle != IntPtr.Zero)
+                EndHook();
+
             WindowsHook.HookProcedure mouseDel = new WindowsHook.HookProcedure(MouseHook);
 
             // Allocate a GCHandle so that the GC does not move the HookProcedure object around.
