@@ -87,6 +87,11 @@ namespace Elvezo.Windows.Forms
 
         private ToolTip _toolTip;
 
+        /// <summary>
+        /// The graphics created for the layout args.
+        /// </summary>
+        private Graphics _argsGraphics;
+
         #endregion Fields
 
         /// <summary>
@@ -406,6 +411,12 @@ namespace Elvezo.Windows.Forms
 
                 _toolTip.SetToolTip(this, null);
                 _toolTip.Dispose();
+
+                if (_argsGraphics != null)
+                {
+                    _argsGraphics.Dispose();
+                    _argsGraphics = null;
+                }
             }
 
             base.Dispose(disposing);
@@ -678,7 +689,10 @@ namespace Elvezo.Windows.Forms
             if (_args == null | recreate)
             {
                 _args = new LayoutArgs(this);
-                _args.Graphics = CreateGraphics();
+                if (_argsGraphics != null)
+                    _argsGraphics.Dispose();
+                _argsGraphics = CreateGraphics();
+                _args.Graphics = _argsGraphics;
                 _args.BackColor = BackColor;
                 _args.LayoutStyle = LayoutStyle;
                 _args.DisplayStyle = DisplayStyle;
@@ -944,19 +958,20 @@ namespace Elvezo.Windows.Forms
             //layout
             foreach (MeasuredItem item in measuredItems)
             {
+                // Ratio sizes are resolved first: a reversed origin subtracts the item's size.
+                if (args.LayoutStyle == LayoutStyle.Horizontal && item.Size.Width < 0)
+                    item.Size = new Size((int)(item.Size.Width * -wRatio), item.Size.Height);
+                else if (args.LayoutStyle != LayoutStyle.Horizontal && item.Size.Height < 0)
+                    item.Size = new Size(item.Size.Width, (int)(item.Size.Height * -hRatio));
                 //put origin
                 if (Reverse)
                     item.Point = new Point(p.X - item.Point.X - item.Size.Width, p.Y - item.Point.Y - item.Size.Height);
                 else
                     item.Point = new Point(item.Point.X + p.X, item.Point.Y + p.Y);
-                //set item rect
-                item.Item.SetClientRectangle(new Rectangle(item.Point, item.Size));
 
                 switch (args.LayoutStyle)
                 {
                     case LayoutStyle.Horizontal:
-                        if (item.Size.Width < 0)
-                            item.Size = new Size((int)(item.Size.Width * -wRatio), item.Size.Height);
                         // The cursor advances by the item's size plus the paint gap, in the
                         // direction chosen by Reverse.
                         if (Reverse)
@@ -966,14 +981,14 @@ namespace Elvezo.Windows.Forms
                         break;
                     case LayoutStyle.Vertical:
                     case LayoutStyle.Stack:
-                        if (item.Size.Height < 0)
-                            item.Size = new Size(item.Size.Width, (int)(item.Size.Height * -hRatio));
                         if (Reverse)
                             p.Offset(0, -item.Size.Height - LayoutPaint.GetItemGap(args));
                         else
                             p.Offset(0, item.Size.Height + LayoutPaint.GetItemGap(args));
                         break;
                 }
+                //set item rect
+                item.Item.SetClientRectangle(new Rectangle(item.Point, item.Size));
             }
         }
 
@@ -1382,7 +1397,7 @@ namespace Elvezo.Windows.Forms
                         {
                             try
                             {
-                                while (index >= 0)
+                                while (index >= 0 && index < _measuredItems.Count)
                                 {
                                     item = ((MeasuredItem)_measuredItems[index]).Item;
                                     if (item.Focusable)
@@ -1459,6 +1474,7 @@ namespace Elvezo.Windows.Forms
         }
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            base.OnMouseUp(e);
             // A mouse-up without a matching press on an enabled item is ignored, so drags that
             // start outside an item never click.
             if (!_hasMouseDown)
@@ -1499,6 +1515,8 @@ namespace Elvezo.Windows.Forms
             {
                 SetTrackedItem(null);
             }
+
+            base.OnMouseMove(e);
         }
         protected override void OnMouseLeave(EventArgs e)
         {
