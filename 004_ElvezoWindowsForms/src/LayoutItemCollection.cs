@@ -55,7 +55,7 @@ namespace Elvezo.Windows.Forms
             #region Collection events handling
 
         /// <summary>
-        /// Fires after every Insert, Add, AddRange element and indexer set, so each item points at
+        /// Fires after every Insert, Add and AddRange element, so each item points at
         /// this collection's bar.
         /// </summary>
         protected override void OnInsertComplete(int index, object value)
@@ -63,6 +63,16 @@ namespace Elvezo.Windows.Forms
             LayoutItem item = (LayoutItem)value;
             item.SetOwner(_owner);
             base.OnInsertComplete(index, value);
+        }
+
+        /// <summary>
+        /// Fires after an indexer set: the replaced item loses the bar and the new item points at it.
+        /// </summary>
+        protected override void OnSetComplete(int index, object oldValue, object newValue)
+        {
+            ((LayoutItem)oldValue).SetOwner(null);
+            ((LayoutItem)newValue).SetOwner(_owner);
+            base.OnSetComplete(index, oldValue, newValue);
         }
 
         /// <summary>
