@@ -48,9 +48,9 @@ namespace Elvezo.Windows.Forms
     }
     internal void PerformSave()
     {
-      // Save is skipped while the control cannot take focus, for example before the page has been
+      // Save is skipped while the control has not been created, for example before the page has been
       // shown, so pages never opened keep their stored values.
-      if (Control.CanFocus) {
+      if (Control.Created) {
         ((IOptionEditor)Control).Save();
       }
     }
