@@ -67,7 +67,8 @@ namespace Elvezo.Windows.Forms
 			}
 		}
 
-		public bool InvokeRequired { get { return Thread.CurrentThread.IsBackground; } }
+		private readonly int _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
+		public bool InvokeRequired { get { return Thread.CurrentThread.ManagedThreadId != _ownerThreadId; } }
 
 		private Color _fillColor;
 		public Color FillColor
