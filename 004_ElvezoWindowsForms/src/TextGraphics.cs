@@ -55,8 +55,8 @@ namespace Elvezo.Windows.Forms
 			IntPtr hfont=font.ToHfont();
 			IntPtr hOldFont=GdiAPI.SelectObject(_hdc, hfont);
 			GdiAPI.BackgroundMode oldMode=GdiAPI.SetBkMode(new HandleRef(this, _hdc), GdiAPI.BackgroundMode.Transparent);
-			// Alpha is cleared because the native call takes a plain color value.
-			int oldColor=GdiAPI.SetTextColor(new HandleRef(this, _hdc), Color.FromArgb(0,foreColor.R,foreColor.G,foreColor.B).ToArgb());
+			// The native call takes the color as a COLORREF, with blue in the high byte.
+			int oldColor=GdiAPI.SetTextColor(new HandleRef(this, _hdc), ColorTranslator.ToWin32(foreColor));
 			// The rectangle is sized to the measured text, so the output is not clipped.
 			Size size=MeassureTextInternal(text);
 			WindowsRect rect=new WindowsRect();
