@@ -141,7 +141,7 @@ namespace Elvezo.Windows.Forms
 
 			p.Offset(level * Indent + cell.Column.Position, 0);
 			if (cell.Column.IsTreeColumn) p.Offset(Indent, 0);
-			p.Offset(HScroll, 0);
+			p.Offset(-HScroll, 0);
 
 			p.Offset(ListBounds.Left, 0);
 			// A cell whose left edge falls outside the list area is also reported as not visible.
@@ -167,9 +167,9 @@ namespace Elvezo.Windows.Forms
 						{
 							int width = TreeImageList.ImageSize.Width;
 							int plemwidth = level * Indent + c.Padding.Left;
-							// The hit zone for the expander runs from half the indent-plus-padding
-							// to twice it plus the image width, measured from the column start.
-							if (x > c.Position + plemwidth / 2 && x < c.Position + plemwidth * 2 + width)
+							// The hit zone for the expander is the indent slot that follows the
+							// indent-plus-padding, measured from the column start.
+							if (x > c.Position + plemwidth && x < c.Position + plemwidth + Indent)
 							{
 								r.Expanded = !r.Expanded;
 								// Standard double click is turned off so a quick second click on
@@ -369,12 +369,12 @@ namespace Elvezo.Windows.Forms
 					{
 						sf.FormatFlags &= ~StringFormatFlags.NoWrap;
 						sf.Trimming = StringTrimming.EllipsisCharacter;
-					}
 
-					if (selectedRow)
-						g.DrawString(s, f, SelectedDetailsBrush, boundingBox,_cellTextformat);
-					else
-						g.DrawString(s, f, DetailsBrush, boundingBox,_cellTextformat);
+						if (selectedRow)
+							g.DrawString(s, f, SelectedDetailsBrush, boundingBox, sf);
+						else
+							g.DrawString(s, f, DetailsBrush, boundingBox, sf);
+					}
 				}
 			}
 			
@@ -940,8 +940,8 @@ namespace Elvezo.Windows.Forms
 				{
 					// BeginUpdate and EndUpdate nest, so the reconnect and rebuild repaint once.
 					BeginUpdate(); // Reentrant
-					SetDataConnection(value, false);
-					EndUpdate();   // Reentrant
+					try { SetDataConnection(value, false); }
+					finally { EndUpdate(); }   // Reentrant
 				}
 			}
 		}
@@ -1145,6 +1145,8 @@ namespace Elvezo.Windows.Forms
 			if (IsDisposed) throw new ObjectDisposedException(Name);
 
 			BeginUpdate();
+			try
+			{
 			// The active row is restored after the rebuild by reference equality with its old data
 			// object. Only the first matching row is taken.
 			object savedRowData = ActiveRow != null ? ActiveRow.DataValue : null;
@@ -1173,8 +1175,11 @@ namespace Elvezo.Windows.Forms
 
 			if (!foundSavedActiveRow)
 				ActiveRow = null;
-
+			}
+			finally
+			{
 			EndUpdate();
+			}
 			// Marks the rows as built, so later forced reconnects do not rebuild unless the source
 			// changes.
 			DataBindingRowsReady();
@@ -1535,7 +1540,7 @@ namespace Elvezo.Windows.Forms
 					writer.Flush();
 					// The stream is rewound so the clipboard reads it from the start.
 					writer.BaseStream.Position = 0;
-					dataObj.SetData(DataFormats.CommaSeparatedValue, writer.BaseStream);
+					dataObj.SetData(DataFormats.CommaSeparatedValue, new MemoryStream(stream.ToArray()));
 				}
 			}
 			// True keeps the data on the clipboard after the application exits.
