@@ -230,7 +230,7 @@ namespace Elvezo.Windows.Forms
         }
 
         [Category("Behavior")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool AcceptTab
         {
             get { return _acceptTab; }
@@ -845,7 +845,8 @@ namespace Elvezo.Windows.Forms
                 if (expandSelection) InvertSelection(row);
             }
 
-            InternalSetActiveRow(row, false);
+            if (expandSelection && row != null) InvertSelection(row);
+            InternalSetActiveRow(row, expandSelection && row != null);
 
             EndUpdate();
         }
@@ -917,7 +918,8 @@ namespace Elvezo.Windows.Forms
                 if (expandSelection) InvertSelection(row);
             }
 
-            InternalSetActiveRow(row, false);
+            if (expandSelection && row != null) InvertSelection(row);
+            InternalSetActiveRow(row, expandSelection && row != null);
 
             EndUpdate();
 
