@@ -18,6 +18,7 @@ namespace Elvezo.Windows.Forms
         private System.Windows.Forms.Label lbFinishHint;
         private System.Windows.Forms.PictureBox imgIcon;
         private System.ComponentModel.IContainer components = null;
+        private bool showIcon = true;
 
         public WizardPageFinal()
         {
@@ -129,8 +130,9 @@ namespace Elvezo.Windows.Forms
             {
                 // Returns early on an unchanged value so ShowIconChanged fires only on a real
                 // change.
-                if (value == imgIcon.Visible)
+                if (value == showIcon)
                     return;
+                showIcon = value;
                 imgIcon.Visible = value;
                 OnShowIconChanged(EventArgs.Empty);
             }
