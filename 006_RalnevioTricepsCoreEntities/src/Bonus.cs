@@ -237,9 +237,9 @@ namespace Ralnevio.Triceps.Core.Entities
             {
                 if (_expirationDate == value) return;
                 _expirationDate = value;
-                // The event name differs from the property name, so binding to "ExpirationDate"
-                // will not see this notification.
-                OnPropertyChanged(new PropertyChangedEventArgs("ExpirationDateTime"));
+                // The event name matches the property name, so binding to "ExpirationDate"
+                // sees this notification.
+                OnPropertyChanged(new PropertyChangedEventArgs("ExpirationDate"));
             }
         }
         [EntityPropertyDefault(EntityPropertyDefaultStyle.Set)]
