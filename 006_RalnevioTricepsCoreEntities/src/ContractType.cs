@@ -314,7 +314,7 @@ namespace Ralnevio.Triceps.Core.Entities
 
         public override void Reload(bool onlyChilds)
         {
-            base.Reload(false);
+            base.Reload(onlyChilds);
 
             // The notification is raised only if the collection had been loaded, so nothing fires
             // for a collection nobody read. The next read of ProductSuppliers fetches a fresh
