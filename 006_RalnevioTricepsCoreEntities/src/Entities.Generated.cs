@@ -695,7 +695,10 @@ namespace Ralnevio.Triceps.Core.Entities
         {            
             get
             {
-                // The stored ID is returned as is, with no refresh from a cached supplier object.
+                // A cached supplier overrides the stored ID, so an ID it obtains after being
+                // assigned is still picked up here.
+                if (_supplier != null)
+                    _supplierID = _supplier.ID;
                 return _supplierID;
             }
             set
