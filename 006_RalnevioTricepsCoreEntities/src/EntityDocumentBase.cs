@@ -125,7 +125,7 @@ namespace Ralnevio.Triceps.Core.Entities
     {
       // Stored entities are reloaded so the edit copy starts from the persisted state. New
       // entities have nothing to reload.
-      if (!(_entity).ID.IsNull)
+      if (EditableCopy == null && !(_entity).ID.IsNull)
         Reload();
 
       if (!CanEdit()) return false;
