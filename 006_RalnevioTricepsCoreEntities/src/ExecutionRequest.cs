@@ -122,10 +122,9 @@ namespace Ralnevio.Triceps.Core.Entities
             get
             {
                 // The lookup uses ReferenceType together with the id. Its result is cast to
-                // EntityWorkflowBase, so a reference of any other type throws InvalidCastException
-                // here.
+                // TricepsEntityBase, the same type the setter accepts.
                 if (_reference == null && !_referenceID.IsNull)
-                    _reference = (EntityWorkflowBase)EntityDomain.GetReference(_referenceType, _referenceID);
+                    _reference = (TricepsEntityBase)EntityDomain.GetReference(_referenceType, _referenceID);
                 return _reference;
             }
             set
