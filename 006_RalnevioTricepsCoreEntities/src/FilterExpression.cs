@@ -41,11 +41,11 @@ namespace Ralnevio.Triceps.Core.Entities
             }
             set
             {
-                if (_filter == value)
+                if (_filter == value && (_filter != null || _filterID.IsNull))
                     return;
                 // Outside a clone, assigning a filter whose ID is already stored counts as no
                 // change.
-                if (!IsClone && (_filter == value || (_filter == null && value != null && _filterID == value.ID && !value.ID.IsNull)))
+                if (!IsClone && ((_filter == value && (_filter != null || _filterID.IsNull)) || (_filter == null && value != null && _filterID == value.ID && !value.ID.IsNull)))
                     return;
                 _filter = value;
                 if (_filter != null)
@@ -281,7 +281,7 @@ namespace Ralnevio.Triceps.Core.Entities
             }
             set
             {
-                if (_entity == value)
+                if (_entity == value && (_entity != null || _entityID.IsNull))
                     return;
                 _entity = value;
                 if (_entity != null)
