@@ -92,7 +92,7 @@ namespace Ralnevio.Triceps.Core.Entities
                 if (_comment == value)
                     return;
                 _comment = value;
-                OnPropertyChanged(new PropertyChangedEventArgs("Description"));
+                OnPropertyChanged(new PropertyChangedEventArgs("Comment"));
             }
         }
 
