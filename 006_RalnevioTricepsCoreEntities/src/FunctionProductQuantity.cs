@@ -65,13 +65,15 @@ namespace Ralnevio.Triceps.Core.Entities
       // null.
       Product product = entity is IProductItem ? ((IProductItem)entity).Product : entity as Product;
       // With two parameters the product comes from the first parameter, not the context entity.
-      // With no parameters the result is null rather than a total.
+      // With no parameters the total over all warehouses is returned.
       if (parameters.Length == 2)
-        return GetQuantity(parameters[0] as Product, parameters[1] as Warehouse);
+        return GetQuantity(parameters[0] is IProductItem ? ((IProductItem)parameters[0]).Product : parameters[0] as Product, parameters[1] as Warehouse);
+      else if (parameters.Length == 1 && parameters[0] is IProductItem)
+        return GetQuantity(((IProductItem)parameters[0]).Product, null);
       else if (parameters.Length == 1)
         return GetQuantity(product, parameters[0] as Warehouse);
       else
-        return null;
+        return GetQuantity(product, null);
     }
 
     public static double GetTotalQuantity (Product product)
