@@ -120,9 +120,9 @@ namespace Ralnevio.Triceps.Core.Entities
 				if (this._barcode == value)
 					return;
 				this._barcode = value;
-				// The change is raised under "Code", not "Barcode", so listeners bound to Barcode
-				// by name are not notified.
-				OnPropertyChanged(new PropertyChangedEventArgs("Code"));
+				// The change is raised under "Barcode", so listeners bound to Barcode
+				// by name are notified.
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Barcode)));
 			}
 		}
 
