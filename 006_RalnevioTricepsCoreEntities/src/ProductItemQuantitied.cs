@@ -200,7 +200,7 @@ namespace Ralnevio.Triceps.Core.Entities
         public double CurrentTransitionRate()
         {
             double multiplier = 1;
-            if (_product != null)
+            if (Product != null)
             {
                 // Uses the Measure property, so a missing measure identifier resolves to the
                 // default measure and keeps the rate at 1.
