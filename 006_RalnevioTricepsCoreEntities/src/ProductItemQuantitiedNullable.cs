@@ -213,9 +213,10 @@ public class ProductItemQuantitiedNullable: EntitySecureBase, IQuantitiedProduct
             {
                 if (!(_product == value) && !((_product == null) && (value != null) && (_productID == value.ID) && !(value.ID.IsNull))) {
                     _product = value;
-                    // The default measure is adopted only when no Measure object is held. Because
-                    // it is written straight to the field, no Measure change event is raised.
-                    if ((_measure == null) && (_product != null))
+                    // The default measure is adopted only when no measure is held, neither as an
+                    // object nor as an ID. Because it is written straight to the field, no Measure
+                    // change event is raised.
+                    if ((_measure == null) && _measureID.IsNull && (_product != null))
                     {
                         _measure = _product.DefaultMeasure;
                     }
