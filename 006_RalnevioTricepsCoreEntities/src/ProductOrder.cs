@@ -514,7 +514,7 @@ namespace Ralnevio.Triceps.Core.Entities
 				if (_startPOCItems == null)
 				{
 					if (IsNew || State == "draft") _startPOCItems = new ProductOrderClientSequenceCollection();
-					else _startPOCItems = EntityDomain.ListOpenPOCSequence(this);
+					else _startPOCItems = EntityDomain.ListStartPOCSequence(this);
 				}
 				return _startPOCItems;
 			}
