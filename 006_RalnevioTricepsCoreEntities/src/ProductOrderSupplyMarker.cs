@@ -40,7 +40,7 @@ namespace Ralnevio.Triceps.Core.Entities
                 // Skips the change event when the value is the same object, or when nothing is
                 // loaded yet but the ID already matches a non-null ID, so assigning the object
                 // that the ID points to does not mark the entity changed.
-                if (_productSupplier == value || (_productSupplier == null && value != null &&
+                if ((_productSupplier == value && (value != null || _productSupplierID.IsNull)) || (_productSupplier == null && value != null &&
                     _productSupplierID == value.ID && !value.ID.IsNull))
                     return;
                 _productSupplier = value;
@@ -95,7 +95,7 @@ namespace Ralnevio.Triceps.Core.Entities
             }
             set
             {
-                if (_supplier == value || (_supplier == null && value != null &&
+                if ((_supplier == value && (value != null || _supplierID.IsNull)) || (_supplier == null && value != null &&
                     _supplierID == value.ID && !value.ID.IsNull))
                     return;
                 _supplier = value;
