@@ -92,12 +92,13 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
                 {
                     try
                     {
+                        items.Clear();
                         // Below 20 ids, each entity is fetched on its own. At 20 or more, the
                         // whole typed collection is listed once and filtered by the id set.
                         if (idsSet.Count < 20)
                         {
-                            // A retry does not clear items, so entities added before a failed
-                            // attempt are added again on the next attempt.
+                            // Each attempt starts from an empty items list, so entities added
+                            // before a failed attempt are not added again on the next attempt.
                             idsSet.ForEach(i => items.Add(new T {Entity = GetTypedEntity<T>(i)}));
                         }
                         else
@@ -149,7 +150,7 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
                 }
 
                 // Logs the number of ids found, not items.Count. The two differ when an entity was
-                // missing or was added twice.
+                // missing.
                 _tracer.Trace(this, TracerEventKind.FullInfo, string.Format("LoadItems: filled {0} items of type {1}, ({2})", idsSet.Count, typeof(T).Name, DurationHelper.GetSecondsString(timerKey)));
 
                 // The maximum is taken over the items' own Version, not the query's. An empty load
