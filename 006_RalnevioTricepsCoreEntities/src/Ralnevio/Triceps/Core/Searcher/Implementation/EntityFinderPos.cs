@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
 using System.Windows.Forms;
@@ -62,13 +63,13 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
         }
 
         public List<Product> SearchProducts(string query, bool showAllProducts) =>
-            SearchItems<Product>(query, _ => _searchElements.SearchProducts(query, !showAllProducts).ToList());
+            SearchItems<Product>(query, q => _searchElements.SearchProducts(q, !showAllProducts).ToList());
 
         public List<Agent> SearchAgents(string query) =>
-            SearchItems<Agent>(query, _ => _searchElements.SearchAgents(query).ToList());
+            SearchItems<Agent>(query, q => _searchElements.SearchAgents(q).ToList());
 
         public List<Service> SearchServices(string query) =>
-            SearchItems<Service>(query, _ => _searchElements.SearchServices(query, true).ToList());
+            SearchItems<Service>(query, q => _searchElements.SearchServices(q, true).ToList());
 
         private List<FoundItem> SearchWithExplainIfNeed(string query, Func<string, List<FoundItem>> searchFunc)
         {
@@ -274,7 +275,17 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
             // An empty explanation does not overwrite the clipboard.
             if (!string.IsNullOrEmpty(text))
             {
-                Clipboard.SetText(text);
+                Exception error = null;
+                var thread = new Thread(() =>
+                {
+                    try { Clipboard.SetText(text); }
+                    catch (Exception ex) { error = ex; }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                thread.Join();
+                if (error != null)
+                    throw error;
                 _tracer.Trace(this, TracerEventKind.Success, $"ExplainSearch for query=\"{query}\" copied to Clipboard.");
             }
         }
