@@ -204,8 +204,8 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
             {
                 foreach (var t in result)
                 {
-                    // Keeps exactly one detail per query word, in query order, the one with the
-                    // highest Weight; with query "ford 123" an item ends up with two details
+                    // Keeps at most one detail per query word, in query order, the one with the
+                    // highest Weight; with query "ford 123" an item ends up with at most two details
                     // however many fields matched.
                     t.FoundWordDetails = TakeOneMaxHitForEachWord(queryWords, t.FoundWordDetails);
                     t.TotalFoundCost = t.FoundWordDetails.Sum(t2 => t2.Weight);
@@ -222,9 +222,11 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
             var result = new List<FoundWordDetail>();
             for (int i = 0; i < queryWords.Count; i++)
             {
-                // First() throws if a word has no detail; this only holds when every query word
-                // was hit, which ShouldHitAllQueryWords enforces during the search pass.
-                result.Add(details.Where(t => t.QueryWordNumber == i).OrderByDescending(t => t.Weight).First());
+                // A word with no detail is skipped, so an item that missed some words keeps only
+                // the words it hit.
+                var hits = details.Where(t => t.QueryWordNumber == i).ToList();
+                if (hits.Count > 0)
+                    result.Add(hits.OrderByDescending(t => t.Weight).First());
             }
             return result;
         }
