@@ -114,11 +114,16 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 			// words and so matches every agent.
 			if (getAllOnEmptyQuery && string.IsNullOrEmpty(query))
 			{
-				return filterItemFunc != null
-					? _agentsMap
-						.Where(pair => filterItemFunc(pair.Value))
-						.Select(pair => new FoundItem { Item = pair.Value, FoundWordDetails = new List<FoundWordDetail>() }).ToList()
-					: _agentsMap.Select(pair => new FoundItem { Item = pair.Value, FoundWordDetails = new List<FoundWordDetail>() }).ToList();
+				IList<FoundItem> allAgents = new FoundItem[0];
+				LockedReadOperation(() =>
+				{
+					allAgents = filterItemFunc != null
+						? _agentsMap
+							.Where(pair => filterItemFunc(pair.Value))
+							.Select(pair => new FoundItem { Item = pair.Value, FoundWordDetails = new List<FoundWordDetail>() }).ToList()
+						: _agentsMap.Select(pair => new FoundItem { Item = pair.Value, FoundWordDetails = new List<FoundWordDetail>() }).ToList();
+				});
+				return allAgents;
 			}
 
 			return QueryWithUpdate(() => QuerySearchAgentsByStrings(query, token));
@@ -404,6 +409,8 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 				return;
 
 			_isNowUpdating = true;
+			try
+			{
 			ToLog("UpdateContainers - begin", !_isInitialized);
 			// Setting the time at the start keeps concurrent searches from queueing more refreshes
 			// during a long load.
@@ -589,6 +596,11 @@ namespace Ralnevio.Triceps.Core.Searcher.Implementation
 			LastUpdateTime = DateTime.Now;
 			_isNowUpdating = false;
 			_isInitialized = true;
+			}
+			finally
+			{
+				_isNowUpdating = false;
+			}
 		}
 
 		private void LockedWriteOperation(Action action)
