@@ -35,7 +35,7 @@ namespace Ralnevio.Triceps.Core.TricepsAsterisk.Models
         {
             // A lifted comparison: null or empty Channels gives false, as does every TalkStartTime
             // being MinValue.
-            get { return Channels?.Max(ch => ch.TalkStartTime) > DateTime.MinValue; }
+            get { return Channels?.Max(ch => (DateTime?)ch.TalkStartTime) > DateTime.MinValue; }
         }
 
         public DateTime TalkStartTime
