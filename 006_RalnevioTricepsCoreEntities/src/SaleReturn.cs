@@ -192,9 +192,11 @@ namespace Ralnevio.Triceps.Core.Entities
 		[EntityExclude]
 		public EntityID CustomerID
 		{
-			// Unlike the other ID getters, this one does not refresh from a loaded Customer, so it
-			// can lag behind a change to that object's ID.
-			get { return _customerID; }
+			get {
+				if (_customer != null)
+					_customerID = _customer.ID;
+				return _customerID;
+			}
 			set {
 				if (_customerID == value)
 					return;
