@@ -106,6 +106,8 @@ namespace Ralnevio.Triceps.Core.Entities {
             [EntityExclude]
             public EntityID SaleItemID {
                 get {
+                    if (_saleItem != null)
+                        _saleItemID = _saleItem.ID;
                     return _saleItemID;
                 }
                 set {
