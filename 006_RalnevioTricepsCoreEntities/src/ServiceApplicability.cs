@@ -126,12 +126,12 @@ namespace Ralnevio.Triceps.Core.Entities
 			}
 			set
 			{
-				if( ReferenceEquals( _filter, value ) )
+				if( ReferenceEquals( _filter, value ) && ( value != null || _filterID.IsNull ) )
 					return;
 
 				// Same rule as Service: a non-clone keeps an unloaded reference whose ID already
 				// matches, a clone always replaces it.
-				if( IsClone == false && ( ReferenceEquals( _filter, value ) || ( _filter == null && value != null && _filterID == value.ID && value.ID.IsNull == false ) ) )
+				if( IsClone == false && ( ( value != null && ReferenceEquals( _filter, value ) ) || ( _filter == null && value != null && _filterID == value.ID && value.ID.IsNull == false ) ) )
 					return;
 
 				_filter = value;
