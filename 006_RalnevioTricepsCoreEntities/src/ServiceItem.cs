@@ -56,11 +56,11 @@ namespace Ralnevio.Triceps.Core.Entities
             set
             {
                 // Assigning the same instance again raises no change notification.
-                if (_parentService == value)
+                if (_parentService == value && (value != null || _parentServiceID.IsNull))
                     return;
 
                 // Если это не клон и объекты или их ID совпадают - выходим
-                if (!IsClone && (_parentService == value || _parentService == null && value != null && _parentServiceID == value.ID && !value.ID.IsNull))
+                if (!IsClone && (_parentService == value && value != null || _parentService == null && value != null && _parentServiceID == value.ID && !value.ID.IsNull))
                     return;
 
                 _parentService = value;
@@ -122,11 +122,11 @@ namespace Ralnevio.Triceps.Core.Entities
             }
             set
             {
-                if (_childService == value)
+                if (_childService == value && (value != null || _childServiceID.IsNull))
                     return;
 
                 // Если это не клон и объекты или их ID совпадают - выходим
-                if (!IsClone && (_childService == value || _childService == null && value != null && _childServiceID == value.ID && !value.ID.IsNull))
+                if (!IsClone && (_childService == value && value != null || _childService == null && value != null && _childServiceID == value.ID && !value.ID.IsNull))
                     return;
 
                 _childService = value;
