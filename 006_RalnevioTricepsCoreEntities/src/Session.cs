@@ -108,9 +108,14 @@ namespace Ralnevio.Triceps.Core.Entities
         if (_user != null) _userID = _user.ID;
         return _userID;
       }
-      // Unlike SiteID, this setter neither clears a cached user nor raises a change event, so a
-      // user already loaded keeps overriding the new ID on read.
-      set { _userID = value; }
+      // Like SiteID, this setter clears a cached user and raises a change event, so the next
+      // read of User loads the record for the new ID.
+      set {
+        if (_userID == value) return;
+        _userID = value;
+        _user = null;
+        OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("User"));
+      }
     }
 
     [EntityPropertyVisibility(EntityPropertyVisibilityStyle.All),
