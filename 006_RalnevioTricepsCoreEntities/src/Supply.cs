@@ -368,10 +368,13 @@ namespace Ralnevio.Triceps.Core.Entities
 		[EntityExclude]
 		public Ralnevio.Jacar.Entity.EntityID SupplierID
 		{
-			// Unlike the other ID getters, this one never refreshes from the cached Supplier, so
-			// it can lag if the assigned agent obtains its ID later.
+			// Like the other ID getters, this one refreshes from the cached Supplier, so it
+			// follows the assigned agent if that agent obtains its ID later.
 			get
 			{
+				if (_supplier != null)
+					_supplierID = _supplier.ID;
+
 				return _supplierID;
 			}
 			set
