@@ -591,6 +591,14 @@ namespace Ralnevio.Triceps.Core.Entities
 			List.Insert(index, value);
 		}
 		/// <summary>
+		/// Inserts an EntityTemplateMapping into
+		/// the collection at the specified index.
+		/// </summary>
+		public void Insert(int index, EntityTemplateMapping value)
+		{
+			List.Insert(index, value);
+		}
+		/// <summary>
 		/// Appends the specified EntityTemplateMapping instance to the
 		/// end of the collection.
 		/// </summary>
