@@ -145,7 +145,7 @@ namespace Ralnevio.Triceps.Core.Entities {
                 else {
                     this._supplierID = Ralnevio.Jacar.Entity.EntityID.Null;
                 }
-                this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Customer"));
+                this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Supplier"));
             }
         }
 
@@ -163,7 +163,7 @@ namespace Ralnevio.Triceps.Core.Entities {
                 }
                 this._supplierID = value;
                 this._supplier = null;
-                this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Customer"));
+                this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Supplier"));
             }
         }
 
