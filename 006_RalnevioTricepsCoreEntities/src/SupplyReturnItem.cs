@@ -93,9 +93,10 @@ namespace Ralnevio.Triceps.Core.Entities
 			{
 				if (object.ReferenceEquals(this._supplyItem, value))
 					return;
-				// An unloaded item whose ID already matches is ignored, even for clones.
-				if ((this._supplyItem == null) && (value != null) &&
-					(this._supplyItemID == value.ID) && !value.ID.IsNull)
+				// Clones always take the instance. Other items skip it when the ID already matches
+				// and nothing is loaded.
+				if (!this.IsClone && ((this._supplyItem == null) && (value != null) &&
+					(this._supplyItemID == value.ID) && !value.ID.IsNull))
 					return;
 				this._supplyItem = value;
 
