@@ -294,9 +294,9 @@ namespace Ralnevio.Triceps.Core.Entities
 					}
 
                     _dependingTasks.TrackingAll = true;
-					// The relation type here is Task, while DependingFromTasks uses TaskRelation
-					// for the same kind of collection.
-					_dependingTasks.SetRelation(typeof(Task), "TaskMain", this);
+					// The relation type here is TaskRelation, as in DependingFromTasks for the
+					// same kind of collection.
+					_dependingTasks.SetRelation(typeof(TaskRelation), "TaskMain", this);
 				}
 
 				return _dependingTasks;
