@@ -113,7 +113,7 @@ namespace Ralnevio.Triceps.Core.Entities
       }
       set
       {
-        if (_supplyItem == value) return;
+        if (_supplyItem == value && (value != null || _supplyItemID.IsNull)) return;
         // This check ignores IsClone, so a clone given the same supply item by ID raises no
         // change.
         if(_supplyItem == null && value != null && _supplyItemID == value.ID && !value.ID.IsNull) return;
