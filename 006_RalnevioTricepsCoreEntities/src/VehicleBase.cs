@@ -189,9 +189,9 @@ namespace Ralnevio.Triceps.Core.Entities
 		{
 			get
 			{
-				// Reads come from VehicleModel, so the value set below is stored but never
-				// returned; ShortName and FullName fall back to it only through this getter.
-				return VehicleModel != null ? VehicleModel.Name : "";
+				// Reads come from VehicleModel when one is linked, else the value set below;
+				// ShortName and FullName fall back to it only through this getter.
+				return VehicleModel != null ? VehicleModel.Name : _model;
 			}
 			set 
 			{
@@ -729,8 +729,8 @@ namespace Ralnevio.Triceps.Core.Entities
 					al.Add( Vendor.Name );
 					FullName = Vendor.Name;
 				}
-                // A loaded VehicleModel takes precedence; Model is tried only when it is null, and
-                // Model reads VehicleModel, so that branch always sees an empty string.
+                // A loaded VehicleModel takes precedence; Model is tried only when it is null, so
+                // that branch sees the stored model text.
                 if (VehicleModel != null)
                 {
                     al.Add(VehicleModel.Name);
