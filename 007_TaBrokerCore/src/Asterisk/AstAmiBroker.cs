@@ -74,6 +74,8 @@ namespace TaBrokerCore.Asterisk
         {
             _log.Info("AstAmiBroker connectTimer_Elapsed");
             ConnectAmi();
+            if (_manager == null && !_connectTimer.Enabled)
+                _connectTimer.Start();
         }
 
         public SignalPlanInfo SignalPlan { get; }
@@ -290,6 +292,10 @@ namespace TaBrokerCore.Asterisk
                 catch (Exception ex)
                 {
                     _log.Error("Reconnecting to Ami exception: " + ex);
+                }
+                if (_manager == null && !_connectTimer.Enabled)
+                {
+                    _connectTimer.Start();
                 }
             }
         }
