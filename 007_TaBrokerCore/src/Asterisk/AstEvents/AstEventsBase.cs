@@ -88,6 +88,8 @@ namespace TaBrokerCore.Asterisk.AstEvents
                 if ((destOurNum != string.Empty) && (destLinkedId != string.Empty))
                 {
                     callType = TaCallType.IncomingExternal;
+                    callerIdNum = ev.CallerIdNum;
+                    dialedNum = destOurNum;
                     // The destination leg's linked id and channel replace the caller's, and
                     // destChan is cleared so the store sees a single channel.
                     linkedId = destLinkedId;
