@@ -37,6 +37,7 @@ namespace TaBrokerCore.Asterisk.AstEvents
             if (linkedId == string.Empty && ourNum == string.Empty && destOurNum != string.Empty)
             {
                 type = TaCallType.IncomingExternal;
+                cidNum = ev.CallerIdNum;
                 destCidNum = destOurNum;
             }
             else if (ourNum == string.Empty && destOurNum != string.Empty)
