@@ -205,7 +205,7 @@ namespace TaBrokerCore.Configuration
 
             try
             {
-                using (var stream = new FileStream(configFullPath, FileMode.Open))
+                using (var stream = new FileStream(configFullPath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     var serializer = new XmlSerializer(typeof(Config));
                     config = (Config)serializer.Deserialize(stream);
