@@ -40,9 +40,9 @@ namespace TaBrokerCore
             {
                 _rwLock.AcquireWriterLock(LockTimeoutMlSec);
                 // Shifting by 8 leaves the low byte free; if the clock stalls or goes back, the
-                // loop below bumps past the last ID.
+                // check below bumps past the last ID.
                 var nextId = (ulong)DateTime.Now.Ticks << 8;
-                while (nextId <= _lastId) nextId++;
+                if (nextId <= _lastId) nextId = _lastId + 1;
                 _lastId = nextId;
                 return _lastId;
             }
