@@ -15,10 +15,23 @@ namespace Ralnevio.Interfaces.TracerInterfaces
         /// <param name="message">Предоставляет данные о произошедшем событии</param>
         public TracerEventArgs(object sender, TracerEventKind kind, string message)
         {
-            // Tag is never set by this constructor, so it is always null.
+            // Tag is not set by this constructor; the overload below accepts it.
             Sender = sender;
             Kind = kind;
             Message = message;
+        }
+
+        /// <summary>
+        /// Создает экземпляр класса TracerEventArgs с дополнительными данными
+        /// </summary>
+        /// <param name="sender">В качестве источника используется объект (сервис) создавший данное событие</param>
+        /// <param name="kind">Указывает к какой категории следует отнести данное событие трассировки (ошибка, информация, журнал, уведомление и т.д.)</param>
+        /// <param name="message">Предоставляет данные о произошедшем событии</param>
+        /// <param name="tag">Дополнительные данные которые предназначены для обработчика события</param>
+        public TracerEventArgs(object sender, TracerEventKind kind, string message, object tag)
+            : this(sender, kind, message)
+        {
+            Tag = tag;
         }
 
         /// <summary>
