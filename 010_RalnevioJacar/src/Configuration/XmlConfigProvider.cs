@@ -50,11 +50,13 @@ namespace Ralnevio.Jacar.Configuration
 			}
 			catch (Exception e)
 			{
-				// On failure the stream is closed and dropped, so CanWrite reports false and Flush
-				// leaves it alone. The error is kept rather than thrown.
-				_stream.Close();
+				// On failure an owned stream is closed and the stream is dropped, so CanWrite reports
+				// false and Flush leaves it alone. The error is traced and kept rather than thrown.
+				if (_owned) _stream.Close();
 				_stream = null;
 				_xmlLoadException = e;
+				if (Application.Tracer != null) Application.Tracer.Trace(this, TracerEventKind.Error, string.Format("{0}{1}{2}", e.Message, Environment.NewLine, e.StackTrace));
+				Document.LoadXml("<root/>");
 			}
 		}
 
