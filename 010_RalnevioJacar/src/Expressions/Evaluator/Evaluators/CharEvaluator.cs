@@ -22,10 +22,12 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// <param name="leftType">Unused for this type.</param>
 		/// <param name="rightType">Unused for this type.</param>
 		/// <param name="operation">Unused for this type.</param>
-		/// <returns>Char.</returns>
+		/// <returns>Int for addition, char otherwise.</returns>
 		public override Type GetResultType(Type leftType, Type rightType, Operation operation)
 		{
-			// This is reported as char for both operations, including Compare.
+			// Addition yields an int; Compare is reported as char.
+			if (operation == Operation.Add)
+				return typeof (int);
 			return typeof (char);
 		}
 
