@@ -95,11 +95,12 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// <param name="leftType">The type of the left operand. Unused for this type.</param>
 		/// <param name="rightType">Taheh of the right operand. Unused for this type.</param>
 		/// <param name="operation">Operator. Unused for this type.</param>
-		/// <returns><see cref="Int16"/>. Returns <b>always</b> <see cref="short"/>.</returns>
+		/// <returns><see cref="Int32"/>, the type every operation of this evaluator boxes.</returns>
 		public override Type GetResultType(Type leftType, Type rightType, Operation operation)
 		{
-			// This is reported as short even though the arithmetic methods box int results.
-			return typeof (short);
+			// The arithmetic and bitwise methods promote to int and box int results, and Compare
+			// gives an int as well.
+			return typeof (int);
 		}
 
 		/// <summary>
