@@ -72,8 +72,8 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// <returns>A multiplication of two UInt16s.</returns>
 		protected override object Multiply(object leftOperand, object rightOperand)
 		{
-			// The product is an int and cannot overflow, since 65535 * 65535 fits in int.
-			return ((UInt16)leftOperand * (UInt16)rightOperand);
+			// The product is a uint and cannot overflow, since 65535 * 65535 fits in uint.
+			return ((uint)(UInt16)leftOperand * (UInt16)rightOperand);
 		}
 
 		/// <summary>
@@ -96,11 +96,11 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		/// <param name="leftType">The type of the left operand. Unused for this type.</param>
 		/// <param name="rightType">Taheh of the right operand. Unused for this type.</param>
 		/// <param name="operation">Operator. Unused for this type.</param>
-		/// <returns><see cref="UInt16"/>. Returns <b>always</b> <see cref="UInt16"/>.</returns>
+		/// <returns><see cref="UInt32"/> for Multiply, <see cref="Int32"/> otherwise, the types the methods box.</returns>
 		public override Type GetResultType(Type leftType, Type rightType, Operation operation)
 		{
-			// This is reported as UInt16 even though the arithmetic methods box int results.
-			return typeof (UInt16);
+			// The operands are promoted to int, and the product to uint, before boxing.
+			return operation == Operation.Multiply ? typeof (uint) : typeof (int);
 		}
 
 		/// <summary>
