@@ -68,7 +68,7 @@ namespace Ralnevio.Jacar.Expressions
 			
 			string [] rights = right.Split('%');
 			if(rights.Length == 0)return false;
-			if(rights.Length == 1)return left == rights[0];
+			if(rights.Length == 1)return left == rights[0].Replace( f, '%' );
 			if(rights[0] != "" && !left.StartsWith( rights[0].Replace( f, '%' )))return false;
 			if(rights[rights.Length-1]!="" && !left.EndsWith(rights[rights.Length-1].Replace( f, '%' )))return false;
 
