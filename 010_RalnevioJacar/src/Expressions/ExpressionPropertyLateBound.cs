@@ -133,16 +133,17 @@ namespace Ralnevio.Jacar.Expressions
 		/// <inheritdoc/>
 		public override Expression CreateCopy()
 		{
-			// The copy starts with an empty cache and shares the base expression instead of
-			// copying it.
-			return new ExpressionPropertyLateBound(BaseExpression, Name);
+			// The copy starts with an empty cache and gets its own copy of the base expression.
+			return new ExpressionPropertyLateBound(BaseExpression == null ? null : BaseExpression.CreateCopy(), Name);
 		}
 
 		/// <inheritdoc/>
 		public override Type GetResultType(Type rootType)
 		{
 			ErrorObject error;
-			var descriptor = GetDescriptor(rootType, out error);
+			var type = _baseExpression != null ? _baseExpression.GetResultType(rootType) : rootType;
+			if (type == null) return typeof (object);
+			var descriptor = GetDescriptor(type, out error);
 			// An unresolved property reports object, matching the untyped error value Evaluate
 			// returns.
 			if (descriptor == null) return typeof (object);
