@@ -35,9 +35,9 @@ namespace Ralnevio.Jacar.Expressions.Functions {
                 int Year = (int) parameters[0];
                 int Month = (int) parameters[1];
                 int Day = (int)parameters[2];
-                // February 29 always becomes the 28th, so the result is valid in any year. For
-                // example 2024, 2, 29 gives 28 February 2024.
-                if(Month == 2 && Day == 29)
+                // February 29 becomes the 28th in a non-leap year, so the result is valid in any year. For
+                // example 2023, 2, 29 gives 28 February 2023.
+                if(Month == 2 && Day == 29 && !DateTime.IsLeapYear(Year))
                     Day = 28;
                 return new DateTime(Year, Month, Day);
             }
