@@ -10,7 +10,7 @@ namespace Ralnevio.Jacar.Expressions.Functions
 
 		public System.Type ReturnType
 		{
-			get { return typeof(string[]); }
+			get { return typeof(string); }
 		}
 
 		public object Execute(object entity, object hint, object[] parameters)
