@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using Ralnevio.Jacar.Windows;
@@ -123,10 +124,17 @@ namespace Ralnevio.Jacar.Configuration
 					foreach (ConfigurationMountPoint mountPoint in _mountPoints)
 					{
 						IConfigurationProvider provider = mountPoint.Provider;
-						if (!notifiedProviders.Contains(provider))
+						try
 						{
-							provider.Flush();
-							notifiedProviders.Add(provider);
+							if (!notifiedProviders.Contains(provider))
+							{
+								provider.Flush();
+								notifiedProviders.Add(provider);
+							}
+						}
+						catch (Exception ex)
+						{
+							Trace.WriteLine(ex);
 						}
 
 						IDisposable disposableProvider = mountPoint.Provider as IDisposable;
@@ -134,12 +142,20 @@ namespace Ralnevio.Jacar.Configuration
 						{
 							disposedProviders.Add(disposableProvider,
 							                      null);
-							disposableProvider.Dispose();
+							try
+							{
+								disposableProvider.Dispose();
+							}
+							catch (Exception ex)
+							{
+								Trace.WriteLine(ex);
+							}
 						}
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Trace.WriteLine(ex);
 				}
 				_mountPoints.Clear();
 			}
