@@ -103,7 +103,7 @@ namespace Ralnevio.Jacar.Tracer
 
 		public void WriteLogFile(string filename, string message)
 		{
-			using (FileStream fileStream = File.Open(Path.Combine(_path, filename), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
+			using (FileStream fileStream = File.Open(Path.Combine(_path, filename), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
 			{
 				// The buffer size equals the message length, so an empty message gives a zero
 				// buffer size.
