@@ -52,8 +52,6 @@ namespace Ralnevio.Jacar.WindowsService
 
         public override void Uninstall( IDictionary savedState )
         {
-            base.Uninstall( savedState );
-
             RegistryKey LM = Registry.LocalMachine.OpenSubKey( "System" );
             RegistryKey CCS = LM.OpenSubKey( "CurrentControlSet" );
             RegistryKey services = CCS.OpenSubKey( "Services" );
