@@ -161,9 +161,9 @@ namespace Ralnevio.Jacar.ServiceModel
 				progress.Maximum += al.Count;
 			foreach (ServiceName sn in al)
 			{
-				// Because of the short-circuit, once one service fails the rest are not even
-				// tried, though progress still advances.
-				sr = sr && StartService((IRuntimeService) GetService(sn));
+				// Every service is tried, even after an earlier one fails, and progress
+				// advances for each.
+				sr = StartService((IRuntimeService) GetService(sn)) && sr;
 				if (progress != null)
 					progress.Value++;
 			}
@@ -238,7 +238,7 @@ namespace Ralnevio.Jacar.ServiceModel
 
 			foreach (ServiceName sn in al)
 			{
-				// As with start, a single failure skips every later service.
+				// A single failure skips every later service.
 				sr = sr && StopService((IRuntimeService) GetService(sn));
 				if (progress != null)
 					progress.Value++;
