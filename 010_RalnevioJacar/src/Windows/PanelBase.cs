@@ -173,6 +173,7 @@ namespace Ralnevio.Jacar.Windows
                             XmlAttribute typeAttr = doc.CreateAttribute("Type");
                             typeAttr.Value = entityType.FullName;
                             entityNode.Attributes.SetNamedItem(typeAttr);
+                            bool childCollectionsWritten = false;
 
                             foreach (PropertyInfo entityProp in entityType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
                             {
@@ -199,7 +200,11 @@ namespace Ralnevio.Jacar.Windows
                                         // A nested collection recurses over the entity's own type
                                         // and adds a further ChildCollections node under this
                                         // Element.
-                                        CreateChildCollectionDataXml(doc, entityNode, entityType, entity);
+                                        if (!childCollectionsWritten)
+                                        {
+                                            childCollectionsWritten = true;
+                                            CreateChildCollectionDataXml(doc, entityNode, entityType, entity);
+                                        }
                                     }
                                     else
                                     {
