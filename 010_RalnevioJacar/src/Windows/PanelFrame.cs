@@ -419,10 +419,22 @@ namespace Ralnevio.Jacar.Windows
 			catch(Exception)
 			{
 				// Any failure while showing leaves the frame blank rather than half built; the
-				// method still reports true.
+				// method then reports false.
+				if(newChild != null)
+				{
+					newChild.Visible = false;
+					this.Controls.Remove(newChild);
+				}
+				if(_currentPanel != null)
+				{
+					_currentPanel.TextChanged -= new EventHandler(WindowAdorementsChanged);
+					_currentPanel.ImageChanged -= new EventHandler(WindowAdorementsChanged);
+					_currentPanel = null;
+				}
 				newChild = null;
 				FindZone("zTitle").Visible = false;
 				FindZone("zWhite").Visible = false;
+				return false;
 			}
 			finally
 			{
