@@ -157,7 +157,7 @@ namespace Ralnevio.Utils.Common
             if (_canExecuteChanged != null)
             {
                 ThreadOperationsUtils.RunInMainThread(
-                    () => _canExecuteChanged(this, EventArgs.Empty), DispatcherPriority.SystemIdle);
+                    () => _canExecuteChanged?.Invoke(this, EventArgs.Empty), DispatcherPriority.SystemIdle);
             }
         }
 
