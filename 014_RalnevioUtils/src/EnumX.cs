@@ -14,8 +14,8 @@ namespace Ralnevio.Utils
 
         public static bool Equals(EnumX<T> objA, EnumX<T> objB)
         {
-            // Throws NullReferenceException when objA is null, so null == x on this type throws
-            // too.
+            // A null objA is equal only to a null objB.
+            if (ReferenceEquals(objA, null)) return ReferenceEquals(objB, null);
             return objA.Equals((UtilsCommon.TX<T>) objB);
         }
 
