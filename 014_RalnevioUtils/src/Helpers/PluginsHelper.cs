@@ -71,10 +71,10 @@ namespace Ralnevio.Utils.Helpers
                 // directory.
                 var path = new FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName;
                 var pluginsPath = Path.Combine(path, PluginsDirName);
-                // A missing folder returns null instead of the registry, even though the default
-                // implementations are already registered. Callers must handle both results.
+                // A missing folder returns the registry with only the default implementations
+                // already registered.
                 if (!Directory.Exists(pluginsPath))
-                    return null;
+                    return AvailableInterfaces;
 
                 // On Windows this pattern matches without regard to case, so "x.dll" is found as
                 // well.
