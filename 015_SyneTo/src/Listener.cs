@@ -201,6 +201,17 @@ namespace SyneTo
             });
 
 
+            foreach (ConfigNode removedNode in _configNodes.Where(cn => newConfigNodes.All(nn => nn.Id != cn.Id)))
+            {
+                if (_cancellationTokenSources.TryRemove(removedNode.Id, out CancellationTokenSource removedCts))
+                {
+                    removedCts.Cancel();
+                    removedNode.SiteUuids.ForEach(su => _servedSites.Remove(su));
+                }
+                _listenTasks.TryRemove(removedNode.Id, out Task removedTask);
+                _aliveNodes.TryRemove(removedNode.Id, out DateTime removedAliveTime);
+            }
+
             _configNodes = newConfigNodes;
             return _configNodes.Any(cn => cn.IsChanged);
         }
