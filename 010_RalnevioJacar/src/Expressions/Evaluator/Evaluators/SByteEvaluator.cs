@@ -63,11 +63,11 @@ namespace Ralnevio.Jacar.Expressions.Evaluator.Evaluators
 		}
 
 		/// <summary>
-		/// Reported as sbyte whatever the operation is, as ByteEvaluator does for byte.
+		/// Reported as int, the type every operation boxes, as ByteEvaluator does for byte.
 		/// </summary>
 		public override Type GetResultType(Type leftType, Type rightType, Operation operation)
 		{
-			return typeof (sbyte);
+			return typeof (int);
 		}
 
 		public override Operation[] GetSupportedOperations()
