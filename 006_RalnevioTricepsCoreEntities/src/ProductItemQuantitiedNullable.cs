@@ -161,13 +161,13 @@ public class ProductItemQuantitiedNullable: EntitySecureBase, IQuantitiedProduct
 
         /// <summary>
         /// Returns 1 when there is no product, when Measure is the product's default measure, or
-        /// when no ProductMeasure matches. If several match, the last one wins. It reads the
-        /// _product field, so a product known only by ID that has not been loaded yet gives rate 1.
+        /// when no ProductMeasure matches. If several match, the last one wins. A product known
+        /// only by ID is loaded first.
         /// </summary>
         public double CurrentTransitionRate()
         {
             double rate = 1;
-            if (_product != null)
+            if (Product != null)
             {
                 if (Measure != _product.DefaultMeasure)
                 {

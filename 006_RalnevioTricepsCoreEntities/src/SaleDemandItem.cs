@@ -159,13 +159,13 @@ namespace Ralnevio.Triceps.Core.Entities
 		}
 
 		/// <summary>
-		/// Returns 1 when there is no loaded product, when the measure is the product's default, or
+		/// Returns 1 when there is no product, when the measure is the product's default, or
 		/// when no ProductMeasure matches; when several match, the last one wins.
 		/// </summary>
 		public double CurrentTransitionRate()
 		{
 			double Rate=1;
-			if(_product!=null)
+			if(Product!=null)
 			{
 				// Matching is by reference, so a measure loaded as a different instance with the
 				// same ID is not found and the rate stays 1.

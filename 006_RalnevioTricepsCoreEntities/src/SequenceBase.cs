@@ -311,14 +311,13 @@ namespace Ralnevio.Triceps.Core.Entities {
 			}
 		}
 		/// <summary>
-		/// The rate is 1 when no product is loaded, or when the measure is the product's default or
+		/// The rate is 1 when there is no product, or when the measure is the product's default or
 		/// not among its measures. If several entries match, the last one wins.
 		/// </summary>
 		public double CurrentTransitionRate() {
 			double rate = 1d;
-			// Reads the _product field rather than Product, so an unloaded product gives a rate of
-			// 1.
-			if (this._product!=null) {
+			// Reads Product, so a product known only by ID is loaded first.
+			if (this.Product!=null) {
 				if (this.Measure!=this._product.DefaultMeasure) {
 					foreach (ProductMeasure loopVarProductMeasure in this._product.ProductMeasures)
 					{
