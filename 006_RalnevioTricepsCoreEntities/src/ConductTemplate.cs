@@ -110,7 +110,7 @@ namespace Ralnevio.Triceps.Core.Entities {
           // Tracking and the back relation are set on both paths, so items added later are tracked
           // and linked to this template.
           _items.TrackingAll = true;
-          _items.SetRelation(typeof(ConductTemplate), "ConductTemplate", this);
+          _items.SetRelation(typeof(ConductTemplateItem), "ConductTemplate", this);
         }
         return _items;
       }
