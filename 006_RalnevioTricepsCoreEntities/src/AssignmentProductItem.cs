@@ -562,10 +562,12 @@ namespace Ralnevio.Triceps.Core.Entities
 		[EntityExclude()]
 		public Ralnevio.Jacar.Entity.EntityID SaleItemID
 		{
-			// Unlike the other ID getters, this one returns the stored ID without reading it from
-			// a loaded SaleItem.
 			get
-			{return _saleItemID;}
+			{
+				if(_saleItem != null)
+					_saleItemID = _saleItem.ID;
+				return _saleItemID;
+			}
 			set
 			{
 				if(_saleItemID != value)
