@@ -158,9 +158,7 @@ namespace Ralnevio.Triceps.Core.Entities
                 if (_barcode == value)
                     return;
                 _barcode = value;
-                // Raises the change under "Code", not "Barcode", so listeners bound to "Barcode"
-                // are not notified.
-                OnPropertyChanged(new PropertyChangedEventArgs("Code"));
+                OnPropertyChanged(new PropertyChangedEventArgs(nameof(Barcode)));
             }
         }
 
