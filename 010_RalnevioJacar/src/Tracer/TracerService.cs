@@ -86,7 +86,7 @@ namespace Ralnevio.Jacar.Tracer
 		/// </summary>
 		private void InnerTrace (object sender, TracerEventKind kind, string message, object tag, Color? color)
 		{
-			TracerEventArgs e = new TracerEventArgs(sender, kind, message);
+			TracerEventArgs e = new TracerEventArgs(sender, kind, message, tag);
 
 			// Only Info (with the service and process kinds routed to it), Warning and Error also
 			// raise UserEvent. Debug and the detail kinds routed to it raise no event, and None is
