@@ -94,7 +94,7 @@ namespace Ralnevio.Common.Commands
             // so listeners run after pending UI work and not synchronously.
             if (this._canExecuteChanged != null)
             {
-                ThreadOperationsUtils.RunInMainThread(() => this._canExecuteChanged(this, EventArgs.Empty), DispatcherPriority.SystemIdle);;
+                ThreadOperationsUtils.RunInMainThread(() => this._canExecuteChanged?.Invoke(this, EventArgs.Empty), DispatcherPriority.SystemIdle);;
             }
         }
         /// <inheritdoc />
