@@ -319,10 +319,10 @@ namespace Ralnevio.Triceps.Core.Entities {
 			// Reads Product, so a product known only by ID is loaded first.
 			if (this.Product!=null) {
 				if (this.Measure!=this._product.DefaultMeasure) {
-					foreach (ProductMeasure loopVarProductMeasure in this._product.ProductMeasures)
+					foreach (ProductMeasure productMeasure in this._product.ProductMeasures)
 					{
-						if (loopVarProductMeasure.Measure==this.Measure)
-							rate = loopVarProductMeasure.Rate;
+						if (productMeasure.Measure==this.Measure)
+							rate = productMeasure.Rate;
 					}
 				}
 			}

@@ -118,7 +118,7 @@ namespace Ralnevio.Jacar.Documents
 		public abstract bool CanDelete();
 
 		public abstract IDocumentPanel CreatePanel(Type windowType, DocumentViewStyle style);
-		public abstract IEntity RestoringGetSavedEntity(IEntity obj1);
+		public abstract IEntity RestoringGetSavedEntity(IEntity entity);
 		public abstract void RestoringRemoveEntityFromCollection(IEntity target);
 	}
 }

@@ -78,9 +78,9 @@ namespace Ralnevio.Jacar.Documents
       /// Ändra inte i detta objekt! Det enda syftet är att eventuell identifiering och borttagning från samlingen ska fungera
       /// med den givna entityn som togs bort.
       /// </summary>
-      /// <param name="obj1"></param>
+      /// <param name="entity"></param>
       /// <returns></returns>
-    IEntity RestoringGetSavedEntity(IEntity obj1);
+    IEntity RestoringGetSavedEntity(IEntity entity);
 
     /// <summary>
     /// Metoden används för att manipulera information som inte finns i det dokument som har laddats.
