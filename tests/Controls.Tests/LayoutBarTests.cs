@@ -7,9 +7,10 @@ namespace Controls.Tests
 {
 	public class LayoutBarTests
 	{
-		/// <summary>A bar the test can click with the mouse, through the handlers a real click reaches.</summary>
+		/// <summary>A bar the test can click with the mouse or press keys on, through the handlers a real click or key reaches.</summary>
 		private sealed class MouseBar : LayoutBar
 		{
+			public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
 			public void Press(Point p) { OnMouseMove(Mouse(p)); OnMouseDown(Mouse(p)); }
 			public void Release(Point p) { OnMouseUp(Mouse(p)); }
 			public void Click(Point p) { Press(p); Release(p); }
@@ -119,6 +120,23 @@ namespace Controls.Tests
 					Assert.Equal("", clicks);
 					bar.Click(Middle(r1));
 					Assert.Equal("One ", clicks);
+				}
+			});
+		}
+
+		[Fact]
+		public void UpOnAnEmptyStackBarFocusesNothing()
+		{
+			Ui.Run(() =>
+			{
+				using (Form form = new Form { ClientSize = new Size(200, 200) })
+				{
+					MouseBar bar = new MouseBar { LayoutStyle = LayoutStyle.Stack, Focusable = true, Bounds = new Rectangle(0, 0, 150, 150) };
+					form.Controls.Add(bar);
+					form.Show();
+					Ui.Pump(bar);
+					bar.Key(Keys.Up);
+					Assert.Null(bar.FocusedItem);
 				}
 			});
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Elvezo.Windows.Forms;
@@ -117,6 +118,10 @@ namespace Controls.Tests
 					Assert.Same(people[0], ann.DataValue);
 					Assert.Equal(new[] { "Ann", "31", "lead", "(none)" }, new[] { ann[name].Text, ann[age].Text, ann[note].Text, ann[missing].Text });
 					Assert.Equal(new[] { "Bob", "7", "-", "(none)" }, new[] { bob[name].Text, bob[age].Text, bob[note].Text, bob[missing].Text });
+
+					// A null object is refused, and the update the grid opened for the rebuild is closed again.
+					Assert.Throws<InvalidOperationException>(() => grid.DataSource = new List<Person> { people[0], null });
+					Assert.Throws<InvalidOperationException>(() => grid.EndUpdate());
 				}
 			});
 		}

@@ -35,6 +35,7 @@ namespace Foundation.Tests
         [InlineData(Method.DES, "a-much-longer-key")]   // long key cut to 8 chars
         [InlineData(Method.RC2, "8charkey")]
         [InlineData(Method.Rijndael, "sixteen-char-key")]
+        [InlineData(Method.Rijndael, "a-twenty-char-secret")]   // 160 bits: not a Rijndael key size
         public void Encryption_RoundTrips(Method method, string key)
         {
             using (var enc = new StringEncryption(method))
@@ -232,6 +233,18 @@ namespace Foundation.Tests
             Assert.Equal(new[] { c, b, a }, list.Cast<Item>());
         }
 
+        [Fact]
+        public void BindingCollection_SortedInsertAtCountAppendsAndKeepsTheOrder()
+        {
+            Item c = new Item { Name = "c" }, a = new Item { Name = "a" }, b = new Item { Name = "b" };
+            var list = new Items(c, a);
+            list.ApplySort(TypeDescriptor.GetProperties(typeof(Item))["Name"], ListSortDirection.Ascending);
+
+            ((IList)list).Insert(2, b);
+
+            Assert.Equal(new[] { a, b, c }, list.Cast<Item>());
+        }
+
         // ---- StringValueDictionary ----
 
         [Fact]
@@ -292,6 +305,15 @@ namespace Foundation.Tests
             t.Start(6, 7);
             t.Join();
             Assert.Equal("worker42", t.Result);
+        }
+
+        [Fact]
+        public void ThreadEx_RunsDelegateOfAStaticMethod()
+        {
+            var t = new ThreadEx(new Func<int, int, int>(Math.Max));
+            t.Start(6, 7);
+            t.Join();
+            Assert.Equal(7, t.Result);
         }
 
         [Fact]

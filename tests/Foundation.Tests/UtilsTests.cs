@@ -175,6 +175,18 @@ namespace Foundation.Tests
             Assert.Equal("", EnumUtils.CommonDescription(Colour.Green));
         }
 
+        [Fact]
+        public void EnumX_ComparesWithNullOnEitherSide()
+        {
+            EnumX<Colour> none = null, red = new EnumX<Colour>(Colour.Red);
+            Assert.True(none == null);
+            Assert.False(none != null);
+            Assert.False(none == red);
+            Assert.True(none != red);
+            Assert.False(red == none);
+            Assert.True(red == new EnumX<Colour>(Colour.Red));
+        }
+
         // ---- JSON ----
 
         [Fact]

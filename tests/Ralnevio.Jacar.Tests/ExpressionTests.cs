@@ -71,6 +71,12 @@ namespace Ralnevio.Jacar.Tests
             Assert.Equal(expected, Eval(formula, Bolt));
         }
 
+        [Fact]
+        public void UInt16Product_DoesNotOverflow()
+        {
+            Assert.Equal(4294836225u, Eval("@a * @b", null, "a", (ushort)65535, "b", (ushort)65535));
+        }
+
         [Theory]
         [InlineData("Price > @limit && Count = 4", true)]
         [InlineData("Price < @limit || Count != 4", false)]
@@ -106,6 +112,7 @@ namespace Ralnevio.Jacar.Tests
             { "#2020.03.16# - #2020.03.15#", TimeSpan.FromDays(1) },
             { "^1:00^ + ^0:30^ > ^1:20^", true },
             { "#yesterday# < #today#", true },
+            { "datetime(2024, 2, 29)", new DateTime(2024, 2, 29) },   // a leap day stays
         };
 
         [Theory]

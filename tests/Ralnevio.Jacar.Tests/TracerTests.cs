@@ -64,6 +64,19 @@ namespace Ralnevio.Jacar.Tests
         }
 
         [Fact]
+        public void TracerService_HandsTheTraceTagToTheHandlers()
+        {
+            var tracer = new TracerService("Tracer", "started");
+            var tag = new object();
+            object seen = null;
+            tracer.ErrorEvent += (s, e) => seen = e.Tag;
+
+            tracer.Trace(this, TracerEventKind.Error, "failed", tag);
+
+            Assert.Same(tag, seen);
+        }
+
+        [Fact]
         public void LoggingService_WritesTheOperatorLinesToPerThreadFiles()
         {
             using (var temp = new TempFolder())
@@ -92,6 +105,23 @@ namespace Ralnevio.Jacar.Tests
                 Assert.EndsWith("Replication started", File.ReadAllLines(temp.File("Replicator_p.log")).Single());
                 Assert.EndsWith("Connection refused", File.ReadAllLines(temp.File("Replicator_e.log")).Single());
                 Assert.False(File.Exists(temp.File("Replicator_d.log")));
+            }
+        }
+
+        [Fact]
+        public void LoggingService_WriteLogFileReplacesALongerContent()
+        {
+            using (var temp = new TempFolder())
+            using (new TestApplication())
+            {
+                var logging = new LoggingService();
+                logging.SetParameter("path", temp.Path);
+                logging.Start();
+
+                logging.WriteLogFile("state.log", "a longer first message");
+                logging.WriteLogFile("state.log", "second");
+
+                Assert.Equal("second", File.ReadAllText(temp.File("state.log")));
             }
         }
 

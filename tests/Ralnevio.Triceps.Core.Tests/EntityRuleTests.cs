@@ -97,6 +97,71 @@ namespace Ralnevio.Triceps.Core.Tests
             Assert.Equal(30, part.MeasureQuantity);
             part.MeasureQuantity = 3;                 // no whole-unit rounding on this line type
             Assert.Equal(0.25, part.Quantity);
+
+            // A measure known only by its ID, as on a loaded line, is kept when the product is set.
+            var loaded = new AssignmentProductItem(null) { MeasureID = box.ID, Product = product };
+            Assert.Equal(box.ID, loaded.MeasureID);
+        }
+
+        [Fact]
+        public void ItemsAddedToAnOwnersCollectionAreLinkedBackToTheOwner()
+        {
+            var task = new Task(null);
+            var relation = new TaskRelation(null);
+            task.DependingTasks.Add(relation);
+            Assert.Same(task, relation.TaskMain);
+
+            var template = new ConductTemplate(null);
+            var item = new ConductTemplateItem(null);
+            template.Items.Add(item);
+            Assert.Same(template, item.ConductTemplate);
+        }
+
+        [Fact]
+        public void ReferenceIdsFollowAnObjectStoredAfterItWasAssigned()
+        {
+            var customer = new Agent(null);
+            var saleReturn = new SaleReturn(null) { Customer = customer };
+            var supplier = new ProductSupplier(null);
+            var offer = new ProductSupplierItem(null) { Supplier = supplier };
+            customer.ID = new EntityID(5);            // the referenced objects are stored first
+            supplier.ID = new EntityID(7);
+            Assert.Equal(new EntityID(5), saleReturn.CustomerID);
+            Assert.Equal(new EntityID(7), offer.SupplierID);
+        }
+
+        [Fact]
+        public void ClearingAReferenceKnownOnlyByIdClearsTheId()
+        {
+            var expression = new FilterGroupExpression(null) { FilterID = new EntityID(3), EntityType = "Agent", EntityID = new EntityID(5) };
+            expression.Filter = null;
+            expression.Entity = null;
+            Assert.True(expression.FilterID.IsNull);
+            Assert.True(expression.EntityID.IsNull);
+            Assert.Null(expression.EntityType);
+        }
+
+        [Fact]
+        public void AVehicleWithoutACatalogueModelShowsItsTypedModel()
+        {
+            var vehicle = new Vehicle(null) { Model = "Corolla", VIN = "JT123" };
+            Assert.Equal("Corolla", vehicle.Model);
+            Assert.Equal("Corolla, VIN: JT123", vehicle.FullName);
+        }
+
+        [Fact]
+        public void ProductQuantityFunctionSumsTheRemaindersOfAStandaloneProductItem()
+        {
+            Warehouse main = new Warehouse(null), shop = new Warehouse(null);
+            var product = new Product(null);
+            product.InitializeRemainder(new WarehouseItem(null) { Warehouse = main, Quantity = 3 });
+            product.InitializeRemainder(new WarehouseItem(null) { Warehouse = shop, Quantity = 5 });
+            var line = new AssignmentProductItem(null) { Product = product };
+
+            var function = new FunctionProductQuantity();
+            Assert.Equal(3.0, function.Execute(null, null, new object[] { line, main }));
+            Assert.Equal(8.0, function.Execute(null, null, new object[] { line }));
+            Assert.Equal(8.0, function.Execute(line, null, new object[0]));     // called on the item itself
         }
 
         [Fact]

@@ -71,6 +71,20 @@ namespace Ralnevio.Triceps.Core.Tests
         }
 
         [Fact]
+        public void WithoutAllWordsRequiredAnItemKeepsTheBestHitOfEachWordItMatched()
+        {
+            CostWeightSettings settings = CostWeightSettings.CreateDefault();
+            settings.ShouldHitAllQueryWords = false;
+            settings.ShouldTakeOneMaxHitForEachWord = true;
+            var algorithm = new RelevantSearchItemAlgorithm(new PhoneNormalizer(), settings);
+            AgentItem agent = AgentItem("Иванов Пётр", "директор Иванов");
+
+            IList<FoundItem> found = algorithm.SearchAgentItems(new[] { agent }, "иванов сидоров");
+            Assert.Same(agent, found.Single().Item);
+            Assert.Equal(0, found[0].FoundWordDetails.Single().QueryWordNumber);
+        }
+
+        [Fact]
         public void WordCostAddsPlaceBeginAndFillPrizes()
         {
             CostWeightSettings settings = CostWeightSettings.CreateDefault();

@@ -89,6 +89,22 @@ namespace Replication.Tests
             Assert.Equal("Invalid Hash", error.Message);
         }
 
+        [Fact]
+        public void PongSentAsAMessage_IsFollowedByTheNextMessageIntact()
+        {
+            var command = new Message(MessageType.Command, Guid.NewGuid(), "127.0.0.1", "Triceps");
+            Message pong = null, next = null;
+
+            Converse(
+                slave => { pong = DataTransfer.Receive(slave, TimeOut); next = DataTransfer.Receive(slave, TimeOut); },
+                master => { DataTransfer.Send(master, new PongMessage(0, Guid.NewGuid())); DataTransfer.Send(master, command, TimeOut); return null; });
+
+            Assert.IsType<PongMessage>(pong);
+            Assert.Equal(MessageType.Command, next.Type);
+            Assert.Equal(command.Session, next.Session);
+            Assert.Equal("Triceps", next.CompanyName);
+        }
+
         /// <summary>
         /// Runs the slave side on a listener at 127.0.0.1 (ephemeral port) and the master side as its client.
         /// </summary>

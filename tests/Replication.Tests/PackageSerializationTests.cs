@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Ralnevio.Triceps.Core.Entities;
 using Ralnevio.Triceps.Replicator.Core;
 using Xunit;
@@ -80,6 +81,31 @@ namespace Replication.Tests
                 Assert.Same(typeof(Sale), copiedInfo.EntityDescriptor.Type);
                 Assert.Same(typeof(SaleItem), copiedItems.EntityInfo.EntityDescriptor.Type);
                 Assert.Equal("Sale", copiedItems.OwnerProperty.Name);
+            }
+        }
+
+        [Fact]
+        public void SortByTopology_PutsEveryFolderAfterItsOwner()
+        {
+            using (new MasterHost("<root/>"))   // the sort traces through the application
+            {
+                // As UploadDataPackage sorts the ViewFolder rows before storing them.
+                var info = new PackageEntityInfo(typeof(ViewFolder));
+                info.Properties.Add(new PackagePropertyInfo("Uuid", typeof(Guid)));
+                info.Properties.Add(new PackagePropertyInfo("OwnerFolderUuid", typeof(Guid)));
+                Guid a = Guid.NewGuid(), b = Guid.NewGuid(), c = Guid.NewGuid();
+                var folders = new PackageEntityCollection(info);
+                foreach (object[] row in new[] { new object[] { c, b }, new object[] { a, DBNull.Value }, new object[] { b, a } })
+                {
+                    var folder = new PackageEntity(2);
+                    folder.AddProperty(0, "Uuid", row[0]);
+                    folder.AddProperty(1, "OwnerFolderUuid", row[1]);
+                    folders.Add(folder);
+                }
+
+                Private.Call(new DataBaseReplicator(), "SortByTopology", typeof(ViewFolder), folders, info, "OwnerFolderUuid");
+
+                Assert.Equal(new[] { a, b, c }, folders.Cast<PackageEntity>().Select(f => f.Uuid));
             }
         }
     }
