@@ -117,23 +117,8 @@ namespace Elvezo.Windows.Forms
                 else
                     ShowContextMenu(menuPosition);
             }
-            else if (PreprocessTabKey && m.Msg == 0x0100)
-            {
-                // Merging the current modifier state into the virtual key code lets Shift+Tab be
-                // compared as a single Keys value.
-                var message = (int)m.WParam | (int)ModifierKeys;
-                var key = (Keys)message;
-                if (key == Keys.Tab || key == (Keys.Shift | Keys.Tab))
-                {
-                    var e = new KeyEventArgs(key);
-                    OnKeyDown(e);
-                    // A handler that sets Handled swallows the key, so base.WndProc never sees it
-                    // and no tab character is typed.
-                    if (e.Handled)
-                        return;
-                }
-                base.WndProc(ref m);
-            }
+            // Tab and Shift+Tab are input keys while PreprocessTabKey is set (IsInputKey), so
+            // base.WndProc raises KeyDown for them once.
             else
                 base.WndProc(ref m);
         }
