@@ -309,12 +309,14 @@ namespace Ralnevio.Triceps.Replicator.Master
 
         private Message SendReceive(SlaveServiceInfo service, Message message, SiteReplicationSessionInfo siteSessionInfo)
         {
-            TcpClient tcpClient = new TcpClient(service.Host, SlavePort);
-            tcpClient.NoDelay = true;
-            siteSessionInfo.TotalSize += DataTransfer.Send(tcpClient, message);
-            Message reply = DataTransfer.Receive(tcpClient);
-            siteSessionInfo.TotalSize += reply.PackageSize;
-            return reply;
+            using (TcpClient tcpClient = new TcpClient(service.Host, SlavePort))
+            {
+                tcpClient.NoDelay = true;
+                siteSessionInfo.TotalSize += DataTransfer.Send(tcpClient, message);
+                Message reply = DataTransfer.Receive(tcpClient);
+                siteSessionInfo.TotalSize += reply.PackageSize;
+                return reply;
+            }
         }
 
         private Message SendReceive(TcpClient client, Message message, SiteReplicationSessionInfo siteSessionInfo, bool CheckPingPong)
@@ -366,8 +368,8 @@ namespace Ralnevio.Triceps.Replicator.Master
                 }
                 else
                 {
-                    TcpClient client = server.AcceptTcpClient();
-                    reply = DataTransfer.Receive(client, GetReplyTimeOut(slaveInfo));
+                    using (TcpClient client = server.AcceptTcpClient())
+                        reply = DataTransfer.Receive(client, GetReplyTimeOut(slaveInfo));
                 }
                 if (reply != null) break;
                 if (nTimeOut <= 0) break;
@@ -432,6 +434,7 @@ namespace Ralnevio.Triceps.Replicator.Master
                     if (responce.Session != session && responce.Session != Guid.Empty)
                         throw new Exception(String.Format("Wrong package received [{0}]", responce.Sender));
                 }
+                client.Close();
 
                 if (responce is UploadDataResponce)
                 {
@@ -552,7 +555,8 @@ namespace Ralnevio.Triceps.Replicator.Master
                 tcpClient.NoDelay = true;
                 TcpClient client = tcpClient;
 
-                responce = SendReceive(client, uploadPackageRequest, siteSessionInfo, true);
+                using (client)
+                    responce = SendReceive(client, uploadPackageRequest, siteSessionInfo, true);
 
                 if (responce.Type == MessageType.Pong || responce.Type == MessageType.Ping)//Pong = 4, Ping = 3
                 {

@@ -2,9 +2,12 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Ralnevio.Triceps.Core.Entities;
 using Ralnevio.Triceps.Replicator.Core;
+using Ralnevio.Triceps.Replicator.Core.Statistics;
+using Ralnevio.Triceps.Replicator.Master;
 using Xunit;
 using static Replication.Tests.MasterHost;
 
@@ -103,6 +106,45 @@ namespace Replication.Tests
             Assert.Equal(MessageType.Command, next.Type);
             Assert.Equal(command.Session, next.Session);
             Assert.Equal("Triceps", next.CompanyName);
+        }
+
+        [Fact]
+        public void MasterClosesItsConnectionToTheSlaveOnceTheReplyIsRead()
+        {
+            string xml = "<root>" + Company("company1", "Triceps", SlaveService("service1", true, Connection("Distributor", "TricepsDistributor"), Connection("Site1", "TricepsSite1"))) + "</root>";
+            using (var host = new MasterHost(xml))
+            {
+                host.ConfigureSlaveServices();
+                var slaveService = ((CompanyReplicationInfo[])Private.Get(host.Service, "_companies"))[0].Distributor;
+                var replicator = new MasterReplicator("/control", new CompanyReplicationInfo[0], "127.0.0.1", 10010);
+                var listener = new TcpListener(IPAddress.Loopback, 13000);      // the port the master dials
+                listener.Start();
+                int afterReply = -1;
+                var slave = new Thread(() =>
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        DataTransfer.Receive(client, TimeOut);
+                        DataTransfer.Pong(client);
+                        client.ReceiveTimeout = 5000;
+                        try { afterReply = client.GetStream().Read(new byte[1], 0, 1); } catch (IOException) { }
+                    }
+                });
+                slave.Start();
+                try
+                {
+                    typeof(MasterReplicator).GetMethod("SendReceive", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                            new[] { typeof(SlaveServiceInfo), typeof(Message), typeof(SiteReplicationSessionInfo) }, null)
+                        .Invoke(replicator, new object[] { slaveService, new Message(MessageType.Command, Guid.NewGuid(), "127.0.0.1", "Triceps"),
+                            new SiteReplicationSessionInfo("Site1", "Distributor", PackageSourceType.Subscriber) });
+                    Assert.True(slave.Join(TimeOut));
+                }
+                finally
+                {
+                    listener.Stop();
+                }
+                Assert.Equal(0, afterReply);      // end of stream: the master has closed its side
+            }
         }
 
         /// <summary>
