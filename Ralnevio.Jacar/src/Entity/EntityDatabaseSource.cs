@@ -78,7 +78,8 @@ namespace Ralnevio.Jacar.Entity
 		}
 
 		/// <summary>
-		/// Initializes the source with its own database, which GetDatabase returns.
+		/// Initializes the source with its own database, or the domain's when none is given;
+		/// GetDatabase returns it.
 		/// </summary>
 		protected EntityDatabaseSource(EntityDomainSourced domain, IDatabase database, Type entityType, EntityCachePolicy cachePolicy, bool checkVersion)
 		{
@@ -86,7 +87,7 @@ namespace Ralnevio.Jacar.Entity
 			// through it.
 			if(domain == null)
 				throw new ArgumentNullException("domain");
-			_database = database;
+			_database = database ?? domain.GetDatabase();
 
 			// GetDatabase is virtual and called from the constructor, so an override runs before
 			// derived fields are set; the source needs either its own database or the domain's.
@@ -195,8 +196,7 @@ namespace Ralnevio.Jacar.Entity
                 }
             }
 
-		    // Load goes through GetDatabase only, not the domain's database, so a source that
-		    // relies on the domain database throws here.
+		    // GetDatabase gives the source's own database, or else the domain's, taken at construction.
 		    return (IEntity) GetDatabase().Load(_entityType, StoredProcedureLoad, id);
 		}
 
@@ -383,8 +383,7 @@ namespace Ralnevio.Jacar.Entity
 		    // build the result from the strong cache instead of running the list procedure.
 		    if (_listInitialized && _cachePolicy.StrongCache && _cache.StrongCache.Count > 0)
 		    {
-                // Refresh calls List again; with the condition above still true this re-enters
-                // this branch, so every call recurses until the stack is exhausted.
+                // Refresh brings the cached entities up to date before they are copied.
                 Refresh();
 		        lock (_cache.StrongCache)
 		        {
@@ -702,12 +701,11 @@ namespace Ralnevio.Jacar.Entity
 		}
 
 	    /// <summary>
-	    /// Refresh reloads by listing, so it inherits List's choice between the strong cache and
-	    /// the database.
+	    /// Refresh reloads by running the list procedure, whatever the strong cache holds.
 	    /// </summary>
 	    public virtual void Refresh()
 	    {
-	        List();
+	        List(CreateTypedCollection());
 	    }
 
 	    public virtual object GetCached(EntityID id)
