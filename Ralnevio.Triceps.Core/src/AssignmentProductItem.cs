@@ -647,17 +647,15 @@ namespace Ralnevio.Triceps.Core.Entities
 			apiCopy.Assignment = this.Assignment;
 			apiCopy.Name = this.Name;
 			apiCopy.OEM = this.OEM;
-			// Order matters. Discount is set while the copy's InitialPrice is still whatever it
-			// was, then CustomPrice is copied. InitialPrice, set last, recomputes CustomPrice
-			// whenever it differs from the copy's value. A source priced 200 with discount 0.1 and
-			// a manual 150 ends as 180 on a fresh copy.
+			// Order matters. Discount and InitialPrice each recompute CustomPrice, so CustomPrice
+			// is copied after them and a hand-entered price is kept.
 			apiCopy.Discount = this.Discount;
 			apiCopy.Comment = this.Comment;
 			apiCopy.AcceptedBy = this.AcceptedBy;
 			apiCopy.State = this.State;
 			apiCopy.Sold = this.Sold;
-			apiCopy.CustomPrice = this.CustomPrice;
 			apiCopy.InitialPrice = this.InitialPrice;
+			apiCopy.CustomPrice = this.CustomPrice;
 			apiCopy.PriceList = this.PriceList;
 		}
 

@@ -153,16 +153,15 @@ namespace Ralnevio.Triceps.Core.Entities
       if (expression == null)
         return 0;
 
-      // formula value
-      object result = expression.Evaluate(basePrice, null);
-
-      // The PriceList parameter is set after Evaluate has already run, so it does not affect this
-      // result.
+      // The PriceList parameter is set before the formula is evaluated.
       if (priceList != null) 
       {
         ExpressionParameterManager parameterManager = new ExpressionParameterManager(expression);
         parameterManager.SetParameterValue("PriceList", priceList);
       }
+
+      // formula value
+      object result = expression.Evaluate(basePrice, null);
 
       // convert value to double
       if (result is double)

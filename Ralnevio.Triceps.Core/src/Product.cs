@@ -1928,6 +1928,13 @@ namespace Ralnevio.Triceps.Core.Entities
                 else
                     prices = this.EntityDomain.ListPrices(this);
 
+				// As in the getter, prices tied to a hidden price list are left out.
+				PriceCollection visible = new PriceCollection();
+				foreach (Price price in prices)
+					if (!(price.PriceList is IHiddenEntity))
+						visible.Add(price);
+				prices = visible;
+
 				prices.TrackingAll = true;
                 prices.SetRelation(typeof(Price), "Product", this);
 				_prices = prices;

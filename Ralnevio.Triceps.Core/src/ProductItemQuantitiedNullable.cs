@@ -310,6 +310,7 @@ public class ProductItemQuantitiedNullable: EntitySecureBase, IQuantitiedProduct
             productItemQuantitiedNullable.Measure = Measure;
             productItemQuantitiedNullable.MeasureQuantity = MeasureQuantity;
             productItemQuantitiedNullable.Product = Product;
+            productItemQuantitiedNullable.ProductBatch = ProductBatch;
             productItemQuantitiedNullable.Quantity = Quantity;
         }
 

@@ -82,6 +82,13 @@ namespace Ralnevio.Triceps.Core.Tests
             Assert.Equal(0.1, part.Discount);
             Assert.Equal(180, part.CustomPrice);
             Assert.Equal(10, part.DiscountValue);
+
+            // A copy keeps the hand-set price and the batch.
+            part.CustomPrice = 150;
+            part.ProductBatch = new ProductBatch(null);
+            AssignmentProductItem copy = part.CreateCopy();
+            Assert.Equal(150, copy.CustomPrice);
+            Assert.Same(part.ProductBatch, copy.ProductBatch);
         }
 
         [Fact]
@@ -162,6 +169,18 @@ namespace Ralnevio.Triceps.Core.Tests
             Assert.Equal(3.0, function.Execute(null, null, new object[] { line, main }));
             Assert.Equal(8.0, function.Execute(null, null, new object[] { line }));
             Assert.Equal(8.0, function.Execute(line, null, new object[0]));     // called on the item itself
+        }
+
+        [Fact]
+        public void FormulaPriceIsComputedFromTheBasePriceWithThePriceListParameterSet()
+        {
+            var retail = new PriceList(null);
+            var wholesale = new PriceList(null) { PriceListValuesType = PriceListValuesType.Formula, BasePriceList = retail, Order = 2, Formula = "Value * @PriceList.Order" };
+            var product = new Product(null);
+            product.Prices.Add(new Price((IEntityDomain)null) { PriceList = retail, Value = 100, ValidFrom = DateTime.Today });
+
+            var price = (Price)new FunctionProductPrice().Execute(product, null, new object[] { wholesale });
+            Assert.Equal(200, price.Value);
         }
 
         [Fact]
