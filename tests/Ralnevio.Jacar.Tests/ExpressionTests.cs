@@ -103,6 +103,13 @@ namespace Ralnevio.Jacar.Tests
             Assert.Equal(expected, Eval(formula, Bolt));
         }
 
+        [Fact]
+        public void RoundingFunctions_ReportATypeTheirResultHas()
+        {
+            foreach (string formula in new[] { "round(Price / 4)", "floor(Price / 4)", "ceil(Price / 4)" })
+                Assert.IsAssignableFrom(Expression.Parse(formula).GetResultType(typeof(Part)), Eval(formula, Bolt));
+        }
+
         public static TheoryData<string, object> DateCases = new TheoryData<string, object>
         {
             { "#2020.03.15 14:30#", new DateTime(2020, 3, 15, 14, 30, 0) },

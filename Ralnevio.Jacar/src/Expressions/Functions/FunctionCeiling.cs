@@ -18,7 +18,8 @@ namespace Ralnevio.Jacar.Expressions.Functions {
         /// <returns>Тип результата выполнения функции.</returns>
         public System.Type ReturnType {
             get {
-                return typeof(Int32);
+                // An Int32 or Double, as the argument is.
+                return typeof(object);
             }
         }
 
@@ -45,7 +46,7 @@ namespace Ralnevio.Jacar.Expressions.Functions {
         /// <returns>Результат преобразования.</returns>
         private object Calc(object entity) {
             // An Int32 is returned unchanged. A Double returns a Double, for example 2.1 gives
-            // 3.0, even though ReturnType says Int32. Any other type gives null.
+            // 3.0. Any other type gives null.
             if (entity is Int32)
                 return entity;
             else if (entity is Double)

@@ -18,7 +18,8 @@ namespace Ralnevio.Jacar.Expressions.Functions {
         /// <returns>Тип результата выполнения функции.</returns>
         public System.Type ReturnType {
             get {
-                return typeof(Int32);
+                // An Int32 or Double, as the argument is.
+                return typeof(object);
             }
         }
 

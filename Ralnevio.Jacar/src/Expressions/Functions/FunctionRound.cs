@@ -16,7 +16,8 @@ namespace Ralnevio.Jacar.Expressions.Functions {
         /// <returns>Тип результата выполнения функции.</returns>
         public System.Type ReturnType {
             get {
-                return typeof(Int32);
+                // An Int32, Double or Decimal, as the argument is.
+                return typeof(object);
             }
         }
 
