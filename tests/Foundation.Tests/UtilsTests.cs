@@ -19,6 +19,8 @@ namespace Foundation.Tests
 
         [Theory]
         [InlineData("+7 912 345-67-89", "Russian Federation", "RU")]
+        [InlineData("+7 994 123 45 67", "Russian Federation", "RU")]   // a mobile code, not Azerbaijan's 994
+        [InlineData("345-67-89", "Russian Federation", "RU")]          // a local number
         [InlineData("+7 701 123 45 67", "Kazakstan", "KAZ")]
         [InlineData("+380 44 123 4567", "Ukraine", "UKR")]
         [InlineData("+996 312 123456", "Kyrgyzstan", "KIR")]

@@ -15,8 +15,9 @@ namespace Ralnevio.Utils.PhoneUtils
             if (codeIndex >= 0 && codeIndex <= 4 && phone.Length > 11)
                 return true;
 
-            // Any six-digit local number is claimed as Armenian; since this runs first in the
-            // helper list, it wins over all later countries.
+            // Any six-digit local number is claimed as Armenian; since this runs second in the
+            // helper list, after Russia, which takes no six-digit number, it wins over all later
+            // countries.
             if (clearedPhone.Length == 6)
                 return true;
 

@@ -3,18 +3,19 @@ namespace Ralnevio.Utils.PhoneUtils
     public static class PhoneWrapperHelper
     {
         /// <summary>
-        /// Order matters: the first country whose IsInFormat matches wins, so the loose checks
-        /// early in the list take precedence over later ones.
+        /// Order matters: the first country whose IsInFormat matches wins. Russia, checked by its
+        /// own area and mobile codes, comes first, so a Russian mobile code such as 994 or 996 is not
+        /// taken by a country code found in the first five positions.
         /// </summary>
         private static IPhoneCountryUtils[] utils = new IPhoneCountryUtils[]
         {
+            new RussianPhoneUtils(),
             new ArmenyaPhoneUtils(), 
             new AzerbajanPhoneUtils(),
             new BelarusPhoneUtils(),
             new KazahstanPhoneUtils(), 
             new KirgizPhoneUtils(),
             new MoldovaPhoneUtils(),
-            new RussianPhoneUtils(),
             new TajikistanPhoneUtils(),
             new TurkmenistanPhoneUtils(),
             new UkrainianPhoneUtils(),
