@@ -12,6 +12,7 @@ namespace Elvezo.Windows.Forms
 	public sealed class Keyboard
 	{
 		private const uint InputTypeKeyboard = 1;
+		private const uint KeyEventKeyUp = 2;
 
 		private Keyboard() { }
 
@@ -186,11 +187,13 @@ namespace Elvezo.Windows.Forms
 		public static void Send(Keys key)
 		{
 			KeyboardInput input = new KeyboardInput();
-			input.Type = InputTypeKeyboard;
-			// Only the key code is sent, with no key-up flag, so this is a single key-down event.
-			// Any modifier bits in the Keys value are cut off by the ushort cast.
+			input.Type = (IntPtr)InputTypeKeyboard;
+			// The key is pressed and released. Any modifier bits in the Keys value are cut off by
+			// the ushort cast.
 			input.VirtualKey = (ushort)key;
-			WindowsAPI.SendInput(1, new[] { input }, Marshal.SizeOf(input));
+			KeyboardInput release = input;
+			release.Flags = KeyEventKeyUp;
+			WindowsAPI.SendInput(2, new[] { input, release }, Marshal.SizeOf(input));
 		}
 	}
 }

@@ -9,9 +9,10 @@ namespace Elvezo.Platform.Windows {
 		public struct KeyboardInput
 		{
 		/// <summary>
-		/// Type comes first, ahead of the key data, as the native input record expects.
+		/// Type comes first, ahead of the key data, as the native input record expects. It is
+		/// pointer-sized because the key data starts at the native union's pointer alignment.
 		/// </summary>
-		public uint	  Type;
+		public IntPtr	Type;
 		public ushort	VirtualKey;		// Virtual-key code. This member can be any one of the virtual-key codes 
 										// that are defined in Winuser.h. If the dwFlags member specifies KEYEVENTF_UNICODE, 
 										// wVk must be 0.
@@ -22,5 +23,7 @@ namespace Elvezo.Platform.Windows {
 		public uint	  Time;			// Time stamp for the event, in milliseconds. If this parameter is zero, 
 										// the system will provide its own time stamp.
 		public IntPtr ExtraInfo;		// Additional information associated with the keyboard message.
+		private uint	Padding1;		// The native record is as long as its largest member, the mouse input,
+		private uint	Padding2;		// which is 8 bytes longer than the keyboard input.
 	}
 }
